@@ -1,0 +1,26 @@
+using EasyDrive.Gen2Service.Licensing.ViewModels;
+using EasyDrive.Gen2Service.Services;
+using EasyDrive.Gen2Service.ViewModels;
+using Microsoft.Practices.Unity;
+
+namespace EasyDrive.Gen2Service.Licensing.Services
+{
+    public class PeriodicReadValveLicensesService : PeriodicService
+    {
+        private readonly UpgradeLicenseViewModel _upgradeLivenseViewModel;
+
+        public PeriodicReadValveLicensesService(UpgradeLicenseViewModel upgradeLivenseViewModel, DataInvalidator dataInvalidator, 
+            ServicePauser pauser) : base(dataInvalidator, pauser, 60000)
+        {
+            _upgradeLivenseViewModel = upgradeLivenseViewModel;
+        }
+
+        protected override void DoWork()
+        {
+            // Skips the refresh while an upgrade is running, so periodic reads do not interleave
+            // with it.
+            if (!_upgradeLivenseViewModel.InProgress)
+                _upgradeLivenseViewModel.UpdateValveLicenses(false);
+        }
+    }
+}

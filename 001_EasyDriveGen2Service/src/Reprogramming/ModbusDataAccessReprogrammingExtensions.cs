@@ -1,0 +1,73 @@
+using AlsaVel.Network;
+using AlsaVel.Protocol.Modbus;
+
+namespace EasyDrive.Gen2Service.Reprogramming
+{
+  /// <summary>
+  /// Each call uses a fixed 1000 ms timeout. The Gen2 methods reduce the response to WasSuccessful,
+  /// so they never report why a step failed.
+  /// </summary>
+  public static class ModbusDataAccessReprogrammingExtensions 
+  {
+    public static bool EnterBoot(this ModbusDataAccess value, IConnection connection) {
+      var reprog = new Gen2ReprogrammingProtocolFunctions();
+      var response = reprog.EnterBoot(connection, 1000);
+      return response.WasSuccessful;
+    }
+
+    public static bool EraseFlash(this ModbusDataAccess value, IConnection connection)
+    {
+      var reprog = new Gen2ReprogrammingProtocolFunctions();
+      var response = reprog.EraseFlash(connection, 1000);
+      return response.WasSuccessful;
+    }
+    
+    /// <summary>
+    /// Returns false on any unsuccessful response. The chunk is forwarded unchanged.
+    /// </summary>
+    public static bool SendProgramChunk(this ModbusDataAccess value, FirmwareImageDataChunk chunk, IConnection connection)
+    {
+      var reprog = new Gen2ReprogrammingProtocolFunctions();
+      var response = reprog.SendImageChunk(chunk, connection, 1000);
+      return response.WasSuccessful;
+    }
+
+    public static bool ExitBoot(this ModbusDataAccess value, IConnection connection) {
+      var reprog = new Gen2ReprogrammingProtocolFunctions();
+      var response = reprog.ExitBoot(connection, 1000);
+      return response.WasSuccessful;
+    }
+
+    /// <summary>
+    /// For the RPU, EnterBoot, EraseFlash and ExitBoot already return bool and are passed through.
+    /// Only SendImageChunk returns a response object.
+    /// </summary>
+    public static bool RpuEnterBoot(this ModbusDataAccess value, IConnection connection)
+    {
+      var reprog = new RpuReprogrammingProtocolFunctions();
+      var response = reprog.EnterBoot(connection, 1000);
+      return response;
+    }
+
+    public static bool RpuEraseFlash(this ModbusDataAccess value, IConnection connection)
+    {
+      var reprog = new RpuReprogrammingProtocolFunctions();
+      var response = reprog.EraseFlash(connection, 1000);
+      return response;
+    }
+
+    public static bool RpuSendProgramChunk(this ModbusDataAccess value, FirmwareImageDataChunk chunk, IConnection connection)
+    {
+      var reprog = new RpuReprogrammingProtocolFunctions();
+      var response = reprog.SendImageChunk(chunk, connection, 1000);
+      return response.WasSuccessful;
+    }
+
+    public static bool RpuExitBoot(this ModbusDataAccess value, IConnection connection)
+    {
+      var reprog = new RpuReprogrammingProtocolFunctions();
+      var response = reprog.ExitBoot(connection, 1000);
+      return response;
+    }
+  }
+}

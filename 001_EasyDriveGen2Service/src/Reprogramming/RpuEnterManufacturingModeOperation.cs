@@ -1,0 +1,21 @@
+using EasyDrive.Gen2Service.Operations;
+using EasyDrive.Gen2Service.Modes;
+using AlsaVel.Network;
+using EasyDrive.Gen2Service.Utils;
+using EasyDrive.Gen2Service.Operations.Reprogramming;
+
+namespace EasyDrive.Gen2Service.Reprogramming
+{
+    /// <summary>
+    /// Switches the device into manufacturing mode, passing the written bytes unchanged. The
+    /// timeout is not passed on.
+    /// </summary>
+    public class RpuEnterManufacturingModeOperation : OperationBase<byte[]>
+    {
+        public RpuEnterManufacturingModeOperation(IRegisterDefinitions unused) { }
+        protected override bool WriteImplementation(IConnection connection, byte[] value, int millisecondsTimeout)
+        {
+            return ModbusDataAccess.EnterManufacturingMode(connection, value);
+        }
+    }
+}

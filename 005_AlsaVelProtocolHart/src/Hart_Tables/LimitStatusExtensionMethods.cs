@@ -1,0 +1,15 @@
+using System;
+
+namespace AlsaVel.Protocol.Hart.Hart_Tables
+{
+    public static class LimitStatusExtensionMethods
+    {
+        /// <summary>
+        /// Throws OverflowException when the value is out of the byte range.
+        /// </summary>
+        public static byte ByteValue(this LimitStatus argEnum)
+        {
+            return Convert.ToByte(argEnum);
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using EasyDrive.Gen2Service.Util;
+
+namespace EasyDrive.App.Views
+{
+    /// <summary>
+    /// Interaction logic for AppDisabledWindow.xaml
+    /// </summary>
+    public partial class AppDisabledWindow : Window
+    {
+        public AppDisabledWindow()
+        {
+            // Loads the XAML tree; the named border is null until this runs.
+            InitializeComponent();
+        }
+    }
+}
