@@ -1,7 +1,7 @@
 using System;
 using System.Security.Cryptography;
 
-namespace BeltaVio.Gen2ModeService {
+namespace EasyDrive.Gen2ModeService {
     public static class ModeService {
         /// <summary>
         /// Computes the digest for a provided number from the valve.
