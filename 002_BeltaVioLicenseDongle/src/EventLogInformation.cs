@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 
-namespace BeltaVio.LicenseDongle {
+namespace EasyDrive.LicenseDongle {
   /// <summary>
   /// One usage-log entry as a 32-byte block: 4-byte time, 4-byte action, 2-byte vendor id, 16-byte
   /// name, two 2-byte quantities, then a 2-byte checksum.

@@ -1,4 +1,4 @@
-namespace BeltaVio.LicenseDongle
+namespace EasyDrive.LicenseDongle
 {
 	/// <summary>
 	/// Represents an address:size pairing so that small memory chunks can be managed

@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 
-namespace BeltaVio.LicenseDongle {
+namespace EasyDrive.LicenseDongle {
   /// <summary>
   /// Key details as a 48-byte block: 4-byte creation time, then name, vendor, version, expiration
   /// and quantity laid out as in a license (42 bytes), then a 2-byte checksum.

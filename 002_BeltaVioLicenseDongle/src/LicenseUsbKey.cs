@@ -1,4 +1,4 @@
-namespace BeltaVio.LicenseDongle
+namespace EasyDrive.LicenseDongle
 {
 	/// <summary>
 	/// The USB keys that can be used.
@@ -11,5 +11,7 @@ namespace BeltaVio.LicenseDongle
 		/// </summary>
 		Usb1 = 0,
 		Usb2 = 1,
+		Main = Usb1,
+		Backup = Usb2,
 	}
 }

@@ -1,4 +1,4 @@
-namespace BeltaVio.LicenseDongle
+namespace EasyDrive.LicenseDongle
 {
 	/// <summary>
 	/// An enumeration of the possible actions that are kept in the USB key's memory map.

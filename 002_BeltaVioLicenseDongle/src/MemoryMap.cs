@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
-namespace BeltaVio.LicenseDongle
+namespace EasyDrive.LicenseDongle
 {
 	/// <summary>
 	/// This class is an object representation of the USB key memory map.
@@ -243,6 +243,9 @@ namespace BeltaVio.LicenseDongle
 						// reader.
 						writer.Write(keyMask);
 					}
+					// Event-log index.
+					writer.BaseStream.Position = EventLogIndexSegment.Address;
+					writer.Write(EventLogIndex);
 					// Event-log entries.
 					writer.BaseStream.Position = 0x400L;
 					keyMask = new byte[32];

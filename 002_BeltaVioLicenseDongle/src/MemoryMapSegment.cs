@@ -1,7 +1,7 @@
 using System.Xml.Serialization;
 
 
-namespace BeltaVio.LicenseDongle
+namespace EasyDrive.LicenseDongle
 {
 	/// <summary>
 	/// Holds one segment's layout without validation; any Address or Size, even negative or zero,

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using AlsaVel.Network.Serial.ModbusRs485;
 using AlsaVel.Utils.Wpf;
 using AlsaVel.Network;
+using AlsaVel.Protocol.Modbus;
 
 namespace EasyDrive.Modbus
 {
@@ -116,6 +117,17 @@ namespace EasyDrive.Modbus
             // Created lazily on first use unless a network is assigned beforehand.
             get { return _network ?? (_network = new ModbusRs485Network()); }
             set { _network = value; }
+        }
+
+        /// <summary>
+        /// Opens a connection to the device the saved settings name; the caller disposes it.
+        /// </summary>
+        public IConnection OpenRs485SerialConnection()
+        {
+            var settings = _settingsService.GetConnectionSettings();
+            var address = new ModbusRs485Address(settings.SerialPort, settings.BaudRate, settings.Parity,
+                settings.StopBits, (byte) settings.Address);
+            return Network.Connect(address, new ModbusProtocolSettings(settings.ByteOrder));
         }
 
         public void Stop()

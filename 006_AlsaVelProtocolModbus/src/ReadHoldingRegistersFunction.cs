@@ -28,8 +28,8 @@ namespace AlsaVel.Protocol.Modbus
             index += format.PutByte(data, index, ModbusFunctionCode.ReadHoldingRegisters.ByteValue());
             // Addresses are 1-based here but 0-based on the wire, so 40 goes out as 39; 0 wraps to
             // 65535.
-            index += Conversions.MsbConversions.PutUInt16(data, index, (ushort) (startingAddress-1));
-            Conversions.MsbConversions.PutUInt16(data, index, quantityOfRegisters);
+            index += MsbConversions.PutUInt16(data, index, (ushort) (startingAddress-1));
+            MsbConversions.PutUInt16(data, index, quantityOfRegisters);
 
             try
             {

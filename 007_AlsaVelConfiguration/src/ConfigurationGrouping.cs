@@ -172,9 +172,11 @@ namespace AlsaVel.Configuration
             ConfigurationValues.TryGetValue(key, out currentConfigurationValue);
             // The old value is read before overwriting because the count change below depends on
             // whether it matched the original.
-            ConfigurationValues[key] = newConfigurationValue;
+            // A null value, restored by undoing the transaction that added the key, removes it.
+            if (newConfigurationValue != null) ConfigurationValues[key] = newConfigurationValue;
+            else ConfigurationValues.Remove(key);
             NotifyPropertyChanged(key);
-            if (FirstTransaction != null)
+            if (FirstTransaction != null && newConfigurationValue != null)
             {
                 var originalValue = GetOriginalConfigurationValue(this, key);
                 var modifiedFromOriginal = ModifiedFromOriginal(key, newConfigurationValue);
@@ -182,9 +184,10 @@ namespace AlsaVel.Configuration
                 // Moving back to the original lowers the count by 1; leaving the original raises
                 // it by 1; moving between two non-original values leaves it unchanged. Setting the
                 // original value again when it is already current would give -1, but the indexer
-                // setter never passes an equal value.
+                // setter never passes an equal value. A key the first transaction never recorded
+                // has no original and leaves the count unchanged.
                 if (newConfigurationValue.Equals(originalValue)) diff = -1;
-                else diff = currentConfigurationValue.Equals(originalValue) ? 1 : 0;
+                else diff = originalValue != null && originalValue.Equals(currentConfigurationValue) ? 1 : 0;
                 NotifyConfigurationValueModified(key, modifiedFromOriginal);
                 ModifyConfigurationValuesCount(diff);
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace AlsaVel.Configuration
 {
@@ -54,9 +55,10 @@ namespace AlsaVel.Configuration
         public void Undo()
         {
             var transaction = TransactionManager.GetUndoTransaction();
-            foreach (var transactionValue in transaction.TransactionValues)
+            foreach (var transactionValue in transaction.TransactionValues.Reverse())
             {
-                // Restores the previous values recorded in the transaction. Throws if no earlier
+                // Restores the previous values recorded in the transaction, newest first, so a key
+                // set twice gets back its value from before the transaction. Throws if no earlier
                 // batch exists or a transaction is still open.
                 transactionValue.ConfigurationGrouping.SetValue(transactionValue.Name, transactionValue.PreviousConfigurationValue);
             }

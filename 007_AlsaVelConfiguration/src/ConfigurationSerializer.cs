@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
-using AlsaVel.Network.Conversions;
+using AlsaVel.Network;
 using AlsaVel.Utils;
 
 namespace AlsaVel.Configuration

@@ -4,7 +4,7 @@ namespace AlsaVel.Utils
 {
     public static class ByteToStringConverter
     {
-        public static string ByteArrayToString(byte[] ba, string separator = " ")
+        public static string ByteArrayToString(this byte[] ba, string separator = " ")
         {
             return ByteArrayToString(ba, ba.Length, separator);
         }

@@ -3,7 +3,6 @@ using EasyDrive.Modbus;
 using AlsaVel.Protocol.Modbus;
 using System;
 using Microsoft.Practices.Unity;
-using AlsaVel.Protocol.Modbus.ApplicationDataUnits.Fc4;
 using System.IO.Ports;
 using AlsaVel.Network;
 

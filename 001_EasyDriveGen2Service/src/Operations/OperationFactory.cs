@@ -5,7 +5,6 @@ using EasyDrive.Gen2Service.Services;
 using EasyDrive.Gen2Service.Utils;
 using EasyDrive.Modbus;
 using AlsaVel.Protocol.Modbus;
-using AlsaVel.Protocol.Modbus.ApplicationDataUnits.Fc4;
 
 namespace EasyDrive.Gen2Service.Operations {
 

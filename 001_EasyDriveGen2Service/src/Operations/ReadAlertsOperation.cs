@@ -1,7 +1,6 @@
 using AlsaVel.Network;
 using EasyDrive.Modbus;
 using AlsaVel.Protocol.Modbus;
-using AlsaVel.Protocol.Modbus.ApplicationDataUnits.Fc4;
 using EasyDrive.Gen2Service.Utils;
 
 

@@ -3,7 +3,6 @@ using EasyDrive.Gen2Service.Utils;
 using EasyDrive.Gen2Service.Utils.Json;
 using AlsaVel.Network;
 using AlsaVel.Protocol.Modbus;
-using ModbusDataBlock = AlsaVel.Protocol.Modbus.ModbusDataBlock;
 
 namespace EasyDrive.Gen2Service.Operations
 {

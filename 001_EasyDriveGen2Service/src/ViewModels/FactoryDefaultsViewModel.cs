@@ -2,7 +2,6 @@ using System.Windows.Input;
 using EasyDrive.Gen2Service.Dialogs;
 using EasyDrive.Gen2Service.Services;
 using EasyDrive.Gen2Service.Properties;
-using AlsaVel.Modbus;
 using AlsaVel.Utils.Wpf;
 
 namespace EasyDrive.Gen2Service.ViewModels

@@ -2,13 +2,13 @@ using System;
 using System.IO;
 using System.Text;
 
-namespace BeltaVio.LicenseDongle {
+namespace EasyDrive.LicenseDongle {
   /// <summary>
   /// A license record as a 52-byte block with no checksum: 16-byte application name, 2-byte vendor
   /// id, 14-byte vendor name, 4-byte version, 4-byte expiration code, 2-byte quantity, 4-byte
   /// serial, 4-byte unique key, 2-byte type.
   /// </summary>
-  public class BeltaVioLicense {
+  public class EasyDriveLicense {
     public const int BinarySize = 52;
 
     private const ushort SoftwareLicenseType = 1;
@@ -40,12 +40,12 @@ namespace BeltaVio.LicenseDongle {
 
 
     // Default constructor
-    private BeltaVioLicense() {
+    private EasyDriveLicense() {
     }
 
 
-    public static BeltaVioLicense CreateHardwareLicense(string applicationName, ushort vendorId, string vendorName, uint version, ushort quantity, uint deviceSerialNumber, int index) {
-      return new BeltaVioLicense {
+    public static EasyDriveLicense CreateHardwareLicense(string applicationName, ushort vendorId, string vendorName, uint version, ushort quantity, uint deviceSerialNumber, int index) {
+      return new EasyDriveLicense {
         LicenseType = HardwareLicenseType,
         ApplicationName = applicationName,
         VendorId = vendorId,
@@ -59,7 +59,7 @@ namespace BeltaVio.LicenseDongle {
 
 
     // Binary Data Constructor
-    public BeltaVioLicense(byte[] binaryData, int index) {
+    public EasyDriveLicense(byte[] binaryData, int index) {
       if (!(binaryData.Length == BinarySize))
         throw new ArgumentException("Invalid binary data for key.");
 
@@ -81,10 +81,10 @@ namespace BeltaVio.LicenseDongle {
     }
 
 
-    public BeltaVioLicense CopyLicense(ushort quanity) {
+    public EasyDriveLicense CopyLicense(ushort quanity) {
       // Copies through the block so the private-set fields carry over; Index becomes 0,
       // MinutesRemaining 0, and only Quantity is replaced.
-      return new BeltaVioLicense(ToBinaryBlob(), 0) { Quantity = quanity };
+      return new EasyDriveLicense(ToBinaryBlob(), 0) { Quantity = quanity };
     }
 
 

@@ -1,0 +1,180 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using AlsaVel.Configuration;
+using Xunit;
+
+namespace EasyDrive.Tests
+{
+    public class ConfigurationTests
+    {
+        /// <summary>A map whose first transaction (the baseline) holds valve/limits open = 300.</summary>
+        private static ConfigurationMap Loaded()
+        {
+            var map = new ConfigurationMap();
+            map.BeginTransaction();
+            map.AddConfigurationGrouping("valve", "limits")["open"] = new ConfigurationValue((ushort) 300);
+            map["valve"]["name"] = new ConfigurationValue("V1");
+            map.EndTransaction();
+            return map;
+        }
+
+        private static void Set(ConfigurationMap map, string key, ConfigurationValue value)
+        {
+            map.BeginTransaction();
+            map["valve", "limits"][key] = value;
+            map.EndTransaction();
+        }
+
+        [Fact]
+        public void NestedGroupingsAreReadBackByPath()
+        {
+            var map = new ConfigurationMap();
+            var limits = map.AddConfigurationGrouping("valve", "limits");
+
+            Assert.Same(limits, map["valve", "limits"]);
+            Assert.Same(limits, map["valve"].AddConfigurationGrouping("limits"));
+            Assert.Equal(new[] { "valve", "limits" }, limits.ConfigurationGroupingNames());
+            Assert.Throws<KeyNotFoundException>(() => map["valve", "speed"]);
+        }
+
+        [Fact]
+        public void ValuesOfEveryTypeAreReadTyped()
+        {
+            var map = new ConfigurationMap();
+            var g = map.AddConfigurationGrouping("g");
+            map.BeginTransaction();
+            g["b"] = new ConfigurationValue(true);
+            g["y"] = new ConfigurationValue((byte) 7);
+            g["s"] = new ConfigurationValue((ushort) 300);
+            g["u"] = new ConfigurationValue(70000u);
+            g["f"] = new ConfigurationValue(1.5f);
+            g["t"] = new ConfigurationValue("text");
+            Assert.Throws<ConfigurationException>(() => g["y"] = new ConfigurationValue(7u));
+            map.EndTransaction();
+
+            Assert.True(g["b"].BooleanValue());
+            Assert.Equal(7, g["y"].ByteValue());
+            Assert.Equal(300, g["s"].UInt16Value());
+            Assert.Equal(70000u, g["u"].UInt32Value());
+            Assert.Equal(1.5f, g["f"].SingleValue());
+            Assert.Equal("text", g["t"].StringValue());
+            Assert.Throws<TransactionNotActiveException>(() => g["b"] = new ConfigurationValue(false));
+        }
+
+        [Fact]
+        public void UndoRestoresTheValueFromBeforeTheTransactionAndRedoReappliesIt()
+        {
+            var map = Loaded();
+            var events = new List<(bool, bool)>();
+            map.OnUndoRedoAvailable += (m, canUndo, canRedo) => events.Add((canUndo, canRedo));
+            var limits = map["valve", "limits"];
+            map.BeginTransaction();
+            limits["open"] = new ConfigurationValue((ushort) 1);
+            limits["open"] = new ConfigurationValue((ushort) 2);
+            map.EndTransaction();
+
+            map.Undo();
+            Assert.Equal(300, limits["open"].UInt16Value());
+            Assert.False(map.IsConfigurationMapModified());
+            Assert.Throws<NoTransactionToUndoException>(() => map.Undo());
+            map.Redo();
+            Assert.Equal(2, limits["open"].UInt16Value());
+            Assert.Equal(new[] { (true, false), (false, true), (true, false) }, events);
+        }
+
+        [Fact]
+        public void KeyAddedAfterTheBaselineCanBeUndoneAndRedone()
+        {
+            var map = Loaded();
+            var limits = map["valve", "limits"];
+
+            Set(map, "close", new ConfigurationValue((ushort) 5));
+            Assert.Equal(5, limits["close"].UInt16Value());
+            Assert.False(limits.ModifiedFromOriginal("close"));
+            Assert.False(map.IsConfigurationMapModified());
+
+            map.Undo();
+            Assert.False(limits.ConfigurationValues.ContainsKey("close"));
+            map.Redo();
+            Assert.Equal(5, limits["close"].UInt16Value());
+        }
+
+        [Fact]
+        public void ModifiedFlagsAndChangedValuesFollowTheBaseline()
+        {
+            var map = Loaded();
+            var limits = map["valve", "limits"];
+
+            Set(map, "open", new ConfigurationValue((ushort) 400));
+            Assert.True(limits.ModifiedFromOriginal("open"));
+            Assert.True(map["valve"].IsConfigurationGroupingModified());
+            Assert.True(map.IsConfigurationMapModified());
+            var changed = Assert.Single(map.GetAllChangedValues());
+            Assert.Equal("open", changed.Name);
+            Assert.Equal(300, changed.OriginalConfigurationValue.UInt16Value());
+            Assert.Equal(400, changed.CurrentConfigurationValue.UInt16Value());
+
+            Set(map, "open", new ConfigurationValue((ushort) 300));
+            Assert.False(map.IsConfigurationMapModified());
+            Assert.Empty(map.GetAllChangedValues());
+        }
+
+        [Fact]
+        public void CompareReportsValuesThatDifferInTheTarget()
+        {
+            var map = Loaded();
+            var target = Loaded();
+            Assert.Empty(map.Compare(target));
+
+            Set(target, "open", new ConfigurationValue((ushort) 9));
+            var differing = Assert.Single(map.Compare(target));
+            Assert.Same(map["valve", "limits"], differing.ConfigurationGrouping);
+            Assert.Equal(300, differing.ConfigurationValue.UInt16Value());
+            Assert.Equal(9, differing.TargetConfigurationValue.UInt16Value());
+        }
+
+        [Fact]
+        public void CloneIsAnIndependentCopyWithItsOwnBaseline()
+        {
+            var map = Loaded();
+            Set(map, "open", new ConfigurationValue((ushort) 400));
+
+            var clone = (ConfigurationMap) map.Clone();
+            Assert.Empty(map.Compare(clone));
+            Assert.False(clone.TransactionManager.CanUndo());
+            Assert.False(clone.IsConfigurationMapModified());
+            Assert.Equal(new[] { "valve", "limits" }, clone["valve", "limits"].ConfigurationGroupingNames());
+
+            Set(clone, "open", new ConfigurationValue((ushort) 1));
+            Assert.True(clone.IsConfigurationMapModified());
+            Assert.Equal(400, map["valve", "limits"]["open"].UInt16Value());
+        }
+
+        [Fact]
+        public void SerializedMapIsReadBackEqual()
+        {
+            var map = Loaded();
+            var g = map.AddConfigurationGrouping("valve", "limits", "extra");
+            map.BeginTransaction();
+            g["b"] = new ConfigurationValue(false);
+            g["y"] = new ConfigurationValue((byte) 0xAB);
+            g["u"] = new ConfigurationValue(0x01020304u);
+            g["f"] = new ConfigurationValue(-2.25f);
+            g["t"] = new ConfigurationValue("a \"q\"\n\u00e9");
+            map.EndTransaction();
+            var serializer = new ConfigurationSerializer();
+            var stream = new MemoryStream();
+
+            serializer.Serialize(stream, map);
+            var text = Encoding.UTF8.GetString(stream.ToArray());
+            var read = serializer.Deserialize(new MemoryStream(stream.ToArray()));
+
+            Assert.Contains("\n        open ushort 0x012c # 300", text);
+            Assert.Contains("            t string \"a \\\"q\\\"\\n\\u00e9\"", text);
+            Assert.Empty(map.Compare(read));
+            Assert.Empty(read.Compare(map));
+            Assert.False(read.TransactionManager.CanUndo());
+        }
+    }
+}
