@@ -1,10 +1,24 @@
 using System.Linq;
 using AlsaVel.Network;
-using AlsaVel.Network.Conversions;
 using AlsaVel.Protocol.Hart.Hart_Tables;
 
 namespace AlsaVel.Protocol.Hart
 {
+    /// <summary>
+    /// HART specific address
+    /// </summary>
+    public abstract class HartAddress : Address
+    {
+        /// <summary>
+        /// Initializes a new instance of the HartAddress class.
+        /// </summary>
+        /// <param name="networkName">The name of the network to use to communicate with the device.</param>
+        protected HartAddress(string networkName)
+            : base(HartProtocol.HartProtocolName, networkName)
+        {
+        }
+    }
+
     /// <summary>
     /// Represenation of a Hart device Address
     /// </summary>
@@ -112,11 +126,11 @@ namespace AlsaVel.Protocol.Hart
             MsbConversions.PutUInt24(dIdent, 0, deviceIdentifier);
 
             _address = new byte[5];
-            // The device type high byte is OR-ed in unmasked, so a type above 0x3FFF would
-            // overwrite the master and burst bits.
+            // Only the low six bits of the device type high byte fit beside the master and burst
+            // bits, so a type above 0x3FFF loses its top two bits.
             _address[0] = (byte)(masterAddress.ByteValue() << MasterAddressShift
                 | ((burstMode) ? (1 << BurstModeShift) : 0)
-                | dType[0]
+                | (dType[0] & DeviceTypeMask)
             );
             _address[1] = dType[1];
             System.Array.Copy(dIdent,0,_address,2,3);

@@ -1,5 +1,6 @@
 using System;
 using System.CodeDom.Compiler;
+using AlsaVel.Protocol.Hart.Hart_Tables;
 
 namespace AlsaVel.Protocol.Hart
 {

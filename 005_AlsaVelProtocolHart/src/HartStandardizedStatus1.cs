@@ -1,5 +1,6 @@
 using System.CodeDom.Compiler;
 using System.Linq;
+using AlsaVel.Protocol.Hart.Hart_Tables;
 
 namespace AlsaVel.Protocol.Hart
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using AlsaVel.Network;
-using AlsaVel.Network.Conversions;
 using AlsaVel.Protocol.Hart.Hart_Tables;
 using AlsaVel.Utils;
 
@@ -44,8 +43,90 @@ namespace AlsaVel.Protocol.Hart.Hart_Commands
         /// require the unique address.
         /// </summary>
         protected HartBaseCommand(ExpandedCommand expandedCommand)
-            : this(Command.ExpandedCommand, expandedCommand, false)
+            : this(Command.CommandNumberExpansionFlag, expandedCommand, false)
         {
+        }
+
+        /// <summary>
+        /// Tries after the first; the code does not give the number.
+        /// </summary>
+        private const int MaximumRetries = 3;
+
+        /// <summary>
+        /// Time a reply may take; the code does not give it.
+        /// </summary>
+        private const int MillisecondsTimeout = 1000;
+
+        /// <summary>
+        /// Sends the request to the device at hartDeviceAddress; the response comes from the
+        /// connection's EndExecute. A command that needs the unique address refuses a polling
+        /// address before anything is sent. A response code that is an error throws
+        /// GeneralHartException; no reply, a bad checksum or a communication error is tried again
+        /// MaximumRetries times and then throws HartMaximumRetriesExceededException.
+        /// </summary>
+        public IAsyncResult Execute(HartDelimiter hartDelimiter, HartDeviceAddress hartDeviceAddress, IConnection connection,
+            TR request, AsyncCallback callback, object state)
+        {
+            if (_uniqueAddressOnly && hartDeviceAddress is HartPollingDeviceAddress)
+                throw new GeneralHartException("Command " + Command + " needs the unique address of the device.");
+
+            RequestBytes = Serialize(request);
+            var data = BuildPdu(Command == Command.CommandNumberExpansionFlag ? GetExpansionCommandBytes() : null, RequestBytes);
+            var frame = BuildPdu(new[] { hartDelimiter.Delimiter }, hartDeviceAddress.Address,
+                new[] { Command.ByteValue(), (byte) data.Length }, data, new byte[1]);
+            frame[frame.Length - 1] = Checksum(frame, frame.Length - 1);
+            return connection.BeginExecute(() => Exchange(connection, frame), callback, state);
+        }
+
+        /// <summary>
+        /// Reply: delimiter, address, expansion bytes, command, byte count, response code, field
+        /// device status, the echoed expanded command number if there is one, data, checksum.
+        /// </summary>
+        private TS Exchange(IConnection connection, byte[] frame)
+        {
+            var name = Command == Command.CommandNumberExpansionFlag ? ExpandedCommand.ToString() : Command.ToString();
+            Exception lastError = null;
+            for (var tries = 0; tries <= MaximumRetries; tries++)
+            {
+                byte[] reply;
+                try
+                {
+                    reply = connection.ExecuteFrame(frame, MillisecondsTimeout);
+                }
+                catch (TimeoutException e)
+                {
+                    lastError = e;
+                    continue;
+                }
+                var delimiter = new HartDelimiter(reply[0]);
+                var index = 1 + (delimiter.AddressType == AddressType.UniqueAddress ? 5 : 1) + delimiter.ExpansionBytes + 1;
+                int count = reply[index++];
+                var responseCode = new HartResponseCode(reply[index]);
+                if (Checksum(reply, index + count) != reply[index + count])
+                    lastError = new GeneralHartException("The reply to " + name + " has a bad checksum.");
+                else if (responseCode.IsCommunicationError)
+                    lastError = new GeneralHartException("The device reports communication error 0x" + responseCode.ByteValue().ToString("X2") + " for " + name + ".");
+                else if (responseCode.ResponseCode.IsError())
+                    throw new GeneralHartException("The device answers " + name + " with response code " + responseCode.ByteValue() + ".");
+                else
+                {
+                    var skip = Command == Command.CommandNumberExpansionFlag ? 4 : 2;
+                    var response = Deserialize(reply, index + skip, count - skip);
+                    response.HartResponseCode = responseCode;
+                    response.HartFieldDeviceStatus = new HartFieldDeviceStatus(reply[index + 1]);
+                    return response;
+                }
+                Logger.Debug(lastError.Message);
+            }
+            throw new HartMaximumRetriesExceededException("No valid reply to " + name + " after " + (MaximumRetries + 1) + " tries.", lastError);
+        }
+
+        /// <summary>
+        /// XOR of the first length bytes of frame.
+        /// </summary>
+        private static byte Checksum(byte[] frame, int length)
+        {
+            return frame.Take(length).Aggregate((byte) 0, (x, b) => (byte) (x ^ b));
         }
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace AlsaVel.Protocol.Hart.Hart_Commands
         // Bonded from byte _clockInformation
         //Bit0 0=Volatile
         //Bit1 0= Init
-        [DataField(8)]
+        [DataField(9)]
         private byte _clockInformation;
     }
 

@@ -101,7 +101,7 @@ namespace AlsaVel.Protocol.Hart.Hart_Commands
         {
             // Always built as the primary master with the burst flag false, using the reply's type
             // and identifier.
-            get { return new HartUniqueDeviceAddress(MasterAddress.Primary, false, DeviceType, DeviceIdentifier); }
+            get { return new HartUniqueDeviceAddress(MasterAddress.PrimaryMaster, false, DeviceType, DeviceIdentifier); }
         }
 
         public HartExtendedDeviceStatus HartExtendedDeviceStatus

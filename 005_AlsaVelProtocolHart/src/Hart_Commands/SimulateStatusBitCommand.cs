@@ -8,6 +8,6 @@ namespace AlsaVel.Protocol.Hart.Hart_Commands
         /// An expanded command, so it never requires the unique address.
         /// </summary>
         public SimulateStatusBitCommand()
-            : base(ExpandedCommand.SimulateStatusBit) { }
+            : base(ExpandedCommand.SimulateStatusBitCommand) { }
     }
 }
