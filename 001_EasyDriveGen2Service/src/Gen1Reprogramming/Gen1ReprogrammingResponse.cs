@@ -11,7 +11,7 @@ namespace EasyDrive.Gen2Service.Gen1Reprogramming
             Success = success;
             // A byte that is not a defined code maps to UnknownResponseErrorCode. Payload stays 0
             // in this constructor.
-            ErrorCode = (System.Enum.IsDefined(typeof(Gen1ReprogrammingErrorCode), errorCodeByte))
+            ErrorCode = (System.Enum.IsDefined(typeof(Gen1ReprogrammingErrorCode), (ushort)errorCodeByte))
                         ? (Gen1ReprogrammingErrorCode) errorCodeByte
                         : Gen1ReprogrammingErrorCode.UnknownResponseErrorCode;
         }

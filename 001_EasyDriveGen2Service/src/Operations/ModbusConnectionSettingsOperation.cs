@@ -2,7 +2,7 @@ using EasyDrive.Gen2Service.Utils;
 using EasyDrive.Modbus;
 using AlsaVel.Protocol.Modbus;
 using System;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.IO.Ports;
 using AlsaVel.Network;
 

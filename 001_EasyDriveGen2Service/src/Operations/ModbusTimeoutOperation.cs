@@ -1,4 +1,3 @@
-using EasyDrive.Gen2Service.Logging;
 using EasyDrive.Gen2Service.Utils;
 using AlsaVel.Network;
 

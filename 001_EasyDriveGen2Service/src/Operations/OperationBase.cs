@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using EasyDrive.Gen2Service.NonCyclic;
 using EasyDrive.Gen2Service.Services;
 using EasyDrive.LicenseDongle;
 using EasyDrive.Modbus;

@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using EasyDrive.Gen2Service.Logging;
 using EasyDrive.Gen2Service.Services;
 using EasyDrive.Gen2Service.Utils;
 using EasyDrive.Modbus;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using EasyDrive.Gen2Service.Utils;
-using EasyDrive.Gen2Service.Utils.Json;
 using AlsaVel.Network;
 using AlsaVel.Protocol.Modbus;
 

@@ -1,6 +1,5 @@
 using System.Linq;
 using EasyDrive.Gen2Service.Utils;
-using EasyDrive.Gen2Service.Utils.Json;
 using AlsaVel.Network;
 using AlsaVel.Protocol.Modbus;
 

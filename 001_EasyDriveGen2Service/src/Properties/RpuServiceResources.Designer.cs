@@ -99,6 +99,12 @@ namespace EasyDrive.Gen2Service.Properties {
             }
         }
         
+        internal static string RpuConfigViewModel_RpuConfigViewModel__s {
+            get {
+                return ResourceManager.GetString("RpuConfigViewModel_RpuConfigViewModel__s", resourceCulture);
+            }
+        }
+        
         internal static string RpuConnectService_ConfirmKnownDevice_Cannot_connect_to_incompatible_Modbus_device__This_application_only_supports_Fisher_easy_Drive_Electric_Actuators_ {
             get {
                 return ResourceManager.GetString("RpuConnectService_ConfirmKnownDevice_Cannot_connect_to_incompatible_Modbus_device__This_application_only_supports_Fisher_easy_Drive_Electric_Actuators_", resourceCulture);

@@ -39,21 +39,20 @@ namespace EasyDrive.Gen2Service.Reprogramming
     }
 
     /// <summary>
-    /// For the RPU, EnterBoot, EraseFlash and ExitBoot already return bool and are passed through.
-    /// Only SendImageChunk returns a response object.
+    /// The RPU methods reduce the response to WasSuccessful in the same way.
     /// </summary>
     public static bool RpuEnterBoot(this ModbusDataAccess value, IConnection connection)
     {
       var reprog = new RpuReprogrammingProtocolFunctions();
       var response = reprog.EnterBoot(connection, 1000);
-      return response;
+      return response.WasSuccessful;
     }
 
     public static bool RpuEraseFlash(this ModbusDataAccess value, IConnection connection)
     {
       var reprog = new RpuReprogrammingProtocolFunctions();
       var response = reprog.EraseFlash(connection, 1000);
-      return response;
+      return response.WasSuccessful;
     }
 
     public static bool RpuSendProgramChunk(this ModbusDataAccess value, FirmwareImageDataChunk chunk, IConnection connection)
@@ -67,7 +66,7 @@ namespace EasyDrive.Gen2Service.Reprogramming
     {
       var reprog = new RpuReprogrammingProtocolFunctions();
       var response = reprog.ExitBoot(connection, 1000);
-      return response;
+      return response.WasSuccessful;
     }
   }
 }

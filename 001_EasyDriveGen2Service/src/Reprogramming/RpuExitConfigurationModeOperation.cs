@@ -2,7 +2,6 @@ using EasyDrive.Gen2Service.Operations;
 using EasyDrive.Gen2Service.Modes;
 using AlsaVel.Network;
 using EasyDrive.Gen2Service.Utils;
-using EasyDrive.Gen2Service.Operations.Reprogramming;
 
 namespace EasyDrive.Gen2Service.Reprogramming
 {

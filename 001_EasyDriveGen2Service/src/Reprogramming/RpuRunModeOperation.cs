@@ -1,7 +1,6 @@
 using EasyDrive.Gen2Service.Operations;
 using AlsaVel.Network;
 using EasyDrive.Gen2Service.Utils;
-using EasyDrive.Gen2Service.Operations.Reprogramming;
 
 namespace EasyDrive.Gen2Service.Reprogramming
 {

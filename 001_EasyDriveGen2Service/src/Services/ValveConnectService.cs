@@ -12,7 +12,7 @@ using EasyDrive.Gen2Service.ViewModels;
 using EasyDrive.Modbus;
 using AlsaVel.Network;
 using AlsaVel.Utils.Wpf;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace EasyDrive.Gen2Service.Services
 {
@@ -194,7 +194,7 @@ namespace EasyDrive.Gen2Service.Services
             _readProductTypeOp = operationFactory.GetOperation<ReadProductTypeOperation, decimal>();
             _readRunModeOp = operationFactory.GetOperation<RunModeOperation, RunMode>();
             _readAddressFromBroadcastOp = operationFactory.GetOperation<ReadAddressFromBroadcastOperation, decimal>();
-            _readGen1TestAddress = operationFactory.GetOperation<ReadGen1TestRegister, decimal>();
+            _readGen1TestAddress = operationFactory.GetOperation<ReadTestRegisterOperation, decimal>();
 
             _readRpuAddressOp = rpuOperationFactory.GetOperation<ReadRpuAddressOperation, decimal>();
             _readRpuProductTypeOp = rpuOperationFactory.GetOperation<ReadRpuProductTypeOperation, decimal>();

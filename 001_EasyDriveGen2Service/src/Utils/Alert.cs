@@ -1,5 +1,4 @@
 using EasyDrive.Gen2Service.Properties;
-using EasyDrive.Gen2Service.Gen2;
 using System.Collections.Generic;
 
 namespace EasyDrive.Gen2Service.Utils

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Velledex.EasyDrive.Gen2Service.Utils.Alerting;
 
 namespace EasyDrive.Gen2Service.Utils
 {

@@ -1,13 +1,13 @@
 using System;
 using System.Windows.Input;
 
-namespace EasyDrive.Gen2Service.Utils
+namespace AlsaVel.Utils.Wpf
 {
     /// <summary>
     /// Command whose enabled state is switched from code; CanExecute returns that stored flag and
     /// ignores the parameter.
     /// </summary>
-    public class gDelegateCommand : ICommand
+    public class DelegateCommand : ICommand
     {
         private readonly Action<object> _action;
 
@@ -15,7 +15,7 @@ namespace EasyDrive.Gen2Service.Utils
         /// Wraps a parameterless action so both constructors share one delegate; any command
         /// parameter is discarded.
         /// </summary>
-        public gDelegateCommand(Action actionWithoutParameter)
+        public DelegateCommand(Action actionWithoutParameter)
         {
             Action<object> actionWithOptionalParameter = unusedParameter => actionWithoutParameter();
             _action = actionWithOptionalParameter;
@@ -27,7 +27,7 @@ namespace EasyDrive.Gen2Service.Utils
         /// <summary>
         /// Leaves _canExecute at its initializer, so a new command starts enabled.
         /// </summary>
-        public gDelegateCommand(Action<object> action)
+        public DelegateCommand(Action<object> action)
         {
             _action = action;
         }

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using EasyDrive.Gen2Service.Services;
-using EasyDrive.Gen2Service.Utility;
 using AlsaVel.Utils.Wpf;
 
 namespace EasyDrive.Gen2Service.ViewModels

@@ -93,7 +93,7 @@ namespace EasyDrive.Gen2Service.ViewModels
         [field: NonSerialized()]
 		public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
-		public virtual void OnPropertyChanged(string propertyName)
+		public virtual void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
 		{
 			System.ComponentModel.PropertyChangedEventHandler handler = PropertyChanged;
 			if (handler != null)

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.IO.Ports;
 using EasyDrive.Gen2Service.Services;
 using AlsaVel.Network;
-using EasyDrive.Gen2Service.Utility;
-using Gen2Service.strings;
 
 
 namespace EasyDrive.Gen2Service.ViewModels

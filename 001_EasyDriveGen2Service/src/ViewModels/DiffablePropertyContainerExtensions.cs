@@ -1,4 +1,3 @@
-using EasyDrive.Gen2Service.Common;
 using EasyDrive.Gen2Service.ViewModels;
 using System;
 using System.Collections.Concurrent;

@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using EasyDrive.Gen2Service.Dialogs;
 using EasyDrive.Gen2Service.Services;
 using EasyDrive.Gen2Service.Properties;
 using AlsaVel.Utils.Wpf;

@@ -142,6 +142,11 @@ namespace EasyDrive.Gen2Service.ViewModels
             IValveConnectService valveConnectService)
         {
             _preferencesViewModel = preferencesViewModel;
+            // The key matches the LossDetect property name.
+            _propertyDisplayNamesDictionary = new Dictionary<string, DisplayNameAndToolTip>
+            {
+                    {"LossDetect", new DisplayNameAndToolTip(RpuServiceResources.RpuConfigViewModel_RpuConfigViewModel_LossDetect + ", " + RpuServiceResources.RpuConfigViewModel_RpuConfigViewModel__s, ToolTips.NotificationsView)},
+            };
 
             // Must come before the LossDetect call below, since nothing else in this class assigns
             // LossDetect.
@@ -161,12 +166,6 @@ namespace EasyDrive.Gen2Service.ViewModels
             // Any change notification from the service re-reads DOStatus, whatever the property
             // name. The RpuStatusValue setter drops repeats.
             monitoringDataService.PropertyChanged += (sender, args) => ProcessDoStatusChange(monitoringDataService.MonitoringData.DOStatus);
-
-            // The key matches the LossDetect property name.
-            _propertyDisplayNamesDictionary = new Dictionary<string, DisplayNameAndToolTip>
-            {
-                    {"LossDetect", new DisplayNameAndToolTip(RpuServiceResources.RpuConfigViewModel_RpuConfigViewModel_LossDetect + ", " + RpuServiceResources.RpuConfigViewModel_RpuConfigViewModel__s, ToolTips.NotificationsView)},
-            };
         }
 
         #region Private Methods

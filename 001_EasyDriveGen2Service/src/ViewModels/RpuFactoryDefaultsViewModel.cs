@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using EasyDrive.Gen2Service.Properties;
 using EasyDrive.Gen2Service.Services;
 using EasyDrive.Gen2Service.Utils;
-using EasyDrive.Gen2Service.Views;
 using AlsaVel.Utils.Wpf;
 
 namespace EasyDrive.Gen2Service.ViewModels

@@ -1,7 +1,7 @@
 using EasyDrive.Gen2Service.Licensing.ViewModels;
 using EasyDrive.Gen2Service.Services;
 using EasyDrive.Gen2Service.ViewModels;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace EasyDrive.Gen2Service.Licensing.Services
 {

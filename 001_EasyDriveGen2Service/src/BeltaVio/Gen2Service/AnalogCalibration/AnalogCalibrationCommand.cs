@@ -1,4 +1,4 @@
-namespace BeltaVio.Gen2Service.AnalogCalibration
+namespace EasyDrive.Gen2Service.AnalogCalibration
 {
     /// <summary>
     /// CalibrateCommand reuses these numbers by cast, so renumbering a member here changes the

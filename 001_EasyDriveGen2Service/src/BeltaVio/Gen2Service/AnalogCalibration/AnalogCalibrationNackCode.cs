@@ -1,4 +1,4 @@
-namespace BeltaVio.Gen2Service.AnalogCalibration
+namespace EasyDrive.Gen2Service.AnalogCalibration
 {
     /// <summary>
     /// (Mirror of AnalogCalibrationManager.NackCode found in AnalogCalibration\Source\AnalogCalibration.c)

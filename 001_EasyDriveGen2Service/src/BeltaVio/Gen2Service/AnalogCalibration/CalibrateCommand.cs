@@ -1,4 +1,4 @@
-namespace BeltaVio.Gen2Service.AnalogCalibration
+namespace EasyDrive.Gen2Service.AnalogCalibration
 {
     /// <summary>
     /// Calibration Command values for 4-20mA calibration. 

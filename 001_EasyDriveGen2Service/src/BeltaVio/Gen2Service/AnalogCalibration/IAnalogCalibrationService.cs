@@ -1,4 +1,4 @@
-namespace BeltaVio.Gen2Service.AnalogCalibration
+namespace EasyDrive.Gen2Service.AnalogCalibration
 {
     // Command 124: Set 4-20mA Calibration Values
 

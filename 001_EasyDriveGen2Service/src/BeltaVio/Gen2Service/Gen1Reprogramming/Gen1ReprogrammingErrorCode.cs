@@ -1,4 +1,4 @@
-namespace BeltaVio.Gen2Service.Gen1Reprogramming
+namespace EasyDrive.Gen2Service.Gen1Reprogramming
 {
     /// <summary>
     /// Gen1ReprogrammingErrorCode values, link / mirror from Gen1 /ReprogramCCG840MB/Includes/Reprogramming.h
@@ -11,6 +11,8 @@ namespace BeltaVio.Gen2Service.Gen1Reprogramming
         /// Link / mirror of Gen1 (since these values are not otherwise defined in the headers anywhere...)
         /// </summary>
         NoError = 0,
+
+        None = NoError,
 
         /// <summary>
         /// An error has occurred while reprogramming the application
@@ -83,5 +85,12 @@ namespace BeltaVio.Gen2Service.Gen1Reprogramming
         /// (should never get this since Gen1 has no such definition!)
         /// </summary>
         Unknown = 0xFF,
+
+        UnknownResponseErrorCode = Unknown,
+
+        /// <summary>
+        /// No valid reply, so the device gave no code. Above any byte, so no device code can match it.
+        /// </summary>
+        Unspecified,
     }
 }

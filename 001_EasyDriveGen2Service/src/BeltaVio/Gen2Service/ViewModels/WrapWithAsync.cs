@@ -1,4 +1,4 @@
-namespace BeltaVio.Gen2Service.ViewModels
+namespace EasyDrive.Gen2Service.ViewModels
 {
     using System;
     using System.Threading.Tasks;

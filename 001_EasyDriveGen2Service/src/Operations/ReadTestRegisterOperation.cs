@@ -2,12 +2,12 @@ using EasyDrive.Gen2Service.Utils;
 
 namespace EasyDrive.Gen2Service.Operations
 {
-	public class ReadGen1TestRegister : UInt16Operation
+	public class ReadTestRegisterOperation : UInt16Operation
 	{
         /// <summary>
         /// Uses a fixed index with scale 1 and ignores regDefs, so the same index is read whichever
         /// generation is passed.
         /// </summary>
-        public ReadGen1TestRegister(IRegisterDefinitions regDefs) : base(9, 1) { }
+        public ReadTestRegisterOperation(IRegisterDefinitions regDefs) : base(9, 1) { }
 	}
 }
