@@ -12,7 +12,7 @@ namespace ValveStandIn
     /// Modbus RTU slave on a pseudo-terminal. Registers are keyed by the program's numbering: the
     /// register the program calls 40001 goes on the wire as address 40000. A register exists once set.
     /// </summary>
-    public class Valve : IDisposable
+    public partial class Valve : IDisposable
     {
         private const byte IllegalFunction = 1;
         private const byte IllegalDataAddress = 2;
@@ -24,7 +24,22 @@ namespace ValveStandIn
         private const int FrameGapMilliseconds = 5;
         private const int MaxFrameLength = 512;
 
-        private readonly Dictionary<int, ushort> _registers = new Dictionary<int, ushort>();
+        /// <summary>
+        /// Address the controller also answers, as when its own address is not known.
+        /// </summary>
+        public const byte ControllerBroadcastAddress = 254;
+
+        /// <summary>
+        /// Address the RPU also answers, as when its own address is not known.
+        /// </summary>
+        public const byte RpuBroadcastAddress = 252;
+
+        private readonly Dictionary<int, ushort> _controllerRegisters = new Dictionary<int, ushort>();
+        private readonly Dictionary<int, ushort> _rpuRegisters = new Dictionary<int, ushort>();
+        /// <summary>
+        /// Registers of the unit the request being answered is for (the controller or the RPU).
+        /// </summary>
+        private Dictionary<int, ushort> _registers;
         /// <summary>
         /// Request handlers by function code; each takes the request from the function code on and
         /// returns the reply from the function code on.
@@ -45,6 +60,12 @@ namespace ValveStandIn
             SlaveAddress = slaveAddress;
             _functions[0x03] = ReadHoldingRegisters;
             _functions[0x10] = WriteMultipleRegisters;
+            _registers = _controllerRegisters;
+            AddRegisterMaps();
+            AddModeFunctions();
+            AddCalibrationFunctions();
+            AddBootFunctions();
+            AddLicensingFunctions();
 
             _master = posix_openpt(O_RDWR | O_NOCTTY);
             if (_master < 0)
@@ -87,6 +108,19 @@ namespace ValveStandIn
         public byte SlaveAddress { get; set; }
 
         /// <summary>
+        /// The RPU's address; 0 means no RPU is on the line.
+        /// </summary>
+        public byte RpuAddress { get; set; }
+
+        /// <summary>
+        /// True while the request being answered is for the RPU.
+        /// </summary>
+        private bool ForRpu
+        {
+            get { return _registers == _rpuRegisters; }
+        }
+
+        /// <summary>
         /// When set, each register's two value bytes go low byte first, in replies and in write
         /// requests. Addresses, counts and the CRC keep the standard order.
         /// </summary>
@@ -98,25 +132,55 @@ namespace ValveStandIn
         public bool BadCrc { get; set; }
 
         /// <summary>
-        /// A register by the program's numbering; reading one never set throws KeyNotFoundException.
+        /// A controller register by the program's numbering; reading one never set throws
+        /// KeyNotFoundException.
         /// </summary>
         public ushort this[int register]
         {
             get
             {
-                lock (_registers)
+                lock (_controllerRegisters)
                 {
-                    return _registers[register];
+                    return _controllerRegisters[register];
                 }
             }
             set
             {
-                lock (_registers)
+                lock (_controllerRegisters)
                 {
-                    _registers[register] = value;
+                    _controllerRegisters[register] = value;
                 }
             }
         }
+
+        /// <summary>
+        /// An RPU register by the program's numbering.
+        /// </summary>
+        public ushort Rpu(int register)
+        {
+            lock (_rpuRegisters)
+            {
+                return _rpuRegisters[register];
+            }
+        }
+
+        public void SetRpu(int register, ushort value)
+        {
+            lock (_rpuRegisters)
+            {
+                _rpuRegisters[register] = value;
+            }
+        }
+
+        // The registers the controller and the RPU have, and what they do when written.
+        partial void AddRegisterMaps();
+        partial void RegistersWritten(int first, int quantity);
+
+        // Each part of the device adds its custom function codes to _functions.
+        partial void AddModeFunctions();
+        partial void AddCalibrationFunctions();
+        partial void AddBootFunctions();
+        partial void AddLicensingFunctions();
 
         public void Dispose()
         {
@@ -206,11 +270,27 @@ namespace ValveStandIn
         }
 
         /// <summary>
-        /// A request to another address or with a bad CRC gets no reply.
+        /// A request to another address or with a bad CRC gets no reply. The controller answers
+        /// its own address and 254, the RPU its own and 252, each with its own address.
         /// </summary>
         private void Answer(byte[] frame)
         {
-            if (frame.Length < 4 || frame[0] != SlaveAddress)
+            if (frame.Length < 4)
+            {
+                return;
+            }
+            byte address;
+            if (frame[0] == SlaveAddress || frame[0] == ControllerBroadcastAddress)
+            {
+                address = SlaveAddress;
+                _registers = _controllerRegisters;
+            }
+            else if (RpuAddress != 0 && (frame[0] == RpuAddress || frame[0] == RpuBroadcastAddress))
+            {
+                address = RpuAddress;
+                _registers = _rpuRegisters;
+            }
+            else
             {
                 return;
             }
@@ -228,7 +308,7 @@ namespace ValveStandIn
                 : ExceptionReply(request[0], IllegalFunction);
 
             var answer = new byte[reply.Length + 3];
-            answer[0] = SlaveAddress;
+            answer[0] = address;
             reply.CopyTo(answer, 1);
             crc = Crc16(answer, answer.Length - 2);
             if (BadCrc)
@@ -309,6 +389,7 @@ namespace ValveStandIn
                 {
                     _registers[first + i] = GetValue(request, 6 + 2 * i);
                 }
+                RegistersWritten(first, quantity);
             }
             var reply = new byte[5];
             Array.Copy(request, reply, 5);
