@@ -48,8 +48,8 @@ namespace EasyDrive.Tests
                 line.Valve[40010] = 1;
                 using (var connection = line.ConnectionService.OpenRs485SerialConnection())
                 {
-                    Assert.Equal(ModbusExceptionCode.IllegalDataAddress, line.DataAccess.ReadRegister(connection, 40020, 1, 1000).ModbusExceptionCode);
-                    Assert.Equal(ModbusExceptionCode.IllegalDataAddress, line.DataAccess.WriteRegister(connection, 40020, 1, 1000).ModbusExceptionCode);
+                    Assert.Equal(ModbusExceptionCode.IllegalDataAddress, line.DataAccess.ReadRegister(connection, 40200, 1, 1000).ModbusExceptionCode);
+                    Assert.Equal(ModbusExceptionCode.IllegalDataAddress, line.DataAccess.WriteRegister(connection, 40200, 1, 1000).ModbusExceptionCode);
 
                     line.Valve.BadCrc = true;
                     var badCrc = line.DataAccess.ReadRegister(connection, 40010, 1, 500);

@@ -50,6 +50,9 @@ namespace ValveStandIn
         private readonly Thread _thread;
         private volatile bool _stopping;
         private bool _disposed;
+        private byte _slaveAddress;
+        private byte _rpuAddress;
+        private bool _littleEndian;
 
         public Valve() : this(1)
         {
@@ -105,12 +108,28 @@ namespace ValveStandIn
         /// </summary>
         public string PortName { get; private set; }
 
-        public byte SlaveAddress { get; set; }
+        public byte SlaveAddress
+        {
+            get { return _slaveAddress; }
+            set
+            {
+                _slaveAddress = value;
+                UnitSettingsChanged();
+            }
+        }
 
         /// <summary>
         /// The RPU's address; 0 means no RPU is on the line.
         /// </summary>
-        public byte RpuAddress { get; set; }
+        public byte RpuAddress
+        {
+            get { return _rpuAddress; }
+            set
+            {
+                _rpuAddress = value;
+                UnitSettingsChanged();
+            }
+        }
 
         /// <summary>
         /// True while the request being answered is for the RPU.
@@ -124,7 +143,15 @@ namespace ValveStandIn
         /// When set, each register's two value bytes go low byte first, in replies and in write
         /// requests. Addresses, counts and the CRC keep the standard order.
         /// </summary>
-        public bool LittleEndian { get; set; }
+        public bool LittleEndian
+        {
+            get { return _littleEndian; }
+            set
+            {
+                _littleEndian = value;
+                UnitSettingsChanged();
+            }
+        }
 
         /// <summary>
         /// Test use: when set, every reply carries a wrong CRC.
@@ -175,6 +202,9 @@ namespace ValveStandIn
         // The registers the controller and the RPU have, and what they do when written.
         partial void AddRegisterMaps();
         partial void RegistersWritten(int first, int quantity);
+        // The registers that show the address and byte order follow SlaveAddress, RpuAddress and
+        // LittleEndian.
+        partial void UnitSettingsChanged();
 
         // Each part of the device adds its custom function codes to _functions.
         partial void AddModeFunctions();

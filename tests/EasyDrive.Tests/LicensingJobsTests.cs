@@ -1,0 +1,75 @@
+using System;
+using System.Linq;
+using EasyDrive.Gen2Service.Licensing.Operations;
+using EasyDrive.Gen2Service.Licensing.Services;
+using EasyDrive.LicenseDongle;
+using Xunit;
+
+namespace EasyDrive.Tests
+{
+    public class LicensingJobsTests
+    {
+        private static byte[] Record(string application, uint expirationCode)
+        {
+            var record = EasyDriveLicense.CreateHardwareLicense(application, 7, "Vendor", 1, 1, 1234, 0).ToBinaryBlob();
+            BitConverter.GetBytes(expirationCode).CopyTo(record, 36);
+            return record;
+        }
+
+        private static TransferLicenseOperation Release(ValveLine line, byte index, ushort id)
+        {
+            var operation = (TransferLicenseOperation) line.Operations.GetOperation<TransferLicenseOperation, EasyDriveLicense>();
+            operation.LicenseIndex = index;
+            operation.LicenseId = id;
+            return operation;
+        }
+
+        [Fact]
+        public void LicencesAreViewedWithTheirExpiryInstalledAndReleasedAndSoftwareKeysRefused()
+        {
+            using (var line = new ValveLine(new ValveStandIn.Valve()))
+            {
+                var service = new LicensingService(line.Operations, new NumberGenerator(), null, line.UserMessageService);
+                EasyDriveLicense[] licenses;
+                Assert.True(service.TryViewLicenses(out licenses, 3000));
+                Assert.Empty(licenses);
+
+                line.Valve.PutLicense(Record("Positioning", 1440));
+                Assert.True(Release(line, 0, 0).ExecuteWrite(new EasyDriveLicense(Record("Monitoring", 0), 0), 3000));
+                Assert.True(service.TryViewLicenses(out licenses, 3000));
+                Assert.Equal(new[] { "Positioning", "Monitoring" }, licenses.Select(license => license.ApplicationName));
+                Assert.Equal(new[] { 1440u, uint.MaxValue }, licenses.Select(license => license.MinutesRemaining));
+                Assert.True(service.PositioningEnabled);
+
+                EasyDriveLicense released;
+                Assert.True(Release(line, 0, 0x1234).ExecuteRead(out released, 3000));
+                Assert.Equal("Positioning", released.ApplicationName);
+                Assert.True(service.TryViewLicenses(out licenses, 3000));
+                Assert.Equal("Monitoring", Assert.Single(licenses).ApplicationName);
+                Assert.False(service.PositioningEnabled);
+
+                Assert.False(service.SendSoftwareKey("0AFF"));
+            }
+        }
+
+        [Fact]
+        public void TheValveRefusesAnEmptySlotARepeatedReleaseIdAndAFifthLicence()
+        {
+            using (var line = new ValveLine(new ValveStandIn.Valve()))
+            {
+                line.Valve.PutLicense(Record("Positioning", 0));
+                line.Valve.PutLicense(Record("Monitoring", 0));
+                EasyDriveLicense released;
+                Assert.False(Release(line, 2, 1).ExecuteRead(out released, 3000));
+                Assert.True(Release(line, 0, 1).ExecuteRead(out released, 3000));
+                Assert.False(Release(line, 0, 1).ExecuteRead(out released, 3000));
+                Assert.Null(released);
+
+                line.Valve.PutLicense(Record("Positioning", 0));
+                line.Valve.PutLicense(Record("Positioning", 0));
+                line.Valve.PutLicense(Record("Positioning", 0));
+                Assert.False(Release(line, 0, 0).ExecuteWrite(new EasyDriveLicense(Record("Monitoring", 0), 0), 3000));
+            }
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using EasyDrive.Gen2ModeService;
+using EasyDrive.Gen2Service.Reprogramming;
+using Xunit;
+
+namespace EasyDrive.Tests
+{
+    /// <summary>
+    /// Configuration and manufacturing mode. The key is the one RpuUpdateFirmwareViewModel's
+    /// EnterConfigMode makes its digest with (16 zero bytes); that view model touches WPF types, so
+    /// the test runs its operations in its order.
+    /// </summary>
+    public class ModeJobsTests
+    {
+        static readonly byte[] Key = new byte[16];
+
+        [Fact]
+        public void RpuEntersConfigurationModeWithTheDigestOfItsNumberAndLeavesIt()
+        {
+            using (var line = new ValveLine(new ValveStandIn.Valve { RpuAddress = 5 }))
+            {
+                line.Connect(5);
+                var ops = line.RpuOperations;
+                uint number;
+                Assert.True(ops.GetOperation<RpuGetNumberOperation, uint>().ExecuteRead(out number, 9000));
+                Assert.True(ops.GetOperation<RpuEnterConfigurationModeOperation, byte[]>().ExecuteWrite(ModeService.GetDigest(number, Key), 9000));
+                Assert.True(ops.GetOperation<RpuExitConfigurationModeOperation, object>().ExecuteWrite(null, 9000));
+            }
+        }
+
+        [Fact]
+        public void ValveRefusesAStaleNumberAWrongKeyAndAnExitOutsideTheMode()
+        {
+            using (var line = new ValveLine(new ValveStandIn.Valve()))
+            {
+                var ops = line.Operations;
+                var getNumber = ops.GetOperation<GetNumberOperation, uint>();
+                var enter = ops.GetOperation<EnterManufacturingModeOperation, byte[]>();
+                var exit = ops.GetOperation<ExitManufacturingModeOperation, object>();
+                uint stale, number;
+
+                Assert.True(getNumber.ExecuteRead(out stale, 1000));
+                Assert.True(getNumber.ExecuteRead(out number, 1000));
+                Assert.NotEqual(stale, number);
+                Assert.False(enter.ExecuteWrite(ModeService.GetDigest(stale, Key), 1000));
+                Assert.True(getNumber.ExecuteRead(out number, 1000));
+                Assert.False(enter.ExecuteWrite(ModeService.GetDigest(number, new byte[] { 1 }), 1000));
+                Assert.False(exit.ExecuteWrite(null, 1000));
+
+                Assert.True(getNumber.ExecuteRead(out number, 1000));
+                Assert.True(enter.ExecuteWrite(ModeService.GetDigest(number, Key), 1000));
+                Assert.False(ops.GetOperation<ExitConfigurationModeOperation, object>().ExecuteWrite(null, 1000));
+                Assert.True(exit.ExecuteWrite(null, 1000));
+            }
+        }
+    }
+}
