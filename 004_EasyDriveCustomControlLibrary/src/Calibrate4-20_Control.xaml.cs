@@ -8,6 +8,12 @@ namespace EasyDriveCustomControlLibrary
         public Calibrate4_20_Control()
         {
             InitializeComponent();
+            // Wired here rather than in the XAML: the markup compiler leaves the events of this
+            // assembly's own control types out of the generated code.
+            CloseBox.Loaded += TextBox_OnLoaded;
+            CloseBox.IsVisibleChanged += TextBox_OnIsVisibleChanged;
+            OpenBox.Loaded += TextBox_OnLoaded;
+            OpenBox.IsVisibleChanged += TextBox_OnIsVisibleChanged;
         }
 
         private void Calibrate4_20_Control_OnIsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)

@@ -11,16 +11,17 @@ namespace EasyDriveCustomControlLibrary
     {
         /// <summary>
         /// The defaults of 25 and 50 already respect the 0.1 gap, so coercion leaves them
-        /// unchanged.
+        /// unchanged. A change of either value coerces the other again from its requested value,
+        /// so bound values arriving in either order end up as requested.
         /// </summary>
         public static readonly DependencyProperty LowerValueProperty =
             DependencyProperty.Register("LowerValue", typeof (double), typeof (TwoBallSlider),
-                new UIPropertyMetadata(25.0, null, LowerValueEnforceMaximum));
+                new UIPropertyMetadata(25.0, (target, e) => ((TwoBallSlider) target).CoerceValue(UpperValueProperty), LowerValueEnforceMaximum));
 
 
         public static readonly DependencyProperty UpperValueProperty =
             DependencyProperty.Register("UpperValue", typeof (double), typeof (TwoBallSlider),
-                new UIPropertyMetadata(50.0, null, UpperValueEnforceMinimum));
+                new UIPropertyMetadata(50.0, (target, e) => ((TwoBallSlider) target).CoerceValue(LowerValueProperty), UpperValueEnforceMinimum));
 
         public static readonly DependencyProperty UpperUseAlternateColorProperty =
             DependencyProperty.Register("UpperUseAlternateColor", typeof (bool), typeof (TwoBallSlider));

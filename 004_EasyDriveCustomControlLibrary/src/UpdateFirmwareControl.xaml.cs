@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
+using Microsoft.Win32;
 
 namespace EasyDriveCustomControlLibrary
 {
@@ -24,6 +25,18 @@ namespace EasyDriveCustomControlLibrary
         {
             var handler = PropertyChanged;
             if (handler != null) handler(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// The picked file goes into the path box and on to the view model's FirmwareFilePath,
+        /// which loads the image.
+        /// </summary>
+        private void BrowseButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            var dialog = new OpenFileDialog { Title = "Select firmware image" };
+            if (dialog.ShowDialog() != true) return;
+            FirmwareFilePathBox.Text = dialog.FileName;
+            FirmwareFilePathBox.GetBindingExpression(TextBox.TextProperty).UpdateSource();
         }
     }
 }

@@ -19,7 +19,8 @@ namespace EasyDrive.App
     using EasyDriveCustomControlLibrary;
     using AlsaVel.Protocol.Modbus;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
+    using Unity.Lifetime;
 
     /// <summary>
     /// Interaction logic for App.xaml
@@ -49,12 +50,14 @@ namespace EasyDrive.App
             // Nearly every type is a container-wide singleton, so every resolve and every
             // injection share one instance. ReadTestRegisterOperation, EFMainTabPanel and
             // DashboardControlContainer_ConnectionSettings have no lifetime manager, so each
-            // resolve builds a new one.
+            // resolve builds a new one. An interface is mapped to its class's registration, so
+            // both resolve to the same instance.
             IUnityContainer unityContainer = new UnityContainer()
                 .RegisterType<DataInvalidator>(new ContainerControlledLifetimeManager())
                 .RegisterType<RpuDataInvalidator>(new ContainerControlledLifetimeManager())
                 .RegisterType<ModbusCommunicationViewModel>(new ContainerControlledLifetimeManager())
-                .RegisterType<IValveConfigurationViewModel, ValveConfigurationViewModel>(new ContainerControlledLifetimeManager())
+                .RegisterType<ValveConfigurationViewModel>(new ContainerControlledLifetimeManager())
+                .RegisterType<IValveConfigurationViewModel, ValveConfigurationViewModel>()
                 .RegisterType<CommandViewModel>(new ContainerControlledLifetimeManager())
                 .RegisterType<MonitoringDataViewModel>(new ContainerControlledLifetimeManager())
                 .RegisterType<RpuMonitoringDataViewModel>(new ContainerControlledLifetimeManager())
@@ -70,19 +73,26 @@ namespace EasyDrive.App
                 .RegisterType<UpdateFirmwareViewModel>(new ContainerControlledLifetimeManager())
                 .RegisterType<RpuUpdateFirmwareViewModel>(new ContainerControlledLifetimeManager())
                 .RegisterType<PreferencesViewModel>(new ContainerControlledLifetimeManager())
-                .RegisterType<IValveTypeViewModel, ValveTypeViewModel>(new ContainerControlledLifetimeManager())
+                .RegisterType<ValveTypeViewModel>(new ContainerControlledLifetimeManager())
+                .RegisterType<IValveTypeViewModel, ValveTypeViewModel>()
                 .RegisterType<DifferencesService>(new ContainerControlledLifetimeManager())
-                .RegisterType<IAlertsService, AlertsService>(new ContainerControlledLifetimeManager())
-                .RegisterType<IRpuAlertsService, RpuAlertsService>(new ContainerControlledLifetimeManager())
-                .RegisterType<IAnalogCalibrationService, AnalogCalibrationService>(new ContainerControlledLifetimeManager())
+                .RegisterType<AlertsService>(new ContainerControlledLifetimeManager())
+                .RegisterType<IAlertsService, AlertsService>()
+                .RegisterType<RpuAlertsService>(new ContainerControlledLifetimeManager())
+                .RegisterType<IRpuAlertsService, RpuAlertsService>()
+                .RegisterType<AnalogCalibrationService>(new ContainerControlledLifetimeManager())
+                .RegisterType<IAnalogCalibrationService, AnalogCalibrationService>()
                 .RegisterType<DeviceTagViewModel>(new ContainerControlledLifetimeManager())
                 .RegisterType<RpuDeviceTagViewModel>(new ContainerControlledLifetimeManager())
                 .RegisterType<UserMessageViewModel>(new ContainerControlledLifetimeManager())
                 .RegisterType<ClosingWithPendingChangesViewModel>(new ContainerControlledLifetimeManager())
                 .RegisterType<UserMessageService>(new ContainerControlledLifetimeManager())
-                .RegisterType<IMonitoringDataService, MonitoringDataService>(new ContainerControlledLifetimeManager())
-                .RegisterType<IRpuMonitoringDataService, RpuMonitoringDataService>(new ContainerControlledLifetimeManager())
-                .RegisterType<IGen1ReprogrammingService, Gen1ReprogrammingService>(new ContainerControlledLifetimeManager())
+                .RegisterType<MonitoringDataService>(new ContainerControlledLifetimeManager())
+                .RegisterType<IMonitoringDataService, MonitoringDataService>()
+                .RegisterType<RpuMonitoringDataService>(new ContainerControlledLifetimeManager())
+                .RegisterType<IRpuMonitoringDataService, RpuMonitoringDataService>()
+                .RegisterType<Gen1ReprogrammingService>(new ContainerControlledLifetimeManager())
+                .RegisterType<IGen1ReprogrammingService, Gen1ReprogrammingService>()
                 .RegisterType<ManufacturingDataService>(new ContainerControlledLifetimeManager())
                 .RegisterType<RpuManufacturingDataService>(new ContainerControlledLifetimeManager())
                 .RegisterType<PositionCommandService>(new ContainerControlledLifetimeManager())
@@ -96,7 +106,7 @@ namespace EasyDrive.App
                 .RegisterType<OperationFactory>(new ContainerControlledLifetimeManager())
                 .RegisterType<RpuOperationFactory>(new ContainerControlledLifetimeManager())
                 .RegisterType<MainWindow>(new ContainerControlledLifetimeManager())
-                .RegisterType<IValveConnectService, ValveConnectService>(new ContainerControlledLifetimeManager())
+                .RegisterType<IValveConnectService, ValveConnectService>()
                 .RegisterType<IClosable, Closable>(new ContainerControlledLifetimeManager())
                 .RegisterType<ValveConnectService>(new ContainerControlledLifetimeManager())
                 .RegisterType<DashboardControlContainer_ConnectionSettings>()

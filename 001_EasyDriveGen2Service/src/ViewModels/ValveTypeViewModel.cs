@@ -101,6 +101,7 @@ namespace EasyDrive.Gen2Service.ViewModels
                                                                                              {Operations.ValveType.Unknown, "---"},
                                                                                              {Operations.ValveType.D3, "D3"},
                                                                                              {Operations.ValveType.D4, "D4"},
+                                                                                             {Operations.ValveType.Rotary, Properties.Gen2ServiceResources.ValveTypeViewModel_ValveTypeDictionary_Rotary},
                                                                                              {Operations.ValveType.RotaryClockwise, "Rotary: CW"},
                                                                                              {
                                                                                                  Operations.ValveType.RotaryCounterClockwise

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using EasyDrive.Gen2Service.Util;
 
 namespace EasyDrive.App.Views
 {

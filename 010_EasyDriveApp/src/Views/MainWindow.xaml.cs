@@ -1,6 +1,6 @@
 using System.Windows;
 using EasyDriveCustomControlLibrary;
-using Microsoft.Practices.Unity;
+using Unity;
 using EasyDrive.Gen2Service.ViewModels;
 using EasyDrive.Gen2Service.Services;
 using EasyDrive.Gen2Service.Licensing.ViewModels;
