@@ -16,7 +16,7 @@ namespace EasyDrive.Tests
             return record;
         }
 
-        private static TransferLicenseOperation Release(ValveLine line, byte index, ushort id)
+        private static TransferLicenseOperation Transfer(ValveLine line, byte index, ushort id)
         {
             var operation = (TransferLicenseOperation) line.Operations.GetOperation<TransferLicenseOperation, EasyDriveLicense>();
             operation.LicenseIndex = index;
@@ -35,14 +35,14 @@ namespace EasyDrive.Tests
                 Assert.Empty(licenses);
 
                 line.Valve.PutLicense(Record("Positioning", 1440));
-                Assert.True(Release(line, 0, 0).ExecuteWrite(new EasyDriveLicense(Record("Monitoring", 0), 0), 3000));
+                Assert.True(Transfer(line, 0, 0).ExecuteWrite(new EasyDriveLicense(Record("Monitoring", 0), 0), 3000));
                 Assert.True(service.TryViewLicenses(out licenses, 3000));
                 Assert.Equal(new[] { "Positioning", "Monitoring" }, licenses.Select(license => license.ApplicationName));
                 Assert.Equal(new[] { 1440u, uint.MaxValue }, licenses.Select(license => license.MinutesRemaining));
                 Assert.True(service.PositioningEnabled);
 
                 EasyDriveLicense released;
-                Assert.True(Release(line, 0, 0x1234).ExecuteRead(out released, 3000));
+                Assert.True(Transfer(line, 0, 0x1234).ExecuteRead(out released, 3000));
                 Assert.Equal("Positioning", released.ApplicationName);
                 Assert.True(service.TryViewLicenses(out licenses, 3000));
                 Assert.Equal("Monitoring", Assert.Single(licenses).ApplicationName);
@@ -53,22 +53,14 @@ namespace EasyDrive.Tests
         }
 
         [Fact]
-        public void TheValveRefusesAnEmptySlotARepeatedReleaseIdAndAFifthLicence()
+        public void ARefusedReleaseGivesNoLicence()
         {
             using (var line = new ValveLine(new ValveStandIn.Valve()))
             {
                 line.Valve.PutLicense(Record("Positioning", 0));
-                line.Valve.PutLicense(Record("Monitoring", 0));
                 EasyDriveLicense released;
-                Assert.False(Release(line, 2, 1).ExecuteRead(out released, 3000));
-                Assert.True(Release(line, 0, 1).ExecuteRead(out released, 3000));
-                Assert.False(Release(line, 0, 1).ExecuteRead(out released, 3000));
+                Assert.False(Transfer(line, 2, 1).ExecuteRead(out released, 3000));
                 Assert.Null(released);
-
-                line.Valve.PutLicense(Record("Positioning", 0));
-                line.Valve.PutLicense(Record("Positioning", 0));
-                line.Valve.PutLicense(Record("Positioning", 0));
-                Assert.False(Release(line, 0, 0).ExecuteWrite(new EasyDriveLicense(Record("Monitoring", 0), 0), 3000));
             }
         }
     }

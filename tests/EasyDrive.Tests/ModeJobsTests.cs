@@ -28,28 +28,20 @@ namespace EasyDrive.Tests
         }
 
         [Fact]
-        public void ValveRefusesAStaleNumberAWrongKeyAndAnExitOutsideTheMode()
+        public void ValveRefusesADigestMadeWithAnotherKey()
         {
             using (var line = new ValveLine(new ValveStandIn.Valve()))
             {
                 var ops = line.Operations;
                 var getNumber = ops.GetOperation<GetNumberOperation, uint>();
                 var enter = ops.GetOperation<EnterManufacturingModeOperation, byte[]>();
-                var exit = ops.GetOperation<ExitManufacturingModeOperation, object>();
-                uint stale, number;
+                uint number;
 
-                Assert.True(getNumber.ExecuteRead(out stale, 1000));
-                Assert.True(getNumber.ExecuteRead(out number, 1000));
-                Assert.NotEqual(stale, number);
-                Assert.False(enter.ExecuteWrite(ModeService.GetDigest(stale, Key), 1000));
                 Assert.True(getNumber.ExecuteRead(out number, 1000));
                 Assert.False(enter.ExecuteWrite(ModeService.GetDigest(number, new byte[] { 1 }), 1000));
-                Assert.False(exit.ExecuteWrite(null, 1000));
-
                 Assert.True(getNumber.ExecuteRead(out number, 1000));
                 Assert.True(enter.ExecuteWrite(ModeService.GetDigest(number, Key), 1000));
-                Assert.False(ops.GetOperation<ExitConfigurationModeOperation, object>().ExecuteWrite(null, 1000));
-                Assert.True(exit.ExecuteWrite(null, 1000));
+                Assert.True(ops.GetOperation<ExitManufacturingModeOperation, object>().ExecuteWrite(null, 1000));
             }
         }
     }

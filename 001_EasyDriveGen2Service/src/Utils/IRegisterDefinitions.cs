@@ -1,8 +1,8 @@
 namespace EasyDrive.Gen2Service.Utils
 {
     /// <summary>
-    /// The register map an operation is built with. Gen1, Gen2 and the RPU each implement every
-    /// member; a register a device does not have is given as 65535.
+    /// The register map an operation is built with; Gen1, Gen2 and the RPU each implement it. A
+    /// register a device does not have is given as 65535.
     /// </summary>
     public interface IRegisterDefinitions
     {
@@ -10,21 +10,12 @@ namespace EasyDrive.Gen2Service.Utils
         RegisterDefinition DigitalOutput { get; }
         RegisterDefinition ResetErrorCodes { get; }
         RegisterDefinition ActualPosition { get; }
-        RegisterDefinition CommandedPosition { get; }
         RegisterDefinition DiagnosticFlags { get; }
         RegisterDefinition DInputStatus { get; }
-        RegisterDefinition RunTime { get; }
-        RegisterDefinition OpenTime { get; }
-        RegisterDefinition CloseTime { get; }
         RegisterDefinition CycleCount { get; }
-        RegisterDefinition PowerCycles { get; }
-        RegisterDefinition Movements { get; }
         RegisterDefinition Ai { get; }
-        RegisterDefinition Voltage { get; }
         RegisterDefinition NormallyOpenState { get; }
         RegisterDefinition NormallyClosedState { get; }
-        RegisterDefinition Test16 { get; }
-        RegisterDefinition Test32 { get; }
         RegisterDefinition SpanCalibrationCommand { get; }
         RegisterDefinition AnalogCalibrationMode { get; }
         RegisterDefinition AnalogCalibrationCommand { get; }
@@ -41,22 +32,15 @@ namespace EasyDrive.Gen2Service.Utils
         RegisterDefinition NumberOfRetries { get; }
         RegisterDefinition ControlType { get; }
         RegisterDefinition ControlMode { get; }
-        RegisterDefinition ControlSource { get; }
         RegisterDefinition ValveType { get; }
         RegisterDefinition CloseDirection { get; }
         RegisterDefinition Address { get; }
-        RegisterDefinition Baud { get; }
-        RegisterDefinition Parity { get; }
-        RegisterDefinition StopBits { get; }
-        RegisterDefinition Endian { get; }
         RegisterDefinition DioSelection { get; }
         RegisterDefinition DioOutputSetup { get; }
         RegisterDefinition DioIntputSetup { get; }
         RegisterDefinition ValveSerNum { get; }
         RegisterDefinition MotorSerNum { get; }
-        RegisterDefinition MotorRev { get; }
         RegisterDefinition PcbSerNum { get; }
-        RegisterDefinition PcbRevision { get; }
         RegisterDefinition FlashMajor { get; }
         RegisterDefinition FlashMinor { get; }
         RegisterDefinition FlashMod { get; }
@@ -65,138 +49,21 @@ namespace EasyDrive.Gen2Service.Utils
         RegisterDefinition BootMinor { get; }
         RegisterDefinition BootMod { get; }
         RegisterDefinition BootBuild { get; }
-        RegisterDefinition PcbTestDate { get; }
-        RegisterDefinition MotorTestDate { get; }
-        RegisterDefinition SysCompleteDate { get; }
-        RegisterDefinition UpperOffset { get; }
-        RegisterDefinition LowerOffset { get; }
         RegisterDefinition ResetFactoryDefaults { get; }
         RegisterDefinition ResetStats { get; }
-        RegisterDefinition D3UpperOffset { get; }
-        RegisterDefinition D3LowerOffset { get; }
-        RegisterDefinition D4UpperOffset { get; }
-        RegisterDefinition D4LowerOffset { get; }
-        RegisterDefinition RotaryUpperOffset { get; }
-        RegisterDefinition RotaryLowerOffset { get; }
-        RegisterDefinition CurrentPos { get; }
-        RegisterDefinition SpanCounts { get; }
-        RegisterDefinition MotorType { get; }
-        RegisterDefinition CurrentLimit { get; }
-        RegisterDefinition LastCnt0 { get; }
-        RegisterDefinition LastCnt100 { get; }
-        RegisterDefinition TimeToPos { get; }
-        RegisterDefinition Current { get; }
-        RegisterDefinition AiCloseCnts { get; }
-        RegisterDefinition AiOpenCnts { get; }
-        RegisterDefinition PwrLostMoving { get; }
-        RegisterDefinition PermRunTime { get; }
-        RegisterDefinition PermOpenTime { get; }
-        RegisterDefinition PermCloseTime { get; }
-        RegisterDefinition PermCycleCount { get; }
-        RegisterDefinition PermPowerCycles { get; }
-        RegisterDefinition PermMovements { get; }
         RegisterDefinition ProductType { get; }
         RegisterDefinition RunMode { get; }
         RegisterDefinition DeviceTag { get; }
         RegisterDefinition ControlMethod { get; }
         RegisterDefinition RpuResetErrCodes { get; }
         RegisterDefinition RpuDiagnosticFaultFlags { get; }
-        RegisterDefinition RpuDigitalStatus { get; }
-        RegisterDefinition RpuTotalRunningTime { get; }
-        RegisterDefinition RpuNumPowerCycles { get; }
-        RegisterDefinition RpuNumBackupOps { get; }
-        RegisterDefinition RpuVoltage { get; }
-        RegisterDefinition RpuTestRegister16 { get; }
-        RegisterDefinition RpuTestRegister32 { get; }
-        RegisterDefinition RpuSingleLatchLossPos { get; }
         RegisterDefinition RpuPowerLossDetectTmo { get; }
         RegisterDefinition RpuAddress { get; }
-        RegisterDefinition RpuBaudRate { get; }
-        RegisterDefinition RpuParity { get; }
-        RegisterDefinition RpuStopBits { get; }
-        RegisterDefinition RpuEndianess { get; }
         RegisterDefinition RpuDeviceTag { get; }
         RegisterDefinition RpuPcbSerialNum { get; }
-        RegisterDefinition RpuPcbRevision { get; }
-        RegisterDefinition RpuFlashMajorRev { get; }
-        RegisterDefinition RpuFlashMinorRev { get; }
-        RegisterDefinition RpuFlashModRev { get; }
-        RegisterDefinition RpuFlashBuildRev { get; }
         RegisterDefinition RpuBootMajorRev { get; }
-        RegisterDefinition RpuBootMinorRev { get; }
-        RegisterDefinition RpuBootModRev { get; }
-        RegisterDefinition RpuBootBuildRev { get; }
-        RegisterDefinition RpuPcbTestDate { get; }
-        RegisterDefinition RpuAssemCompleteDate { get; }
         RegisterDefinition RpuResetDefaults { get; }
         RegisterDefinition RpuResetStatistics { get; }
-        RegisterDefinition RpuTimeTempDivBelowNeg40 { get; }
-        RegisterDefinition RpuTimeTempDivNeg30 { get; }
-        RegisterDefinition RpuTimeTempDivNeg20 { get; }
-        RegisterDefinition RpuTimeTempDivNeg10 { get; }
-        RegisterDefinition RpuTimeTempDivNeg10To40 { get; }
-        RegisterDefinition RpuTimeTempDiv40 { get; }
-        RegisterDefinition RpuTimeTempDiv50 { get; }
-        RegisterDefinition RpuTimeTempDiv60 { get; }
-        RegisterDefinition RpuTimeTempDiv70 { get; }
-        RegisterDefinition RpuTimeTempDivAbove80 { get; }
-        RegisterDefinition RpuLastMoveIndex { get; }
-        RegisterDefinition RpuHistMaxCurrent1 { get; }
-        RegisterDefinition RpuHistAvgCurrent1 { get; }
-        RegisterDefinition RpuHistDuration1 { get; }
-        RegisterDefinition RpuHistTemperature1 { get; }
-        RegisterDefinition RpuHistMaxCurrent2 { get; }
-        RegisterDefinition RpuHistAvgCurrent2 { get; }
-        RegisterDefinition RpuHistDuration2 { get; }
-        RegisterDefinition RpuHistTemperature2 { get; }
-        RegisterDefinition RpuHistMaxCurrent3 { get; }
-        RegisterDefinition RpuHistAvgCurrent3 { get; }
-        RegisterDefinition RpuHistDuration3 { get; }
-        RegisterDefinition RpuHistTemperature3 { get; }
-        RegisterDefinition RpuHistMaxCurrent4 { get; }
-        RegisterDefinition RpuHistAvgCurrent4 { get; }
-        RegisterDefinition RpuHistDuration4 { get; }
-        RegisterDefinition RpuHistTemperature4 { get; }
-        RegisterDefinition RpuHistMaxCurrent5 { get; }
-        RegisterDefinition RpuHistAvgCurrent5 { get; }
-        RegisterDefinition RpuHistDuration5 { get; }
-        RegisterDefinition RpuHistTemperature5 { get; }
-        RegisterDefinition RpuLifetimeMaxCurrent { get; }
-        RegisterDefinition RpuLifetimeAvgCurrent { get; }
-        RegisterDefinition RpuLifetimeMaxDuration { get; }
-        RegisterDefinition RpuLifetimeAvgDuration { get; }
-        RegisterDefinition RpuLifetimeAvgTemperature { get; }
-        RegisterDefinition RpuNrTotalRunningTime { get; }
-        RegisterDefinition RpuNrNumPowerCycles { get; }
-        RegisterDefinition RpuNrNumFullPowerCycles { get; }
-        RegisterDefinition RpuNrNumMovements { get; }
-        RegisterDefinition RpuCap1Voltage { get; }
-        RegisterDefinition RpuCap2Voltage { get; }
-        RegisterDefinition RpuCap3Voltage { get; }
-        RegisterDefinition RpuOutVoltage { get; }
-        RegisterDefinition RpuBoardTemp { get; }
-        RegisterDefinition RpuLoadCurrent { get; }
-        RegisterDefinition RpuCapEsrPer { get; }
-        RegisterDefinition RpuVcapDac { get; }
-        RegisterDefinition RpuCapShuntVoltage { get; }
-        RegisterDefinition RpuLtcControlReg { get; }
-        RegisterDefinition RpuNumCaps { get; }
-        RegisterDefinition RpuLtcChargerStatus { get; }
-        RegisterDefinition RpuLtcMonitorStatus { get; }
-        RegisterDefinition RpuLtcActiveAlarms { get; }
-        RegisterDefinition RpuMeasStackCap { get; }
-        RegisterDefinition RpuMeasStackEsr { get; }
-        RegisterDefinition RpuLtcCap1Voltage { get; }
-        RegisterDefinition RpuLtcCap2Voltage { get; }
-        RegisterDefinition RpuLtcCap3Voltage { get; }
-        RegisterDefinition RpuMeasGpiPinVoltage { get; }
-        RegisterDefinition RpuMeasVinVoltage { get; }
-        RegisterDefinition RpuMeasVcapVoltage { get; }
-        RegisterDefinition RpuMeasVoutVoltage { get; }
-        RegisterDefinition RpuMeasIinCurrent { get; }
-        RegisterDefinition RpuMeasIchgCurrent { get; }
-        RegisterDefinition RpuMeasDieTemp { get; }
-        RegisterDefinition RpuInternalDiagnostic { get; }
         RegisterDefinition RpuProductType { get; }
         RegisterDefinition RpuRunMode { get; }
     }

@@ -41,6 +41,10 @@ namespace ValveStandIn
         /// </summary>
         private Dictionary<int, ushort> _registers;
         /// <summary>
+        /// One lock for both units' registers, so no two threads take them in opposite order.
+        /// </summary>
+        private readonly object _registerLock = new object();
+        /// <summary>
         /// Request handlers by function code; each takes the request from the function code on and
         /// returns the reply from the function code on.
         /// </summary>
@@ -166,14 +170,14 @@ namespace ValveStandIn
         {
             get
             {
-                lock (_controllerRegisters)
+                lock (_registerLock)
                 {
                     return _controllerRegisters[register];
                 }
             }
             set
             {
-                lock (_controllerRegisters)
+                lock (_registerLock)
                 {
                     _controllerRegisters[register] = value;
                 }
@@ -181,19 +185,11 @@ namespace ValveStandIn
         }
 
         /// <summary>
-        /// An RPU register by the program's numbering.
+        /// Sets an RPU register by the program's numbering.
         /// </summary>
-        public ushort Rpu(int register)
-        {
-            lock (_rpuRegisters)
-            {
-                return _rpuRegisters[register];
-            }
-        }
-
         public void SetRpu(int register, ushort value)
         {
-            lock (_rpuRegisters)
+            lock (_registerLock)
             {
                 _rpuRegisters[register] = value;
             }
@@ -376,7 +372,7 @@ namespace ValveStandIn
             {
                 return ExceptionReply(request[0], IllegalDataValue);
             }
-            lock (_registers)
+            lock (_registerLock)
             {
                 if (!AllExist(first, quantity))
                 {
@@ -409,7 +405,7 @@ namespace ValveStandIn
             {
                 return ExceptionReply(request[0], IllegalDataValue);
             }
-            lock (_registers)
+            lock (_registerLock)
             {
                 if (!AllExist(first, quantity))
                 {

@@ -124,7 +124,7 @@ namespace ValveStandIn
             var step = ForRpu ? request[1] - RpuCommandOffset : request[1];
             var flash = ForRpu ? _rpuFlash : _controllerFlash;
             var runModeRegister = ForRpu ? RpuRunModeRegister : ControllerRunModeRegister;
-            lock (_registers)
+            lock (_registerLock)
             {
                 lock (flash)
                 {

@@ -62,7 +62,7 @@ namespace ValveStandIn
                 return ExceptionReply(request[0], IllegalFunction);
             }
             byte code;
-            lock (_registers)
+            lock (_registerLock)
             {
                 if (request[1] == CalibrationModeCommand && request.Length == 4)
                 {

@@ -164,23 +164,16 @@ namespace ValveStandIn
         /// </summary>
         partial void UnitSettingsChanged()
         {
-            var relay = _laidOutLittleEndian != LittleEndian;
-            _laidOutLittleEndian = LittleEndian;
-            lock (_controllerRegisters)
+            lock (_registerLock)
             {
-                if (relay)
+                if (_laidOutLittleEndian != LittleEndian)
                 {
                     Relay(_controllerRegisters, ControllerWideValues, ControllerText);
-                }
-                _controllerRegisters[Gen2Register.Address] = SlaveAddress;
-                _controllerRegisters[Gen2Register.Endian] = LittleEndian ? LittleEndianCode : (ushort) 0;
-            }
-            lock (_rpuRegisters)
-            {
-                if (relay)
-                {
                     Relay(_rpuRegisters, RpuWideValues, RpuText);
                 }
+                _laidOutLittleEndian = LittleEndian;
+                _controllerRegisters[Gen2Register.Address] = SlaveAddress;
+                _controllerRegisters[Gen2Register.Endian] = LittleEndian ? LittleEndianCode : (ushort) 0;
                 _rpuRegisters[RpuRegister.RpuAddress] = RpuAddress;
                 _rpuRegisters[RpuRegister.RpuEndianess] = LittleEndian ? LittleEndianCode : (ushort) 0;
             }

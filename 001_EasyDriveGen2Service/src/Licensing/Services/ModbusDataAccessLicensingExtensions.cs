@@ -58,8 +58,8 @@ namespace EasyDrive.Gen2Service.Licensing.Services
         }
 
         /// <summary>
-        /// Sends the software licence key bytes unchanged, with a fixed 1000 ms timeout like the
-        /// other custom command extensions.
+        /// Sends the software licence key bytes unchanged. Its caller gives no timeout, so 1000 ms is
+        /// used.
         /// </summary>
         public static bool TransferSwLicenseToDevice(this ModbusDataAccess mda, IConnection connection, byte[] swLicenseBytes)
         {
