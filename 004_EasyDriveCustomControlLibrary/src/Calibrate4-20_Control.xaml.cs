@@ -8,8 +8,9 @@ namespace EasyDriveCustomControlLibrary
         public Calibrate4_20_Control()
         {
             InitializeComponent();
-            // Wired here rather than in the XAML: the markup compiler leaves the events of this
-            // assembly's own control types out of the generated code.
+            // Wired here rather than in the XAML: set on these two boxes in the XAML, the events
+            // are not hooked up in the generated Calibrate4_20_Control.g.cs (their handler names
+            // go only into the BAML), while the root's IsVisibleChanged is.
             CloseBox.Loaded += TextBox_OnLoaded;
             CloseBox.IsVisibleChanged += TextBox_OnIsVisibleChanged;
             OpenBox.Loaded += TextBox_OnLoaded;
