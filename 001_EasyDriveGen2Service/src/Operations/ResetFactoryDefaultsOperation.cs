@@ -1,61 +1,19 @@
-using System;
 using EasyDrive.Gen2Service.Utils;
-using AlsaVel.Network;
 
 namespace EasyDrive.Gen2Service.Operations
 {
     /// <summary>
-    /// Writes 1 to the reset register, then polls until the device reads it back as 0.
+    /// The actuator's factory-defaults reset: the RPU's operation on the actuator's register.
     /// </summary>
-    public class ResetFactoryDefaultsOperation : OperationBase<object>
+    public class ResetFactoryDefaultsOperation : RpuResetFactoryDefaultsOperation
     {
-        protected const int _resetFactoryDefaultsTimeoutTimeMs = 1000;
-
-        private readonly IRegisterDefinitions _regDefs;
-
-        public ResetFactoryDefaultsOperation(IRegisterDefinitions regDefs)
+        public ResetFactoryDefaultsOperation(IRegisterDefinitions regDefs) : base(regDefs)
         {
-            _regDefs = regDefs;
         }
 
-        protected override bool WriteImplementation(IConnection connection, object unused, int millisecondsTimeout)
+        protected override RegisterDefinition ResetRegister
         {
-            // Confirmation runs only if the write succeeded.
-            return ResetFactoryDefaults(connection, millisecondsTimeout) &&
-                ConfirmResetFactoryDefaultsComplete(connection, millisecondsTimeout);
+            get { return _regDefs.ResetFactoryDefaults; }
         }
-
-        private bool ResetFactoryDefaults(IConnection connection, int millisecondsTimeout)
-        {
-            var response = ModbusDataAccess.WriteRegister(connection, _regDefs.ResetFactoryDefaults.RegisterIndex, 1, millisecondsTimeout);
-            return response.WasSuccessful;
-        }
-
-        private bool ConfirmResetFactoryDefaultsComplete(IConnection connection, int millisecondsTimeout)
-        {
-            bool success = false;
-            // The deadline comes from the overridable property. Each pass reads once and then
-            // sleeps 1000 ms, and the deadline is checked only after the sleep.
-            var timeout = DateTime.UtcNow + TimeSpan.FromMilliseconds(ResetFactoryDefaultsTimeoutTimeMs);
-            while (!success && timeout > DateTime.UtcNow)
-            {
-                var readResponse = ModbusDataAccess.ReadRegister(connection, _regDefs.ResetFactoryDefaults.RegisterIndex, 1, millisecondsTimeout);
-                // Only a successful, non-empty read whose value is 0 counts as done. Anything else
-                // retries until the deadline.
-                success = readResponse.WasSuccessful && readResponse.RegisterValues != null && readResponse.RegisterValues.Count > 0 &&
-                        readResponse.RegisterValues[0] == 0;
-                System.Threading.Thread.Sleep(_resetFactoryDefaultsTimeoutTimeMs);
-            }
-            return success;
-        }
-
-        /// <summary>
-        /// Overriding this changes only the polling deadline.
-        /// </summary>
-        protected virtual int ResetFactoryDefaultsTimeoutTimeMs
-        {
-            get { return _resetFactoryDefaultsTimeoutTimeMs; }
-        }
-
     }
 }

@@ -11,7 +11,7 @@ namespace EasyDrive.Gen2Service.Operations
     {
         protected const int _resetStatisticsTimeoutTimeMs = 1000;
 
-        private readonly IRegisterDefinitions _regDefs;
+        protected readonly IRegisterDefinitions _regDefs;
 
         public RpuResetStatisticsOperation(IRegisterDefinitions regDefs)
         {
@@ -27,7 +27,7 @@ namespace EasyDrive.Gen2Service.Operations
 
         private bool ResetStatistics(IConnection connection, int millisecondsTimeout)
         {
-            var response = ModbusDataAccess.WriteRegister(connection, _regDefs.RpuResetStatistics.RegisterIndex, 1, millisecondsTimeout);
+            var response = ModbusDataAccess.WriteRegister(connection, ResetRegister.RegisterIndex, 1, millisecondsTimeout);
             return response.WasSuccessful;
         }
 
@@ -39,7 +39,7 @@ namespace EasyDrive.Gen2Service.Operations
             var timeout = DateTime.UtcNow + TimeSpan.FromMilliseconds(ResetStatisticsTimeoutTimeMs);
             while (!success && timeout > DateTime.UtcNow)
             {
-                var readResponse = ModbusDataAccess.ReadRegister(connection, _regDefs.RpuResetStatistics.RegisterIndex, 1, millisecondsTimeout);
+                var readResponse = ModbusDataAccess.ReadRegister(connection, ResetRegister.RegisterIndex, 1, millisecondsTimeout);
                 // Only a successful, non-empty read whose value is 0 counts as done. Anything else
                 // retries until the deadline.
                 success = readResponse.WasSuccessful && readResponse.RegisterValues != null && readResponse.RegisterValues.Count > 0 &&
@@ -55,6 +55,14 @@ namespace EasyDrive.Gen2Service.Operations
         protected virtual int ResetStatisticsTimeoutTimeMs
         {
             get { return _resetStatisticsTimeoutTimeMs; }
+        }
+
+        /// <summary>
+        /// The register written and polled.
+        /// </summary>
+        protected virtual RegisterDefinition ResetRegister
+        {
+            get { return _regDefs.RpuResetStatistics; }
         }
 
     }
