@@ -25,7 +25,7 @@ namespace EasyDrive.Tests
         }
 
         [Fact]
-        public void LicencesAreViewedWithTheirExpiryInstalledAndReleasedAndSoftwareKeysRefused()
+        public void LicencesAreViewedWithTheirExpiryAndReleasedAndRecordsAndSoftwareKeysSentToTheValveRefused()
         {
             using (var line = new ValveLine(new ValveStandIn.Valve()))
             {
@@ -35,7 +35,8 @@ namespace EasyDrive.Tests
                 Assert.Empty(licenses);
 
                 line.Valve.PutLicense(Record("Positioning", 1440));
-                Assert.True(Transfer(line, 0, 0).ExecuteWrite(new EasyDriveLicense(Record("Monitoring", 0), 0), 3000));
+                line.Valve.PutLicense(Record("Monitoring", 0));
+                Assert.False(Transfer(line, 0, 0).ExecuteWrite(new EasyDriveLicense(Record("Positioning", 0), 0), 3000));
                 Assert.True(service.TryViewLicenses(out licenses, 3000));
                 Assert.Equal(new[] { "Positioning", "Monitoring" }, licenses.Select(license => license.ApplicationName));
                 Assert.Equal(new[] { 1440u, uint.MaxValue }, licenses.Select(license => license.MinutesRemaining));

@@ -16,9 +16,8 @@ namespace EasyDrive.Tests
         [Fact]
         public void RpuEntersConfigurationModeWithTheDigestOfItsNumberAndLeavesIt()
         {
-            using (var line = new ValveLine(new ValveStandIn.Valve { RpuAddress = 5 }))
+            using (var line = new ValveLine(new ValveStandIn.Valve { RpuAddress = 1 }))
             {
-                line.Connect(5);
                 var ops = line.RpuOperations;
                 uint number;
                 Assert.True(ops.GetOperation<RpuGetNumberOperation, uint>().ExecuteRead(out number, 9000));

@@ -90,7 +90,7 @@ namespace EasyDrive.Tests
         public void ValveAndRpuFirmwareUpdatesProgramTheFilesImages()
         {
             using (var folder = new TempFolder())
-            using (var line = new ValveLine(new ValveStandIn.Valve { RpuAddress = 5 }))
+            using (var line = new ValveLine(new ValveStandIn.Valve { RpuAddress = 1 }))
             {
                 FirmwareImage image;
                 string message;
@@ -103,7 +103,6 @@ namespace EasyDrive.Tests
                 AssertImageKept(line.Valve.Flash);
 
                 Assert.True(FirmwareImageBuilder.TryBuildRpuImage(FirmwareFile(folder.Path, 2), out image, out message));
-                line.Connect(5);
                 var rpuOps = line.RpuOperations;
                 Update(image, rpuOps.GetOperation<RpuEnterBootOperation, FirmwareImage>(), rpuOps.GetOperation<RpuEraseApplicationFlashOperation, FirmwareImage>(),
                     rpuOps.GetOperation<RpuProgramFlashOperation, FirmwareImage>(), rpuOps.GetOperation<RpuExitBootOperation, FirmwareImage>(),

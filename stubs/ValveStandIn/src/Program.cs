@@ -7,18 +7,20 @@ namespace ValveStandIn
     public static class Program
     {
         /// <summary>
-        /// Usage: ValveStandIn [slave address]. Prints the port name and runs until Enter or Ctrl-C.
+        /// Usage: ValveStandIn [slave address [RPU address]]. The RPU's address is 2 unless given; 0
+        /// means no RPU on the line. Prints the port name and runs until Enter or Ctrl-C.
         /// </summary>
         public static int Main(string[] args)
         {
             var slaveAddress = args.Length > 0 ? byte.Parse(args[0]) : (byte) 1;
+            var rpuAddress = args.Length > 1 ? byte.Parse(args[1]) : (byte) 2;
             var stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (sender, e) =>
             {
                 e.Cancel = true;
                 stop.Set();
             };
-            using (var valve = new Valve(slaveAddress))
+            using (var valve = new Valve(slaveAddress) { RpuAddress = rpuAddress })
             {
                 Console.WriteLine(valve.PortName);
                 Console.Out.Flush();

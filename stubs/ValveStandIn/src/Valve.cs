@@ -57,6 +57,7 @@ namespace ValveStandIn
         private byte _slaveAddress;
         private byte _rpuAddress;
         private bool _littleEndian;
+        private bool _rpuLittleEndian;
 
         public Valve() : this(1)
         {
@@ -145,7 +146,8 @@ namespace ValveStandIn
 
         /// <summary>
         /// When set, each register's two value bytes go low byte first, in replies and in write
-        /// requests. Addresses, counts and the CRC keep the standard order.
+        /// requests. Addresses, counts and the CRC keep the standard order. Sets both units' byte
+        /// order; reads the controller's.
         /// </summary>
         public bool LittleEndian
         {
@@ -153,6 +155,7 @@ namespace ValveStandIn
             set
             {
                 _littleEndian = value;
+                _rpuLittleEndian = value;
                 UnitSettingsChanged();
             }
         }
@@ -297,7 +300,8 @@ namespace ValveStandIn
 
         /// <summary>
         /// A request to another address or with a bad CRC gets no reply. The controller answers
-        /// its own address and 254, the RPU its own and 252, each with its own address.
+        /// its own address and 254, the RPU its own and 252, each with its own address. Where the
+        /// two share an address, what is asked tells them apart (RpuOwns).
         /// </summary>
         private void Answer(byte[] frame)
         {
@@ -306,12 +310,13 @@ namespace ValveStandIn
                 return;
             }
             byte address;
-            if (frame[0] == SlaveAddress || frame[0] == ControllerBroadcastAddress)
+            var forRpu = RpuAddress != 0 && (frame[0] == RpuAddress || frame[0] == RpuBroadcastAddress);
+            if ((frame[0] == SlaveAddress || frame[0] == ControllerBroadcastAddress) && !(forRpu && RpuOwns(frame)))
             {
                 address = SlaveAddress;
                 _registers = _controllerRegisters;
             }
-            else if (RpuAddress != 0 && (frame[0] == RpuAddress || frame[0] == RpuBroadcastAddress))
+            else if (forRpu)
             {
                 address = RpuAddress;
                 _registers = _rpuRegisters;
@@ -355,6 +360,20 @@ namespace ValveStandIn
                 }
                 written += count;
             }
+        }
+
+        /// <summary>
+        /// The RPU's own requests: functions 3 and 16 on its registers, and its reprogramming
+        /// subcommands (function 0x44 with 0x15 to 0x18).
+        /// </summary>
+        private static bool RpuOwns(byte[] frame)
+        {
+            if (frame[1] == ReprogrammingFunctionCode)
+            {
+                return frame[2] > RpuCommandOffset && frame[2] <= RpuCommandOffset + ProgramChunk;
+            }
+            var first = ((frame[2] << 8) | frame[3]) + 1;
+            return (frame[1] == 0x03 || frame[1] == 0x10) && InRanges(RpuMap, first);
         }
 
         /// <summary>
@@ -434,15 +453,23 @@ namespace ValveStandIn
             return true;
         }
 
+        /// <summary>
+        /// The byte order of the unit the request being answered is for.
+        /// </summary>
+        private bool UnitLittleEndian
+        {
+            get { return ForRpu ? _rpuLittleEndian : _littleEndian; }
+        }
+
         private void PutValue(byte[] data, int index, ushort value)
         {
-            data[index] = LittleEndian ? (byte) value : (byte) (value >> 8);
-            data[index + 1] = LittleEndian ? (byte) (value >> 8) : (byte) value;
+            data[index] = UnitLittleEndian ? (byte) value : (byte) (value >> 8);
+            data[index + 1] = UnitLittleEndian ? (byte) (value >> 8) : (byte) value;
         }
 
         private ushort GetValue(byte[] data, int index)
         {
-            return LittleEndian
+            return UnitLittleEndian
                 ? (ushort) (data[index] | (data[index + 1] << 8))
                 : (ushort) ((data[index] << 8) | data[index + 1]);
         }

@@ -1,5 +1,6 @@
 // Stands in for the valve's licence store: the licensing transport as the program frames it
-// (ModbusDataAccessLicensingExtensions). It starts with no licences and refuses every software key.
+// (ModbusDataAccessLicensingExtensions). It starts with no licences and refuses every software key
+// and every licence record sent over the line.
 using System;
 using System.Collections.Generic;
 
@@ -75,13 +76,13 @@ namespace ValveStandIn
                     case ReadLicenseExpirationsCommand:
                         return LicensingReply(request, true, LicenseExpirations());
                     case InstallLicenseCommand:
-                        return LicensingReply(request, InstallLicense(data), new byte[0]);
+                    case TransferSwLicenseCommand:
+                        // The licence check stays in force: the stand-in cannot tell a genuine
+                        // record from a made-up one, so no record or software key is ever taken.
+                        return LicensingReply(request, false, new byte[0]);
                     case ReleaseLicenseCommand:
                         var record = data.Length == 3 ? ReleaseLicense(data[0], (data[1] << 8) | data[2]) : null;
                         return LicensingReply(request, record != null, record ?? new byte[LicenseRecordSize]);
-                    case TransferSwLicenseCommand:
-                        // The licence check stays in force: no software key is ever taken.
-                        return LicensingReply(request, false, new byte[0]);
                     default:
                         return ExceptionReply(request[0], IllegalDataValue);
                 }

@@ -102,9 +102,10 @@ namespace ValveStandIn
         private Dictionary<int, ushort> _controllerDefaults;
         private Dictionary<int, ushort> _rpuDefaults;
         /// <summary>
-        /// The byte order the 32-bit values and the text are laid out in now.
+        /// The byte order each unit's 32-bit values and text are laid out in now.
         /// </summary>
         private bool _laidOutLittleEndian;
+        private bool _rpuLaidOutLittleEndian;
 
         partial void AddRegisterMaps()
         {
@@ -166,16 +167,20 @@ namespace ValveStandIn
         {
             lock (_registerLock)
             {
-                if (_laidOutLittleEndian != LittleEndian)
+                if (_laidOutLittleEndian != _littleEndian)
                 {
                     Relay(_controllerRegisters, ControllerWideValues, ControllerText);
+                }
+                if (_rpuLaidOutLittleEndian != _rpuLittleEndian)
+                {
                     Relay(_rpuRegisters, RpuWideValues, RpuText);
                 }
-                _laidOutLittleEndian = LittleEndian;
+                _laidOutLittleEndian = _littleEndian;
+                _rpuLaidOutLittleEndian = _rpuLittleEndian;
                 _controllerRegisters[Gen2Register.Address] = SlaveAddress;
-                _controllerRegisters[Gen2Register.Endian] = LittleEndian ? LittleEndianCode : (ushort) 0;
+                _controllerRegisters[Gen2Register.Endian] = _littleEndian ? LittleEndianCode : (ushort) 0;
                 _rpuRegisters[RpuRegister.RpuAddress] = RpuAddress;
-                _rpuRegisters[RpuRegister.RpuEndianess] = LittleEndian ? LittleEndianCode : (ushort) 0;
+                _rpuRegisters[RpuRegister.RpuEndianess] = _rpuLittleEndian ? LittleEndianCode : (ushort) 0;
             }
         }
 
@@ -203,9 +208,8 @@ namespace ValveStandIn
                 }
                 if (first <= RpuRegister.RpuEndianess && first + quantity > RpuRegister.RpuAddress)
                 {
-                    var littleEndian = _registers[RpuRegister.RpuEndianess] == LittleEndianCode;
+                    _rpuLittleEndian = _registers[RpuRegister.RpuEndianess] == LittleEndianCode;
                     RpuAddress = (byte) _registers[RpuRegister.RpuAddress];
-                    LittleEndian = littleEndian;
                 }
                 return;
             }
@@ -233,9 +237,8 @@ namespace ValveStandIn
             }
             if (first <= Gen2Register.Endian && first + quantity > Gen2Register.Address)
             {
-                var littleEndian = _registers[Gen2Register.Endian] == LittleEndianCode;
+                _littleEndian = _registers[Gen2Register.Endian] == LittleEndianCode;
                 SlaveAddress = (byte) _registers[Gen2Register.Address];
-                LittleEndian = littleEndian;
             }
         }
 
@@ -275,6 +278,18 @@ namespace ValveStandIn
         private static bool Includes(int first, int quantity, int register)
         {
             return register >= first && register < first + quantity;
+        }
+
+        private static bool InRanges(int[,] ranges, int register)
+        {
+            for (var range = 0; range < ranges.GetLength(0); range++)
+            {
+                if (register >= ranges[range, 0] && register <= ranges[range, 1])
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private void Restore(int[,] ranges, Dictionary<int, ushort> defaults)
