@@ -44,6 +44,11 @@ namespace AlsaVel.Utils
             _traceWriter?.WriteLine(message);
         }
 
+        public override void Flush()
+        {
+            _traceWriter?.Flush();
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && _traceWriter != null)

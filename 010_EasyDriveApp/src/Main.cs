@@ -1,6 +1,7 @@
 namespace EasyDrive.App
 {
     using System;
+    using System.Diagnostics;
     using System.Threading;
     using System.Windows;
 
@@ -22,6 +23,10 @@ namespace EasyDrive.App
             [STAThread]
             public static void Main(string[] args)
             {
+                // .NET reads no system.diagnostics section by itself: this adds App.config's trace
+                // listeners, the log file's, before anything logs.
+                TraceConfiguration.Register();
+
                 // A zero timeout means this check never blocks. A second copy shows the message
                 // and exits instead of waiting.
                 if (Mutex.WaitOne(TimeSpan.Zero, true))

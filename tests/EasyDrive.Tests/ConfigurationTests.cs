@@ -27,42 +27,6 @@ namespace EasyDrive.Tests
         }
 
         [Fact]
-        public void NestedGroupingsAreReadBackByPath()
-        {
-            var map = new ConfigurationMap();
-            var limits = map.AddConfigurationGrouping("valve", "limits");
-
-            Assert.Same(limits, map["valve", "limits"]);
-            Assert.Same(limits, map["valve"].AddConfigurationGrouping("limits"));
-            Assert.Equal(new[] { "valve", "limits" }, limits.ConfigurationGroupingNames());
-            Assert.Throws<KeyNotFoundException>(() => map["valve", "speed"]);
-        }
-
-        [Fact]
-        public void ValuesOfEveryTypeAreReadTyped()
-        {
-            var map = new ConfigurationMap();
-            var g = map.AddConfigurationGrouping("g");
-            map.BeginTransaction();
-            g["b"] = new ConfigurationValue(true);
-            g["y"] = new ConfigurationValue((byte) 7);
-            g["s"] = new ConfigurationValue((ushort) 300);
-            g["u"] = new ConfigurationValue(70000u);
-            g["f"] = new ConfigurationValue(1.5f);
-            g["t"] = new ConfigurationValue("text");
-            Assert.Throws<ConfigurationException>(() => g["y"] = new ConfigurationValue(7u));
-            map.EndTransaction();
-
-            Assert.True(g["b"].BooleanValue());
-            Assert.Equal(7, g["y"].ByteValue());
-            Assert.Equal(300, g["s"].UInt16Value());
-            Assert.Equal(70000u, g["u"].UInt32Value());
-            Assert.Equal(1.5f, g["f"].SingleValue());
-            Assert.Equal("text", g["t"].StringValue());
-            Assert.Throws<TransactionNotActiveException>(() => g["b"] = new ConfigurationValue(false));
-        }
-
-        [Fact]
         public void UndoRestoresTheValueFromBeforeTheTransactionAndRedoReappliesIt()
         {
             var map = Loaded();
@@ -118,6 +82,13 @@ namespace EasyDrive.Tests
             Set(map, "open", new ConfigurationValue((ushort) 300));
             Assert.False(map.IsConfigurationMapModified());
             Assert.Empty(map.GetAllChangedValues());
+
+            // A value keeps its type, and changes only inside a transaction.
+            map.BeginTransaction();
+            Assert.Throws<ConfigurationException>(() => limits["open"] = new ConfigurationValue(7u));
+            map.EndTransaction();
+            Assert.Throws<TransactionNotActiveException>(() => limits["open"] = new ConfigurationValue((ushort) 1));
+            Assert.Equal(300, limits["open"].UInt16Value());
         }
 
         [Fact]

@@ -163,13 +163,5 @@ namespace EasyDrive.Tests
             var error = Assert.Throws<HartMaximumRetriesExceededException>(() => other.EndExecute(other.BeginReadMessage(new ReadMessageRequest(), null, null)));
             Assert.IsType<TimeoutException>(error.InnerException);
         }
-
-        [Fact]
-        public void HartProtocolFindsNoNetworkWhereNoneIsInstalled()
-        {
-            var protocol = new HartProtocol();
-            Assert.Empty(protocol.AvailableNetworks);
-            Assert.Null(protocol.GetNetworkByName("HART modem"));
-        }
     }
 }

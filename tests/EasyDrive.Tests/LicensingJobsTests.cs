@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
+using System.Threading;
 using EasyDrive.Gen2Service.Licensing.Operations;
 using EasyDrive.Gen2Service.Licensing.Services;
+using EasyDrive.Gen2Service.Licensing.ViewModels;
+using EasyDrive.Gen2Service.ViewModels;
 using EasyDrive.LicenseDongle;
 using Xunit;
 
@@ -25,7 +29,7 @@ namespace EasyDrive.Tests
         }
 
         [Fact]
-        public void LicencesAreViewedWithTheirExpiryAndReleasedAndRecordsAndSoftwareKeysSentToTheValveRefused()
+        public void LicencesAreViewedWithTheirExpiryAndReleasedAndRecordsSentToTheValveRefused()
         {
             using (var line = new ValveLine(new ValveStandIn.Valve()))
             {
@@ -48,8 +52,24 @@ namespace EasyDrive.Tests
                 Assert.True(service.TryViewLicenses(out licenses, 3000));
                 Assert.Equal("Monitoring", Assert.Single(licenses).ApplicationName);
                 Assert.False(service.PositioningEnabled);
+            }
+        }
 
-                Assert.False(service.SendSoftwareKey("0AFF"));
+        /// <summary>
+        /// UpgradeLicenseViewModel reads the dongles again after the key is sent; the result then
+        /// stays on show.
+        /// </summary>
+        [Fact]
+        public void ARefusedSoftwareKeyIsShownAfterTheLicencesAreReadAgain()
+        {
+            using (var line = new ValveLine(new ValveStandIn.Valve()))
+            {
+                var service = new LicensingService(line.Operations, new NumberGenerator(), null, line.UserMessageService);
+                var viewModel = new UpgradeLicenseViewModel(service, null, null, new DataInvalidator(line.UserMessageService)) { SwLicenseKey = "0AFF" };
+                var messages = new ConcurrentQueue<string>();
+                viewModel.PropertyChanged += (sender, e) => { if (e.PropertyName == "Message") messages.Enqueue(viewModel.Message); };
+                viewModel.WriteSoftwareKeyCommand.Execute(null);
+                Assert.True(SpinWait.SpinUntil(() => messages.Contains("Reading USB2 licenses ...") && viewModel.Message == "Transfer failed.", 10000));
             }
         }
 

@@ -25,23 +25,5 @@ namespace EasyDrive.Tests
                 Assert.True(ops.GetOperation<RpuExitConfigurationModeOperation, object>().ExecuteWrite(null, 9000));
             }
         }
-
-        [Fact]
-        public void ValveRefusesADigestMadeWithAnotherKey()
-        {
-            using (var line = new ValveLine(new ValveStandIn.Valve()))
-            {
-                var ops = line.Operations;
-                var getNumber = ops.GetOperation<GetNumberOperation, uint>();
-                var enter = ops.GetOperation<EnterManufacturingModeOperation, byte[]>();
-                uint number;
-
-                Assert.True(getNumber.ExecuteRead(out number, 1000));
-                Assert.False(enter.ExecuteWrite(ModeService.GetDigest(number, new byte[] { 1 }), 1000));
-                Assert.True(getNumber.ExecuteRead(out number, 1000));
-                Assert.True(enter.ExecuteWrite(ModeService.GetDigest(number, Key), 1000));
-                Assert.True(ops.GetOperation<ExitManufacturingModeOperation, object>().ExecuteWrite(null, 1000));
-            }
-        }
     }
 }

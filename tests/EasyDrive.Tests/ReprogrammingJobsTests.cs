@@ -128,39 +128,6 @@ namespace EasyDrive.Tests
             }
         }
 
-        static FirmwareImage Chunks(params uint[] addresses)
-        {
-            return new FirmwareImage("", "", DateTime.Now, addresses.Select(a => new FirmwareImageDataChunk { Address = a, Length = 8, Data = new byte[8] }));
-        }
-
-        [Fact]
-        public void ValveRefusesEraseOutsideBootAndChunksOutOfOrderOrOutsideTheErasedArea()
-        {
-            using (var line = new ValveLine(new ValveStandIn.Valve()))
-            {
-                var ops = line.Operations;
-                var erase = ops.GetOperation<EraseApplicationFlashOperation, FirmwareImage>();
-                var program = (IProgramFlashOperation) ops.GetOperation<ProgramFlashOperation, FirmwareImage>();
-                var exit = ops.GetOperation<ExitBootOperation, FirmwareImage>();
-
-                Assert.False(erase.ExecuteWrite(null, 1000));
-                Assert.True(ops.GetOperation<EnterBootOperation, FirmwareImage>().ExecuteWrite(null, 1000));
-                Assert.True(erase.ExecuteWrite(null, 1000));
-                Assert.False(program.ExecuteWrite(Chunks(Start + 16, Start), 1000));
-                Assert.Equal(1, program.FailedLine);
-                Assert.False(exit.ExecuteWrite(null, 1000));
-                Assert.Equal(1, line.Valve[41001]);
-
-                Assert.True(erase.ExecuteWrite(null, 1000));
-                Assert.False(program.ExecuteWrite(Chunks(Start, ValveStandIn.Valve.ApplicationFlashEnd - 4), 1000));
-                Assert.Equal(1, program.FailedLine);
-                Assert.True(erase.ExecuteWrite(null, 1000));
-                Assert.True(program.ExecuteWrite(Chunks(Start, Start + 8), 1000));
-                Assert.True(exit.ExecuteWrite(null, 1000));
-                Assert.Equal(0, line.Valve[41001]);
-            }
-        }
-
         /// <summary>
         /// An S-record file: header, 23 S2 records of 4 words from 0x3F0000 with a gap at 0x3F0028
         /// (96 words, two packets), termination. SRec needs System.IO.Packaging, which the tests

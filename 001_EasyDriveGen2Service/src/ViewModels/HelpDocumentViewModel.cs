@@ -94,7 +94,7 @@ namespace EasyDrive.Gen2Service.ViewModels
                 ActiveHelpDocument = D4Gen2;
             else if (valveGen == "Gen2" && valveType == Operations.ValveType.D3)
                 ActiveHelpDocument = D3Gen2;
-            else if (valveType == Operations.ValveType.StandaloneStopToStop || valveType == Operations.ValveType.StandaloneFixed062 || valveType == Operations.ValveType.StandaloneFixed075)
+            else if (valveType == Operations.ValveType.StandaloneStopToStop || valveType == Operations.ValveType.StandaloneFixed050 || valveType == Operations.ValveType.StandaloneFixed062 || valveType == Operations.ValveType.StandaloneFixed075)
                 ActiveHelpDocument = Standalone;
             else
                 ActiveHelpDocument = HelpDocuments.FirstOrDefault();

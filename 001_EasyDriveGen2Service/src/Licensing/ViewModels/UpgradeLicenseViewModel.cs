@@ -292,13 +292,12 @@ namespace EasyDrive.Gen2Service.Licensing.ViewModels
 
         private void WriteSoftwareKey()
         {
-            // Message is set before UpdateAll, so the USB read that follows overwrites it and
-            // finishes by clearing it to an empty string.
             Success = _licensingService.SendSoftwareKey(SwLicenseKey);
 
-            Message = Success ? "Transfer succeeded." : "Transfer failed.";
-
+            // UpdateAll clears Message, so the result message comes after it to stay visible.
             UpdateAll();
+
+            Message = Success ? "Transfer succeeded." : "Transfer failed.";
         }
 
         private void ShowControlAndUpdate()
