@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using AlsaVel.Network.Serial.ModbusRs485;
+using AlsaVel.Utils;
 using AlsaVel.Utils.Wpf;
 using AlsaVel.Network;
 using AlsaVel.Protocol.Modbus;
@@ -82,19 +83,22 @@ namespace EasyDrive.Modbus
                         ports = networkPorts.DiscoverPorts().Ports.Values.ToList();
                     }
 
-                    // Differences are computed against the current list so only changed entries
-                    // are removed or added, rather than clearing and rebuilding the bound
-                    // collection.
-                    var portsNoLongerAvailable =
-                        AvailableSerialPorts.Except(ports).ToList();
-                    var newPorts = ports.Except(AvailableSerialPorts).ToList();
+                    // Differences are computed against the current list, on the thread that updates
+                    // it, so only changed entries are removed or added, rather than clearing and
+                    // rebuilding the bound collection.
+                    Action updatePortList = () => UpdatePortList(AvailableSerialPorts.Except(ports).ToList(),
+                        ports.Except(AvailableSerialPorts).ToList());
 
                     if (onGuiThread)
-                        UpdatePortList(portsNoLongerAvailable, newPorts);
+                        updatePortList();
                     else
-                        _dispatcher.BeginInvoke(() => UpdatePortList(portsNoLongerAvailable, newPorts));
+                        _dispatcher.BeginInvoke(updatePortList);
                 }
-                finally { }
+                // A failed scan in the background is logged and the next poll tries again.
+                catch (Exception ex) when (!onGuiThread)
+                {
+                    Logger.Error(ex);
+                }
 
                 //Don't hammer the thread
                 if (onGuiThread)

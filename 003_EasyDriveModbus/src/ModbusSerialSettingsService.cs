@@ -85,9 +85,8 @@ namespace EasyDrive.Modbus
                     else
                         _connectionSettings.StopBits = System.IO.Ports.StopBits.One;
 
-                    // Each check is combined with AND, so an event is raised only when address,
-                    // port or baud differ and all three enum fields changed too.
-                    raiseSettingsChanged = raiseSettingsChanged && originalStopBits != _connectionSettings.StopBits;
+                    // An event is raised when any of the stored values differs from the defaults.
+                    raiseSettingsChanged = raiseSettingsChanged || originalStopBits != _connectionSettings.StopBits;
 
                     var originalByteOrder = _connectionSettings.ByteOrder;
                     if (Enum.IsDefined(typeof(Endian), ModbusSettings.Default.ByteOrder))
@@ -95,7 +94,7 @@ namespace EasyDrive.Modbus
                     else
                         _connectionSettings.ByteOrder = Endian.Big;
 
-                    raiseSettingsChanged = raiseSettingsChanged && originalByteOrder != _connectionSettings.ByteOrder;
+                    raiseSettingsChanged = raiseSettingsChanged || originalByteOrder != _connectionSettings.ByteOrder;
 
                     var originalParity = _connectionSettings.Parity;
                     if (Enum.IsDefined(typeof(System.IO.Ports.Parity), ModbusSettings.Default.Parity))
@@ -103,7 +102,7 @@ namespace EasyDrive.Modbus
                     else
                         _connectionSettings.Parity = System.IO.Ports.Parity.Even;
 
-                    raiseSettingsChanged = raiseSettingsChanged && originalParity != _connectionSettings.Parity;
+                    raiseSettingsChanged = raiseSettingsChanged || originalParity != _connectionSettings.Parity;
                     if (raiseSettingsChanged)
                         _connectionSettings.RaiseSettingsChanged();
                    
@@ -114,10 +113,18 @@ namespace EasyDrive.Modbus
 
         public void ResetFactoryDefaults()
         {
-            // GetConnectionSettings reloads only when nothing is cached, so once an instance
-            // exists, the reset defaults are not copied into it.
-            ModbusSettings.Default.Reset();
-            this.GetConnectionSettings();
+            // GetConnectionSettings reloads only when nothing is cached, so the reset defaults are
+            // loaded into a fresh instance and then copied into the shared one, if there is one.
+            lock (_lockObject)
+            {
+                ModbusSettings.Default.Reset();
+                var connectionSettings = _connectionSettings;
+                _connectionSettings = null;
+                var defaults = this.GetConnectionSettings();
+                if (connectionSettings == null) return;
+                _connectionSettings = connectionSettings;
+                SaveConnectionSettings(defaults);
+            }
         }
     }
 }

@@ -127,11 +127,14 @@ namespace AlsaVel.Configuration
             foreach (var configurationGrouping in configurationGroupings)
             {
                 names[length] = configurationGrouping.Name;
-                var configurationGrouping1 = target[names];
+                // A group or value missing from the target is reported against a null target value.
+                ConfigurationGrouping configurationGrouping1 = null;
+                try { configurationGrouping1 = target[names]; } catch (KeyNotFoundException) {}
                 foreach (var keyValuePair in configurationGrouping.ConfigurationValues)
                 {
                     var name1 = keyValuePair.Key;
-                    var configurationValue1 = configurationGrouping1[name1];
+                    ConfigurationValue configurationValue1 = null;
+                    if (configurationGrouping1 != null) configurationGrouping1.ConfigurationValues.TryGetValue(name1, out configurationValue1);
                     if (!keyValuePair.Value.Equals(configurationValue1))
                     {
                         differingValues.Add(new DifferingValue(configurationGrouping, name1, keyValuePair.Value, configurationValue1));

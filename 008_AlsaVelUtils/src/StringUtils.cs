@@ -150,11 +150,14 @@ namespace AlsaVel.Utils
 								decodeState = DecodeState.InQuotes;
 								builder.Append("\v");
 								break;
-							// A backslash before any unlisted character drops both and leaves the
-							// decoder waiting after the backslash for a recognised escape.
 							case 'u':
 								decodeState = DecodeState.InEscaped;
 								escapedHex = new StringBuilder(4);
+								break;
+							// A backslash before any unlisted character keeps that character.
+							default:
+								decodeState = DecodeState.InQuotes;
+								builder.Append(currentChar);
 								break;
 						}
 						break;

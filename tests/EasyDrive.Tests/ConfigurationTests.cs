@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using AlsaVel.Configuration;
 using Xunit;
@@ -103,6 +104,16 @@ namespace EasyDrive.Tests
             Assert.Same(map["valve", "limits"], differing.ConfigurationGrouping);
             Assert.Equal(300, differing.ConfigurationValue.UInt16Value());
             Assert.Equal(9, differing.TargetConfigurationValue.UInt16Value());
+
+            map.AddConfigurationGrouping("valve", "extra");
+            Set(map, "close", new ConfigurationValue((ushort) 5));
+            map.BeginTransaction();
+            map["valve", "extra"]["speed"] = new ConfigurationValue((ushort) 2);
+            map.EndTransaction();
+            var missing = map.Compare(target);
+            Assert.Equal(3, missing.Count);
+            Assert.Null(missing.Single(d => d.Name == "close").TargetConfigurationValue);
+            Assert.Null(missing.Single(d => d.Name == "speed").TargetConfigurationValue);
         }
 
         [Fact]
