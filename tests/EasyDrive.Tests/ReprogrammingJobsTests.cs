@@ -181,6 +181,20 @@ namespace EasyDrive.Tests
         }
 
         [Fact]
+        public void Gen1ImageKeepsALastRecordOfSixteenBytes()
+        {
+            var application = new ApplicationData();
+            application.AddPair(new AddressDataPair(0x3F0000, new byte[8]));
+            application.AddPair(new AddressDataPair(0x3F0004, Enumerable.Range(1, 16).Select(b => (byte) b).ToArray()));
+
+            var program = application.AllBytesInProgram();
+
+            Assert.Equal(Enumerable.Range(1, 16).Select(b => (byte) b), program.Skip(8));
+            Assert.Equal(24, application.GetProgram().Single().Length - 4);
+            application.GetCrc();
+        }
+
+        [Fact]
         public void Gen1BootloaderRefusesAWrongKeyAndCrcAndStaysInBoot()
         {
             using (var folder = new TempFolder())

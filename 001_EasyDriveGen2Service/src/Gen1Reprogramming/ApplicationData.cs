@@ -64,9 +64,10 @@ namespace EasyDrive.Gen2Service.Gen1Reprogramming
             var firstAddr = pairs.FirstOrDefault().Address;
             // Last throws InvalidOperationException when no pairs were added.
             var lastAddr = pairs.Last().Address;
-            // Spans first to last address at two bytes per address, plus six trailing bytes. For
-            // example, first 0x3F0000 and last 0x3F0001 give (1 + 1) * 2 + 6 = 10 bytes.
-            var len = (lastAddr - firstAddr + 1) * 2 + 6;
+            // Spans first to last address at two bytes per address, plus six trailing bytes, and at
+            // least to the end of the last pair's data. For example, first 0x3F0000 and last
+            // 0x3F0001 with two words give (1 + 1) * 2 + 6 = 10 bytes.
+            var len = Math.Max((lastAddr - firstAddr + 1) * 2 + 6, (lastAddr - firstAddr) * 2 + (uint) pairs.Last().Data.Length);
             var programData = new byte[len];
             // Bytes that no pair covers keep the 0xFF fill.
             for (var i = 0; i < programData.Length; i++)

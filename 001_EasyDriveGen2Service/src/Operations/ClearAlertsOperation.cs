@@ -51,9 +51,8 @@ namespace EasyDrive.Gen2Service.Operations
           && response.RegisterValues.Count > 0
           && response.RegisterValues[0] == 0;
 
-        // The sleep always uses the 1000 ms constant, even after success. With the default window,
-        // only one read happens.
-        Thread.Sleep(_clearAlertsTimeoutTimeMs);
+        // Until the device has cleared the register, it is read again ten times a second.
+        if (!success) Thread.Sleep(_clearAlertsTimeoutTimeMs / 10);
       }
       return success;
     }

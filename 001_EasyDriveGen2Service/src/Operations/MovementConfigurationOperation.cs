@@ -43,14 +43,14 @@ namespace EasyDrive.Gen2Service.Operations {
 
       // This register is seperate from the others because, on old models of the Gen2,
       // it was not grouped with the other registers
-      Write16BitRegister(connection, _regDefs.AnalogOnOffOpenPosition.RegisterIndex, (ushort)(valueToWrite.AnalogOnOffOpenPosition / 0.1M), millisecondsTimeout);
+      bool writtenSuccessfully = Write16BitRegister(connection, _regDefs.AnalogOnOffOpenPosition.RegisterIndex, (ushort)(valueToWrite.AnalogOnOffOpenPosition / 0.1M), millisecondsTimeout);
 
       // Writes all the values together
       var regData = (_regDefs is Gen1RegisterDefinitions) ? EncodeGen1Data(valueToWrite) : EncodeGen2Data(valueToWrite);
 
-      bool writtenSuccessfully = WriteMultipleRegisters(connection, StartRegister, regData, millisecondsTimeout);
-      // Retries are written after the block, on their own. The &= does not short-circuit, so this
-      // write still runs when the block write failed, and the result is false if either write
+      writtenSuccessfully &= WriteMultipleRegisters(connection, StartRegister, regData, millisecondsTimeout);
+      // Retries are written after the block, on their own. The &= does not short-circuit, so these
+      // writes still run when an earlier write failed, and the result is false if any write
       // failed.
       writtenSuccessfully &= Write16BitRegister(connection, _regDefs.NumberOfRetries.RegisterIndex, (ushort)valueToWrite.NumberOfRetries, millisecondsTimeout);
 

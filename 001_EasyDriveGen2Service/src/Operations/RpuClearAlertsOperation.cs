@@ -43,9 +43,8 @@ namespace EasyDrive.Gen2Service.Operations
                 const ushort numRead = 1;
                 ReadHoldingRegistersResponse response = ModbusDataAccess.ReadRegister(connection, _regDefs.RpuResetErrCodes.RegisterIndex, numRead, millisecondsTimeout: millisecondsTimeout);
                 clearAlertsComplete = response.WasSuccessful && response.RegisterValues != null && response.RegisterValues.Count > 0 && response.RegisterValues[0] == 0;
-                // The pause follows every read, including the one that sees 0. With the default
-                // 1000 ms window this usually allows a single read.
-                Thread.Sleep(_clearAlertsTimeoutTimeMs);
+                // Until the device has cleared the register, it is read again ten times a second.
+                if (!clearAlertsComplete) Thread.Sleep(_clearAlertsTimeoutTimeMs / 10);
             }
             return clearAlertsComplete;
         }

@@ -34,8 +34,8 @@ namespace EasyDrive.Gen2Service.Operations
         private bool ConfirmResetStatisticsComplete(IConnection connection, int millisecondsTimeout)
         {
             bool success = false;
-            // The deadline comes from the overridable property. Each pass reads once and then
-            // sleeps 1000 ms, and the deadline is checked only after the sleep.
+            // The deadline comes from the overridable property. Until the register reads 0, it is
+            // read again ten times a second.
             var timeout = DateTime.UtcNow + TimeSpan.FromMilliseconds(ResetStatisticsTimeoutTimeMs);
             while (!success && timeout > DateTime.UtcNow)
             {
@@ -44,7 +44,7 @@ namespace EasyDrive.Gen2Service.Operations
                 // retries until the deadline.
                 success = readResponse.WasSuccessful && readResponse.RegisterValues != null && readResponse.RegisterValues.Count > 0 &&
                         readResponse.RegisterValues[0] == 0;
-                System.Threading.Thread.Sleep(_resetStatisticsTimeoutTimeMs);
+                if (!success) System.Threading.Thread.Sleep(_resetStatisticsTimeoutTimeMs / 10);
             }
             return success;
         }

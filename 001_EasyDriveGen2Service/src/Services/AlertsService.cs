@@ -88,10 +88,14 @@ namespace EasyDrive.Gen2Service.Services
             }
 
             //First snapshot the new and newly inactive alerts so they don't change while we use them
-            List<Alert> newAlerts = newAlertStatuses.ActiveAlerts.Except(ActiveAlerts).ToList();
-            // Both differences are taken before AlertStatuses is replaced. Device {A,B} with list
-            // {B,C} gives newAlerts {A} and newlyInactiveAlerts {C}.
-            List<Alert> newlyInactiveAlerts = ActiveAlerts.Except(newAlertStatuses.ActiveAlerts).ToList();
+            List<Alert> newAlerts, newlyInactiveAlerts;
+            lock (_collectionLock)
+            {
+                newAlerts = newAlertStatuses.ActiveAlerts.Except(ActiveAlerts).ToList();
+                // Both differences are taken before AlertStatuses is replaced. Device {A,B} with list
+                // {B,C} gives newAlerts {A} and newlyInactiveAlerts {C}.
+                newlyInactiveAlerts = ActiveAlerts.Except(newAlertStatuses.ActiveAlerts).ToList();
+            }
 
             AlertStatuses = newAlertStatuses;
             // Show runs before dismiss, so an alert shown in this pass is not also dismissed in

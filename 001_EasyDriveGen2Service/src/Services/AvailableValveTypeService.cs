@@ -59,12 +59,13 @@ namespace EasyDrive.Gen2Service.Services
                 ValveType.StandaloneFixed075
             };
 
-            // The match is exact and case-sensitive. Any other type, including null, yields an
-            // empty dictionary rather than the input.
+            // The match is exact and case-sensitive. Any other type, including null, yields the
+            // valve types that are not standalone.
             if (type == "Standalone")
                 return valveTypeDictionary.Where(valveTypePair => standaloneValveTypes.Contains(valveTypePair.Key))
                     .ToDictionary(p => p.Key, p => p.Value);
-            return new Dictionary<ValveType, string>();
+            return valveTypeDictionary.Where(valveTypePair => !standaloneValveTypes.Contains(valveTypePair.Key))
+                .ToDictionary(p => p.Key, p => p.Value);
         }
     }
 }

@@ -174,6 +174,7 @@ namespace EasyDrive.Gen2Service.Services
 
                 // update the pending changes visibility based
                 PendingChangesVisibility = Differences.Count == 0 ? Visibility.Hidden:Visibility.Visible;
+                OnPropertyChanged("HasChanges");
             }
         }
 
@@ -264,8 +265,8 @@ namespace EasyDrive.Gen2Service.Services
 
         public bool HasChanges
         {
-            // Change notification for this is raised only when Differences is replaced, not on Add
-            // or Remove.
+            // Change notification for this is raised when Differences is replaced, added to,
+            // removed from or cleared.
             get { return Differences.Count > 0; }
         }
 
@@ -303,6 +304,8 @@ namespace EasyDrive.Gen2Service.Services
 
         public void RefreshRpuData()
         {
+            // Valid again, so the next invalidation clears pending changes once more.
+            RpuDataInvalid = false;
             _dispatcher.Invoke(ClearPendingChanges);
         }
 
@@ -313,6 +316,7 @@ namespace EasyDrive.Gen2Service.Services
             Differences?.Clear();
             DiscardAll();
             PendingChangesVisibility = Visibility.Hidden;
+            OnPropertyChanged("HasChanges");
         }
 
         #region INotifyPropertyChanged pattern support

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Threading;
+using AlsaVel.Utils;
 using EasyDrive.Gen2Service.ViewModels;
 
 namespace EasyDrive.Gen2Service.Services {
@@ -32,8 +33,10 @@ namespace EasyDrive.Gen2Service.Services {
             // call it freely.
             if(_cts != null) return;
             _cts = new CancellationTokenSource();
+            // The token is taken now; a Stop before the task runs must not leave it a null field.
+            var token = _cts.Token;
             WrapWithAsync.WrapAndStart(
-                () => DoWorkPeriodically(_cts.Token));
+                () => DoWorkPeriodically(token));
         }
 
         private void DoWorkPeriodically(CancellationToken token) {
@@ -45,10 +48,13 @@ namespace EasyDrive.Gen2Service.Services {
                         DoWork();
                     }
                 }
+                catch(Exception ex) {
+                    // A failed cycle is logged and the loop goes on after the pause.
+                    Logger.Error(ex);
+                }
                 finally {
                     // The pause is a gap after each run, not a fixed rate. Each cycle takes the
-                    // DoWork time plus _period ms. It also runs when DoWork throws, before the
-                    // exception leaves the loop.
+                    // DoWork time plus _period ms. It also runs when DoWork throws.
                     System.Threading.Thread.Sleep(_period);
                 }
             }

@@ -58,9 +58,14 @@ namespace EasyDrive.Gen2Service.Services
         private void ProcessAlerts(RpuAlertStatuses newAlertStatuses)
         {
             if (newAlertStatuses == null) { return; }
-            // Both differences are taken against the old list before AlertStatuses is replaced.
-            var newAlerts = newAlertStatuses.ActiveAlerts.Except(ActiveAlerts).ToList();
-            var newlyInactiveAlerts = ActiveAlerts.Except(newAlertStatuses.ActiveAlerts).ToList();
+            // Both differences are taken against the old list before AlertStatuses is replaced,
+            // under the lock the dispatcher thread holds while it changes the list.
+            List<Alert> newAlerts, newlyInactiveAlerts;
+            lock (_collectionLock)
+            {
+                newAlerts = newAlertStatuses.ActiveAlerts.Except(ActiveAlerts).ToList();
+                newlyInactiveAlerts = ActiveAlerts.Except(newAlertStatuses.ActiveAlerts).ToList();
+            }
             AlertStatuses = newAlertStatuses;
             ShowRequiredUserMessages(AlertStatuses);
             RemoveResolvedUserMessages(AlertStatuses);

@@ -1,6 +1,7 @@
 using System;
 using System.Linq.Expressions;
 using System.Threading;
+using AlsaVel.Utils;
 using EasyDrive.Gen2Service.ViewModels;
 
 namespace EasyDrive.Gen2Service.Services
@@ -27,7 +28,9 @@ namespace EasyDrive.Gen2Service.Services
             // A second Start while running is ignored, so repeated refreshes never add loops.
             if (_cts != null) return;
             _cts = new CancellationTokenSource();
-            WrapWithAsync.WrapAndStart(() => DoWorkPeriodically(_cts.Token));
+            // The token is taken now; a Stop before the task runs must not leave it a null field.
+            var token = _cts.Token;
+            WrapWithAsync.WrapAndStart(() => DoWorkPeriodically(token));
         }
 
         /// <summary>
@@ -45,10 +48,14 @@ namespace EasyDrive.Gen2Service.Services
                         DoWork();
                     }
                 }
+                catch (Exception ex)
+                {
+                    // A failed pass is logged and the loop goes on after the pause.
+                    Logger.Error(ex);
+                }
                 finally
                 {
-                    // Sleeping in finally keeps the pause even when DoWork throws, but the
-                    // exception still ends the loop.
+                    // Sleeping in finally keeps the pause even when DoWork throws.
                     Thread.Sleep(_period);
                 }
             }

@@ -11,6 +11,7 @@ using EasyDrive.Gen2Service.Reprogramming;
 using EasyDrive.Gen2Service.ViewModels;
 using EasyDrive.Modbus;
 using AlsaVel.Network;
+using AlsaVel.Utils;
 using AlsaVel.Utils.Wpf;
 using Unity;
 
@@ -343,6 +344,7 @@ namespace EasyDrive.Gen2Service.Services
             _dataInvalidator.Invalidate(false);
             _rpuDataInvalidator.Invalidate(false);
             bool success = false;
+            var originalSettings = SettingsService.GetConnectionSettings().Clone();
             try
             {
                 _servicePauser.Pause();
@@ -378,8 +380,11 @@ namespace EasyDrive.Gen2Service.Services
                 RaisePropertyChanged();
                 return success;
             }
-            catch
+            catch (Exception ex)
             {
+                // A failed sweep is logged and leaves the original settings active.
+                Logger.Error(ex);
+                if (!success) SettingsService.SaveConnectionSettings(originalSettings);
                 return success;
             }
             finally
@@ -677,7 +682,12 @@ namespace EasyDrive.Gen2Service.Services
             {
                 rpuFound = TryReadRpuAddress();
             }
-            if (foundGen2Controller && (rpuFound || !_scanForRpus)) return true;               //if we do have both and scanning for rpu we can return
+            if (foundGen2Controller && (rpuFound || !_scanForRpus))               //if we do have both and scanning for rpu we can return
+            {
+                ConnectedAuto = true;
+                RpuConnectedAuto = rpuFound;
+                return true;
+            }
 
             if(cancellationToken.IsCancellationRequested) return false;
 
@@ -798,6 +808,7 @@ namespace EasyDrive.Gen2Service.Services
             settings.BaudRate = 19200;
             settings.Parity = Parity.Even;
             settings.StopBits = StopBits.One;
+            SettingsService.SaveConnectionSettings(settings);
             return ConnectToGen1Boot();
         }
 

@@ -459,6 +459,7 @@ namespace EasyDrive.Gen2Service.Utils
                     ValveIsMoving,
                     InputSignalLost,
                     SystemActive,
+                    SpanNotCalibrated,
                     SystemCalibrated,
                     ShutdownWhileMoving,
                     UnrecoverableMemoryFault,

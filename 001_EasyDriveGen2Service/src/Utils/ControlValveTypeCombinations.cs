@@ -65,7 +65,7 @@ namespace EasyDrive.Gen2Service.Utils
 
         private static bool IsPositioning(ControlMethod method)
         {
-            return method == ControlMethod.ModbusPositioning || method == ControlMethod.Local420Positioning;
+            return method == ControlMethod.ModbusPositioning || method == ControlMethod.Local420Positioning || method == ControlMethod.Local420PositioningWithResistor;
         }
     }
 }

@@ -111,6 +111,7 @@ namespace EasyDrive.Gen2Service.ViewModels
             if (valveConnectService.IsControllerConnected)
             {
                 ReadCloseAndOpenPositions(forceAcceptValue: true);
+                Gen2CalibrationValuesVisibility = valveConnectService.ConnectedValveGen != Services.Gen.Gen1;
             }
             valveConnectService.Connected += () =>
             {
@@ -120,8 +121,6 @@ namespace EasyDrive.Gen2Service.ViewModels
                     // A reconnect abandons any step in progress and returns the screen to
                     // Inactive.
                     _state = new _420CalibrationState_Inactive();
-                    // This is set only here, so it stays false until Connected fires, even when a
-                    // controller was already connected at construction.
                     Gen2CalibrationValuesVisibility = valveConnectService.ConnectedValveGen != Services.Gen.Gen1;
                 }
             };
@@ -442,16 +441,18 @@ namespace EasyDrive.Gen2Service.ViewModels
         private void AcceptGen1ClosePosition()
         {
             var operation = _operationFactory.GetOperation<WriteGen1AnalogCalCloseRegister, decimal>();
-            operation.ExecuteWrite(new decimal(1), millisecondsTimeout: MillisecondsTimeout);
-
-            _state = new _420CalibrationState_Gen1OpenPosition(_acceptGen1OpenPositionCommand, _controlMethodUsesVoltageInput);
+            // A write that fails or gets no answer stops the wizard at the failed state.
+            _state = operation.ExecuteWrite(new decimal(1), millisecondsTimeout: MillisecondsTimeout)
+                ? new _420CalibrationState_Gen1OpenPosition(_acceptGen1OpenPositionCommand, _controlMethodUsesVoltageInput)
+                : ReportCalibrationFailed(AnalogCalibrationNackCode.NoResponse);
         }
 
         private void AcceptGen1OpenPosition()
         {
             var operation = _operationFactory.GetOperation<WriteGen1AnalogCalOpenRegister, decimal>();
-            operation.ExecuteWrite(new decimal(1), millisecondsTimeout: MillisecondsTimeout);
-            _state = new _420CalibrationState_Inactive();
+            _state = operation.ExecuteWrite(new decimal(1), millisecondsTimeout: MillisecondsTimeout)
+                ? new _420CalibrationState_Inactive()
+                : ReportCalibrationFailed(AnalogCalibrationNackCode.NoResponse);
         }
 
         private void AcceptClosePosition()

@@ -38,7 +38,7 @@ namespace EasyDrive.Gen2Service.ViewModels
                 _upIsPressed = value;
                 OnPropertyChanged("_buttonIsPressed");
                 OnPropertyChanged();
-                if (!value)
+                if (!value && _valveConfigurationViewModel.ControlMethod.OriginalValue.IsModbus())
                     SendNewPositionCommand();
             }
         }
@@ -57,7 +57,7 @@ namespace EasyDrive.Gen2Service.ViewModels
                 _downIsPressed = value;
                 OnPropertyChanged("_buttonIsPressed");
                 OnPropertyChanged();
-                if (!value)
+                if (!value && _valveConfigurationViewModel.ControlMethod.OriginalValue.IsModbus())
                     SendNewPositionCommand();
             }
         }
@@ -452,8 +452,6 @@ namespace EasyDrive.Gen2Service.ViewModels
                 if (Decimal.Equals(_targetPosition, value)) return;
                 if (_connectedToGen1)
                     value = Math.Round(value);
-                PendingTargetPosition = value;
-                TextBoxTargetPosition = value;
                 if (value < TargetPositionMin)
                 {
                     _targetPosition = TargetPositionMin;
@@ -478,6 +476,9 @@ namespace EasyDrive.Gen2Service.ViewModels
                     OnPropertyChanged("CommandIsOn");
                     OnPropertyChanged();
                 }
+                // The pending value and the text box show the target as clamped.
+                PendingTargetPosition = _targetPosition;
+                TextBoxTargetPosition = _targetPosition;
                 ControlMethod controlMethod = _valveConfigurationViewModel.ControlMethod.OriginalValue;
                 // While Up or Down is held, steps only update the target. Releasing the button
                 // sends one command with the final value.

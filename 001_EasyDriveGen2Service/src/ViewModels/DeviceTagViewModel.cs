@@ -84,11 +84,15 @@ namespace EasyDrive.Gen2Service.ViewModels
             // Forced because after the first call a mismatch would otherwise be ignored. Both
             // values end up empty and HasChanged is false.
             DeviceTag.AcceptIfValueMatchesWorkingValue(string.Empty, true);
-            DeviceTag.PropertyChanged += (sender, args) =>
-            {
-                if (PropertyChanged != null)
-                    PropertyChanged(this, new PropertyChangedEventArgs("DeviceTagToolTip"));
-            };
+            // Detached first, so each invalidation leaves the one handler.
+            DeviceTag.PropertyChanged -= RaiseToolTipChanged;
+            DeviceTag.PropertyChanged += RaiseToolTipChanged;
+        }
+
+        private void RaiseToolTipChanged(object sender, PropertyChangedEventArgs args)
+        {
+            if (PropertyChanged != null)
+                PropertyChanged(this, new PropertyChangedEventArgs("DeviceTagToolTip"));
         }
 
         private bool WriteDeviceTag()

@@ -431,9 +431,6 @@ namespace EasyDrive.Gen2Service.ViewModels
 
             if (success)
             {
-                // The working value is overwritten with the device value before the accept call,
-                // so any unsent edit to this command is replaced by what the valve reports.
-                RemoteControlledDigitalOutCommand.WorkingValue = (int) remoteControlValue;
                 // The explicit cast truncates toward zero, so a device value of 1.7 reads as 1.
                 success &= RemoteControlledDigitalOutCommand.AcceptIfValueMatchesWorkingValue((int)remoteControlValue, false);
             }

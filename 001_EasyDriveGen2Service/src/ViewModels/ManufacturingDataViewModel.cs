@@ -49,6 +49,8 @@ namespace EasyDrive.Gen2Service.ViewModels
         {
             get
             {
+                // Blank while the data is marked invalid, like the other serial numbers.
+                if (DataInvalid) return "";
                 var serialNumber = ManufacturingData.ValveSerialNumber;
                 // Zero shows a dashed placeholder. Otherwise the number gets an F prefix and is
                 // padded to nine digits, e.g. 12345 gives "F000012345". "D9" pads but never
@@ -198,6 +200,7 @@ namespace EasyDrive.Gen2Service.ViewModels
             {
                 if (_dataInvalid == value) return;
                 _dataInvalid = value;
+                OnPropertyChanged("ValveSerialNumber");
                 OnPropertyChanged("MotorSerialNumber");
                 OnPropertyChanged("PcbSerialNumber");
                 OnPropertyChanged("FlashVersion");

@@ -128,8 +128,10 @@ namespace EasyDrive.Gen2Service.ViewModels
                 Connecting = _valveConnectService.Connecting;
             };
 
+            // SerialPort reads the list, so a port of the stored name coming or going changes it
+            // without its setter running.
             AvailableSerialPorts.CollectionChanged += (sender, args) => 
-            { if (!String.IsNullOrEmpty(_model.SerialPort)) SerialPort = AvailableSerialPorts.FirstOrDefault(port => port.PortName == _model.SerialPort); };
+            { if (!String.IsNullOrEmpty(_model.SerialPort)) { OnPropertyChanged("EnableButtons"); OnPropertyChanged("SerialPort"); } };
         }
 
         private Gen _connectedValveGen;

@@ -87,11 +87,15 @@ namespace EasyDrive.Gen2Service.ViewModels
             // Forced because only the first call accepts unconditionally. This leaves both values
             // empty, so HasChanged is false after every invalidation.
             RpuDeviceTag.AcceptIfValueMatchesWorkingValue(string.Empty, true);
-            RpuDeviceTag.PropertyChanged += (sender, args) =>
-            {
-                if (PropertyChanged != null)
-                    PropertyChanged(this, new PropertyChangedEventArgs("RpuDeviceTagToolTip"));
-            };
+            // Detached first, so each invalidation leaves the one handler.
+            RpuDeviceTag.PropertyChanged -= RaiseToolTipChanged;
+            RpuDeviceTag.PropertyChanged += RaiseToolTipChanged;
+        }
+
+        private void RaiseToolTipChanged(object sender, PropertyChangedEventArgs args)
+        {
+            if (PropertyChanged != null)
+                PropertyChanged(this, new PropertyChangedEventArgs("RpuDeviceTagToolTip"));
         }
 
         private bool WriteDeviceTag()

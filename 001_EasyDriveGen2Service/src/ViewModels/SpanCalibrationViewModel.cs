@@ -267,24 +267,24 @@ namespace EasyDrive.Gen2Service.ViewModels
         {
             // Copies the shared dictionary so removing and filtering entries never touches
             // ValveTypeViewModel.ValveTypeDictionary.
-            ValveTypeDictionary = new Dictionary<ValveType, string>(ValveTypeViewModel.ValveTypeDictionary);
-            // Unknown is removed so it is never offered as a selectable valve type.
-            ValveTypeDictionary.Remove(ValveTypeEnum.Unknown);
+            var valveTypeDictionary = new Dictionary<ValveType, string>(ValveTypeViewModel.ValveTypeDictionary);
+            // Unknown is removed so it is never offered as a selectable valve type, before the list
+            // is set and its change raised.
+            valveTypeDictionary.Remove(ValveTypeEnum.Unknown);
             // For standalone valves only entries matching "Standalone" remain; otherwise the full
             // list minus Unknown is shown.
-            if (_valveTypeViewModel.ValveTypeIsStandalone)
-                ValveTypeDictionary =
-                    AvailableValveTypeService.FilterByType(ValveTypeDictionary, "Standalone");
-            
+            ValveTypeDictionary = _valveTypeViewModel.ValveTypeIsStandalone
+                ? AvailableValveTypeService.FilterByType(valveTypeDictionary, "Standalone")
+                : valveTypeDictionary;
         }
 
         private void ValveTypeViewModelOnPropertyChanged(object sender, PropertyChangedEventArgs args)
         {
             // Renamed to "ValveType" because this view model exposes the string under that name,
             // then the selection is brought in line with the device's working value.
-            if (args.PropertyName == "ValveTypeString" && _propertyChanged != null)
+            if (args.PropertyName == "ValveTypeString")
             {
-                _propertyChanged(this, new PropertyChangedEventArgs("ValveType"));
+                if (_propertyChanged != null) _propertyChanged(this, new PropertyChangedEventArgs("ValveType"));
                 SelectedValveType.WorkingValue = _valveTypeViewModel.ValveTypeProp.WorkingValue;
                 SelectedValveType.AcceptIfValueMatchesWorkingValue(_valveTypeViewModel.ValveTypeProp.WorkingValue, false);
             }

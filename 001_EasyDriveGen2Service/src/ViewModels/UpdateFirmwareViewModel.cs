@@ -410,8 +410,9 @@ namespace EasyDrive.Gen2Service.ViewModels
 				UpdateFirmwareVisibility = Visibility.Hidden;
 				if (!_valveConnectService.IsControllerConnected)
 					_valveConnectService.AutoConnect();
+				// During programming the step loop clears this once it has stopped.
+				ProgrammingInProgress = false;
 			}
-			ProgrammingInProgress = false;
 		}
 
 		private void ShowFirmwareUpdateView()
@@ -438,8 +439,10 @@ namespace EasyDrive.Gen2Service.ViewModels
 		{
 			if (_cts != null)
 				_cts.Cancel();
-			_cts = new CancellationTokenSource();
-			return _valveConnectService.AutoConnect(_cts.Token);
+			// The new source is kept in a local too, since a cancel may clear the field meanwhile.
+			var cts = new CancellationTokenSource();
+			_cts = cts;
+			return _valveConnectService.AutoConnect(cts.Token);
 		}
 
 		public bool EnterBoot()
@@ -552,11 +555,14 @@ namespace EasyDrive.Gen2Service.ViewModels
 
 		private void LoadFirmwareFile()
 		{
+			// The image of an earlier file is dropped.
 			FirmwareFileInvalidMessage = null;
+			_image = null;
 
 			if (!System.IO.File.Exists(FirmwareFilePath))
 			{
 				UpdateFailed = false;
+				HaveValidFile = false;
 				return;
 			}
 

@@ -36,8 +36,8 @@ namespace EasyDrive.Gen2Service.ViewModels {
 		public void AddNotification(object notification) {
 			_dispatcher.Invoke(() => {
 				// Trims to eight before the insert below, so the list never holds more than nine;
-				// Last() is the oldest entry.
-				while (UserMessages.Count >= MaxNotifications) {
+				// Last() is the oldest entry. A message already listed trims nothing.
+				while (!UserMessages.Contains(notification) && UserMessages.Count >= MaxNotifications) {
 					// No message is listed twice, so removing the last value removes that very
 					// item.
 					UserMessages.Remove(UserMessages.Last());

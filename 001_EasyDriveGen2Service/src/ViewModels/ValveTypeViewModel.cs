@@ -200,14 +200,15 @@ namespace EasyDrive.Gen2Service.ViewModels
         public bool WriteValveType()
         {
             var op = mOperationFactory.GetOperation<Operations.ValveTypeOperation, Operations.ValveType>();
-            if (op.ExecuteWrite(ValveTypeProp.WorkingValue, MillisecondsTimeout))
+            var valveTypeToWrite = ValveTypeProp.WorkingValue;
+            if (op.ExecuteWrite(valveTypeToWrite, MillisecondsTimeout))
             {
                 ReadValveType();
             }
-            // Success is judged by whether a difference is still pending after the read-back, not
-            // by the write result alone. If the write fails, no read happens and the pending edit
-            // stays, so this returns false.
-            return !ValveTypeProp.HasChanged;
+            // Success is judged by whether the valve reads back the type written, not by the write
+            // result alone. If the write fails, no read happens and the pending edit stays, so this
+            // returns false.
+            return !ValveTypeProp.HasChanged && ValveTypeProp.OriginalValue == valveTypeToWrite;
         }
 
         public void InvalidateData()

@@ -377,9 +377,13 @@ namespace EasyDrive.Gen2Service.Licensing.ViewModels
         private bool MatchingHwLicenseOnValve(EasyDriveLicense dongleLic)
         {
             // When ValveLicenses is empty this returns false, so every dongle license gets true.
-            return ValveLicenses.Any(valveLic =>
+            // The list is read on the dispatcher thread, after the valve read queued there has
+            // filled it.
+            var matching = false;
+            _dispatcher.Invoke(() => matching = ValveLicenses.Any(valveLic =>
                                      valveLic.License.IsHardwareLicense &&
-                                     dongleLic.ApplicationName == valveLic.ApplicationName);
+                                     dongleLic.ApplicationName == valveLic.ApplicationName));
+            return matching;
         }
 
         private void TranferLicenseToValve(object viewModelAsObject, LicenseUsbKey sourceKey)
@@ -465,6 +469,9 @@ namespace EasyDrive.Gen2Service.Licensing.ViewModels
             // the same time.
             lock (_lock)
             {
+                // The collection is captured before the read. If InvalidateData replaces it
+                // meanwhile, the new collection stays empty.
+                var collection = ValveLicenses;
                 if (showStatusMessage) Message = "Reading valve licenses ...";
 
                 EasyDriveLicense[] licArr;
@@ -482,9 +489,7 @@ namespace EasyDrive.Gen2Service.Licensing.ViewModels
 
                 if (showStatusMessage) Message = "";
 
-                // ValveLicenses is read when the dispatcher runs this. If InvalidateData has
-                // replaced the collection by then, the new collection is the one filled.
-                _dispatcher.BeginInvoke(() => UpdateCollection(ValveLicenses, mostRecentLicenseInfo));
+                _dispatcher.BeginInvoke(() => UpdateCollection(collection, mostRecentLicenseInfo));
             }
         }
 
