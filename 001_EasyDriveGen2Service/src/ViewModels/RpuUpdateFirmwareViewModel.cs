@@ -421,10 +421,10 @@ namespace EasyDrive.Gen2Service.ViewModels
 						break;
 					}
 				}
-				ProgrammingInProgress = false;
 			}
 			finally
 			{
+				ProgrammingInProgress = false;
 				_dataInvalidator.ResumeRefreshRequests();
 				if (UpdateSucceeded)
 					_dataInvalidator.AttemptRefreshes();
