@@ -240,13 +240,14 @@ namespace EasyDrive.Gen2Service.ViewModels
       // Any change from the service marks the data valid again.
       RpuDataInvalid = false;
 
-      // A Replace event carries both NewItems and OldItems. A Reset event carries neither, so it
-      // leaves the lists unchanged and only recomputes the state below.
-      if (notifyCollectionChangedEventArgs.NewItems != null)
-        AddNewAlerts(notifyCollectionChangedEventArgs.NewItems);
-
+      // A Replace event carries both NewItems and OldItems; the old ones go first, so an alert
+      // replaced by an equal one stays listed. A Reset event carries neither, so it leaves the
+      // lists unchanged and only recomputes the state below.
       if (notifyCollectionChangedEventArgs.OldItems != null)
         RemoveOldAlerts(notifyCollectionChangedEventArgs.OldItems);
+
+      if (notifyCollectionChangedEventArgs.NewItems != null)
+        AddNewAlerts(notifyCollectionChangedEventArgs.NewItems);
 
       var activeAlerts = _alertsService.ActiveAlerts;
 
