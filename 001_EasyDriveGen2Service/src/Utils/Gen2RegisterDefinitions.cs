@@ -17,19 +17,18 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40001, 0.1m);
+                return new RegisterDefinition(40001, 0.1m);
             }
         }
         /// <summary>
         /// A factor of 1 leaves the raw value unchanged in both directions. The same holds for
-        /// every definition below that uses 1, whether it is written as (decimal)1 or new
-        /// decimal(1).
+        /// every definition below that uses 1.
         /// </summary>
         public RegisterDefinition DigitalOutput
         {
             get
             {
-                return new RegisterDefinition((ushort)40002, (decimal)1);
+                return new RegisterDefinition(40002, 1);
             }
         }
         /// <summary>
@@ -40,7 +39,7 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40003, (decimal)1);
+                return new RegisterDefinition(40003, 1);
             }
         }
         /// <summary>
@@ -50,7 +49,7 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40010, 0.1m);
+                return new RegisterDefinition(40010, 0.1m);
             }
         }
         /// <summary>
@@ -62,21 +61,21 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40011, (decimal)1);
+                return new RegisterDefinition(40011, 1);
             }
         }
         public RegisterDefinition DiagnosticFlags
         {
             get
             {
-                return new RegisterDefinition((ushort)40012, (decimal)1);
+                return new RegisterDefinition(40012, 1);
             }
         }
         public RegisterDefinition DInputStatus
         {
             get
             {
-                return new RegisterDefinition((ushort)40013, new decimal(1));
+                return new RegisterDefinition(40013, 1);
             }
         }
         /// <summary>
@@ -88,42 +87,42 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40014, new decimal(1));
+                return new RegisterDefinition(40014, 1);
             }
         }
         public RegisterDefinition OpenTime
         {
             get
             {
-                return new RegisterDefinition((ushort)40016, new decimal(1));
+                return new RegisterDefinition(40016, 1);
             }
         }
         public RegisterDefinition CloseTime
         {
             get
             {
-                return new RegisterDefinition((ushort)40018, new decimal(1));
+                return new RegisterDefinition(40018, 1);
             }
         }
         public RegisterDefinition CycleCount
         {
             get
             {
-                return new RegisterDefinition((ushort)40020, new decimal(1));
+                return new RegisterDefinition(40020, 1);
             }
         }
         public RegisterDefinition PowerCycles
         {
             get
             {
-                return new RegisterDefinition((ushort)40022, new decimal(1));
+                return new RegisterDefinition(40022, 1);
             }
         }
         public RegisterDefinition Movements
         {
             get
             {
-                return new RegisterDefinition((ushort)40024, new decimal(1));
+                return new RegisterDefinition(40024, 1);
             }
         }
         /// <summary>
@@ -134,7 +133,7 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40026, 0.01m);
+                return new RegisterDefinition(40026, 0.01m);
             }
         }
         /// <summary>
@@ -144,21 +143,21 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40027, new decimal(1));
+                return new RegisterDefinition(40027, 1);
             }
         }
         public RegisterDefinition NormallyOpenState
         {
             get
             {
-                return new RegisterDefinition((ushort)40028, new decimal(1));
+                return new RegisterDefinition(40028, 1);
             }
         }
         public RegisterDefinition NormallyClosedState
         {
             get
             {
-                return new RegisterDefinition((ushort)40029, new decimal(1));
+                return new RegisterDefinition(40029, 1);
             }
         }
         /// <summary>
@@ -169,14 +168,14 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40040, new decimal(1));
+                return new RegisterDefinition(40040, 1);
             }
         }
         public RegisterDefinition Test32
         {
             get
             {
-                return new RegisterDefinition((ushort)40041, new decimal(1));
+                return new RegisterDefinition(40041, 1);
             }
         }
         /// <summary>
@@ -187,21 +186,21 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40043, (decimal)1);
+                return new RegisterDefinition(40043, 1);
             }
         }
         public RegisterDefinition AnalogCalibrationMode
         {
             get
             {
-                return new RegisterDefinition((ushort)40044, (decimal)1);
+                return new RegisterDefinition(40044, 1);
             }
         }
         public RegisterDefinition AnalogCalibrationCommand
         {
             get
             {
-                return new RegisterDefinition((ushort)40045, (decimal)1);
+                return new RegisterDefinition(40045, 1);
             }
         }
         /// <summary>
@@ -211,7 +210,7 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40046, 0.1m);
+                return new RegisterDefinition(40046, 0.1m);
             }
         }
         /// <summary>
@@ -222,7 +221,7 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40050, (decimal)1);
+                return new RegisterDefinition(40050, 1);
             }
         }
         /// <summary>
@@ -232,14 +231,14 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40051, (decimal)1);
+                return new RegisterDefinition(40051, 1);
             }
         }
         public RegisterDefinition DualContactTimeout
         {
             get
             {
-                return new RegisterDefinition((ushort)40052, (decimal)1);
+                return new RegisterDefinition(40052, 1);
             }
         }
         /// <summary>
@@ -249,7 +248,7 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40053, 0.1m);
+                return new RegisterDefinition(40053, 0.1m);
             }
         }
         /// <summary>
@@ -259,7 +258,7 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40054, 0.1m);
+                return new RegisterDefinition(40054, 0.1m);
             }
         }
         /// <summary>
@@ -270,28 +269,28 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40055, 0.1m);
+                return new RegisterDefinition(40055, 0.1m);
             }
         }
         public RegisterDefinition AnalogOnOffOpenPosition
         {
             get
             {
-                return new RegisterDefinition((ushort)40056, 0.1m);
+                return new RegisterDefinition(40056, 0.1m);
             }
         }
         public RegisterDefinition Analog420ClosePosition
         {
             get
             {
-                return new RegisterDefinition((ushort)40057, 0.1m);
+                return new RegisterDefinition(40057, 0.1m);
             }
         }
         public RegisterDefinition Analog420OpenPosition
         {
             get
             {
-                return new RegisterDefinition((ushort)40058, 0.1m);
+                return new RegisterDefinition(40058, 0.1m);
             }
         }
         /// <summary>
@@ -302,7 +301,7 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40059, new decimal(1));
+                return new RegisterDefinition(40059, 1);
             }
         }
         /// <summary>
@@ -312,14 +311,14 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40065, new decimal(1));
+                return new RegisterDefinition(40065, 1);
             }
         }
         public RegisterDefinition ControlMode
         {
             get
             {
-                return new RegisterDefinition((ushort)40066, new decimal(1));
+                return new RegisterDefinition(40066, 1);
             }
         }
         /// <summary>
@@ -330,21 +329,21 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40067, new decimal(1));
+                return new RegisterDefinition(40067, 1);
             }
         }
         public RegisterDefinition ValveType
         {
             get
             {
-                return new RegisterDefinition((ushort)40068, new decimal(1));
+                return new RegisterDefinition(40068, 1);
             }
         }
         public RegisterDefinition CloseDirection
         {
             get
             {
-                return new RegisterDefinition((ushort)40069, new decimal(1));
+                return new RegisterDefinition(40069, 1);
             }
         }
         /// <summary>
@@ -356,35 +355,35 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40074, new decimal(1));
+                return new RegisterDefinition(40074, 1);
             }
         }
         public RegisterDefinition Baud
         {
             get
             {
-                return new RegisterDefinition((ushort)40075, new decimal(1));
+                return new RegisterDefinition(40075, 1);
             }
         }
         public RegisterDefinition Parity
         {
             get
             {
-                return new RegisterDefinition((ushort)40076, new decimal(1));
+                return new RegisterDefinition(40076, 1);
             }
         }
         public RegisterDefinition StopBits
         {
             get
             {
-                return new RegisterDefinition((ushort)40077, new decimal(1));
+                return new RegisterDefinition(40077, 1);
             }
         }
         public RegisterDefinition Endian
         {
             get
             {
-                return new RegisterDefinition((ushort)40078, new decimal(1));
+                return new RegisterDefinition(40078, 1);
             }
         }
         /// <summary>
@@ -394,21 +393,21 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40080, new decimal(1));
+                return new RegisterDefinition(40080, 1);
             }
         }
         public RegisterDefinition DioOutputSetup
         {
             get
             {
-                return new RegisterDefinition((ushort)40081, new decimal(1));
+                return new RegisterDefinition(40081, 1);
             }
         }
         public RegisterDefinition DioIntputSetup
         {
             get
             {
-                return new RegisterDefinition((ushort)40082, new decimal(1));
+                return new RegisterDefinition(40082, 1);
             }
         }
         /// <summary>
@@ -419,35 +418,35 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40114, new decimal(1));
+                return new RegisterDefinition(40114, 1);
             }
         }
         public RegisterDefinition MotorSerNum
         {
             get
             {
-                return new RegisterDefinition((ushort)40116, new decimal(1));
+                return new RegisterDefinition(40116, 1);
             }
         }
         public RegisterDefinition MotorRev
         {
             get
             {
-                return new RegisterDefinition((ushort)40118, new decimal(1));
+                return new RegisterDefinition(40118, 1);
             }
         }
         public RegisterDefinition PcbSerNum
         {
             get
             {
-                return new RegisterDefinition((ushort)40120, new decimal(1));
+                return new RegisterDefinition(40120, 1);
             }
         }
         public RegisterDefinition PcbRevision
         {
             get
             {
-                return new RegisterDefinition((ushort)40122, new decimal(1));
+                return new RegisterDefinition(40122, 1);
             }
         }
         /// <summary>
@@ -458,56 +457,56 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40124, new decimal(1));
+                return new RegisterDefinition(40124, 1);
             }
         }
         public RegisterDefinition FlashMinor
         {
             get
             {
-                return new RegisterDefinition((ushort)40125, new decimal(1));
+                return new RegisterDefinition(40125, 1);
             }
         }
         public RegisterDefinition FlashMod
         {
             get
             {
-                return new RegisterDefinition((ushort)40126, new decimal(1));
+                return new RegisterDefinition(40126, 1);
             }
         }
         public RegisterDefinition FlashBuild
         {
             get
             {
-                return new RegisterDefinition((ushort)40127, new decimal(1));
+                return new RegisterDefinition(40127, 1);
             }
         }
         public RegisterDefinition BootMajor
         {
             get
             {
-                return new RegisterDefinition((ushort)40128, new decimal(1));
+                return new RegisterDefinition(40128, 1);
             }
         }
         public RegisterDefinition BootMinor
         {
             get
             {
-                return new RegisterDefinition((ushort)40129, new decimal(1));
+                return new RegisterDefinition(40129, 1);
             }
         }
         public RegisterDefinition BootMod
         {
             get
             {
-                return new RegisterDefinition((ushort)40130, new decimal(1));
+                return new RegisterDefinition(40130, 1);
             }
         }
         public RegisterDefinition BootBuild
         {
             get
             {
-                return new RegisterDefinition((ushort)40131, new decimal(1));
+                return new RegisterDefinition(40131, 1);
             }
         }
         /// <summary>
@@ -518,21 +517,21 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40132, new decimal(1));
+                return new RegisterDefinition(40132, 1);
             }
         }
         public RegisterDefinition MotorTestDate
         {
             get
             {
-                return new RegisterDefinition((ushort)40134, new decimal(1));
+                return new RegisterDefinition(40134, 1);
             }
         }
         public RegisterDefinition SysCompleteDate
         {
             get
             {
-                return new RegisterDefinition((ushort)40136, new decimal(1));
+                return new RegisterDefinition(40136, 1);
             }
         }
         /// <summary>
@@ -543,28 +542,28 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40146, new decimal(1));
+                return new RegisterDefinition(40146, 1);
             }
         }
         public RegisterDefinition LowerOffset
         {
             get
             {
-                return new RegisterDefinition((ushort)40147, new decimal(1));
+                return new RegisterDefinition(40147, 1);
             }
         }
         public RegisterDefinition ResetFactoryDefaults
         {
             get
             {
-                return new RegisterDefinition((ushort)40148, (decimal)1);
+                return new RegisterDefinition(40148, 1);
             }
         }
         public RegisterDefinition ResetStats
         {
             get
             {
-                return new RegisterDefinition((ushort)40149, (decimal)1);
+                return new RegisterDefinition(40149, 1);
             }
         }
         /// <summary>
@@ -575,42 +574,42 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40300, new decimal(1));
+                return new RegisterDefinition(40300, 1);
             }
         }
         public RegisterDefinition D3LowerOffset
         {
             get
             {
-                return new RegisterDefinition((ushort)40301, new decimal(1));
+                return new RegisterDefinition(40301, 1);
             }
         }
         public RegisterDefinition D4UpperOffset
         {
             get
             {
-                return new RegisterDefinition((ushort)40302, new decimal(1));
+                return new RegisterDefinition(40302, 1);
             }
         }
         public RegisterDefinition D4LowerOffset
         {
             get
             {
-                return new RegisterDefinition((ushort)40303, new decimal(1));
+                return new RegisterDefinition(40303, 1);
             }
         }
         public RegisterDefinition RotaryUpperOffset
         {
             get
             {
-                return new RegisterDefinition((ushort)40304, new decimal(1));
+                return new RegisterDefinition(40304, 1);
             }
         }
         public RegisterDefinition RotaryLowerOffset
         {
             get
             {
-                return new RegisterDefinition((ushort)40305, new decimal(1));
+                return new RegisterDefinition(40305, 1);
             }
         }
         /// <summary>
@@ -621,70 +620,70 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40306, new decimal(1));
+                return new RegisterDefinition(40306, 1);
             }
         }
         public RegisterDefinition SpanCounts
         {
             get
             {
-                return new RegisterDefinition((ushort)40307, new decimal(1));
+                return new RegisterDefinition(40307, 1);
             }
         }
         public RegisterDefinition MotorType
         {
             get
             {
-                return new RegisterDefinition((ushort)40308, new decimal(1));
+                return new RegisterDefinition(40308, 1);
             }
         }
         public RegisterDefinition CurrentLimit
         {
             get
             {
-                return new RegisterDefinition((ushort)40309, new decimal(1));
+                return new RegisterDefinition(40309, 1);
             }
         }
         public RegisterDefinition LastCnt0
         {
             get
             {
-                return new RegisterDefinition((ushort)40310, new decimal(1));
+                return new RegisterDefinition(40310, 1);
             }
         }
         public RegisterDefinition LastCnt100
         {
             get
             {
-                return new RegisterDefinition((ushort)40311, new decimal(1));
+                return new RegisterDefinition(40311, 1);
             }
         }
         public RegisterDefinition TimeToPos
         {
             get
             {
-                return new RegisterDefinition((ushort)40312, new decimal(1));
+                return new RegisterDefinition(40312, 1);
             }
         }
         public RegisterDefinition Current
         {
             get
             {
-                return new RegisterDefinition((ushort)40313, new decimal(1));
+                return new RegisterDefinition(40313, 1);
             }
         }
         public RegisterDefinition AiCloseCnts
         {
             get
             {
-                return new RegisterDefinition((ushort)40314, new decimal(1));
+                return new RegisterDefinition(40314, 1);
             }
         }
         public RegisterDefinition AiOpenCnts
         {
             get
             {
-                return new RegisterDefinition((ushort)40315, new decimal(1));
+                return new RegisterDefinition(40315, 1);
             }
         }
         /// <summary>
@@ -694,7 +693,7 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40318, new decimal(1));
+                return new RegisterDefinition(40318, 1);
             }
         }
         /// <summary>
@@ -705,42 +704,42 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40320, new decimal(1));
+                return new RegisterDefinition(40320, 1);
             }
         }
         public RegisterDefinition PermOpenTime
         {
             get
             {
-                return new RegisterDefinition((ushort)40322, new decimal(1));
+                return new RegisterDefinition(40322, 1);
             }
         }
         public RegisterDefinition PermCloseTime
         {
             get
             {
-                return new RegisterDefinition((ushort)40324, new decimal(1));
+                return new RegisterDefinition(40324, 1);
             }
         }
         public RegisterDefinition PermCycleCount
         {
             get
             {
-                return new RegisterDefinition((ushort)40326, new decimal(1));
+                return new RegisterDefinition(40326, 1);
             }
         }
         public RegisterDefinition PermPowerCycles
         {
             get
             {
-                return new RegisterDefinition((ushort)40328, new decimal(1));
+                return new RegisterDefinition(40328, 1);
             }
         }
         public RegisterDefinition PermMovements
         {
             get
             {
-                return new RegisterDefinition((ushort)40330, new decimal(1));
+                return new RegisterDefinition(40330, 1);
             }
         }
         /// <summary>
@@ -751,14 +750,14 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)41000, new decimal(1));
+                return new RegisterDefinition(41000, 1);
             }
         }
         public RegisterDefinition RunMode
         {
             get
             {
-                return new RegisterDefinition((ushort)41001, new decimal(1));
+                return new RegisterDefinition(41001, 1);
             }
         }
 
@@ -770,7 +769,7 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40094, new decimal(1));
+                return new RegisterDefinition(40094, 1);
             }
         }
 
@@ -781,7 +780,7 @@ namespace EasyDrive.Gen2Service.Utils
         {
             get
             {
-                return new RegisterDefinition((ushort)40067, new decimal(1));
+                return new RegisterDefinition(40067, 1);
 
             }
 
@@ -794,214 +793,214 @@ namespace EasyDrive.Gen2Service.Utils
         /// </summary>
         public RegisterDefinition RpuResetErrCodes
         {
-            get { return new RegisterDefinition((ushort)65535, (decimal)1); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuDiagnosticFaultFlags
         {
-            get { return new RegisterDefinition((ushort)65535, (decimal)1); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuDigitalStatus
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuTotalRunningTime
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuNumPowerCycles
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuNumBackupOps
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuVoltage
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuTestRegister16
         {
-            get { return new RegisterDefinition((ushort)65535, (decimal)1); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuTestRegister32
         {
-            get { return new RegisterDefinition((ushort)65535, (decimal)1); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuSingleLatchLossPos
         {
-            get { return new RegisterDefinition((ushort)65535, (decimal)1); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuPowerLossDetectTmo
         {
-            get { return new RegisterDefinition((ushort)65535, (decimal)1); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuAddress
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuBaudRate
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuParity
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuStopBits
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
         /// <summary>
         /// Unlike Endian at 40078, this points to the shared placeholder.
         /// </summary>
         public RegisterDefinition RpuEndianess
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuDeviceTag
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuPcbSerialNum
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuPcbRevision
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuFlashMajorRev
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuFlashMinorRev
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuFlashModRev
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuFlashBuildRev
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuBootMajorRev
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuBootMinorRev
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuBootModRev
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuBootBuildRev
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuPcbTestDate
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuAssemCompleteDate
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuResetDefaults
         {
-            get { return new RegisterDefinition((ushort)65535, (decimal)1); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuResetStatistics
         {
-            get { return new RegisterDefinition((ushort)65535, (decimal)1); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuTimeTempDivBelowNeg40
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuTimeTempDivNeg30
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuTimeTempDivNeg20
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuTimeTempDivNeg10
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuTimeTempDivNeg10To40
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuTimeTempDiv40
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuTimeTempDiv50
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuTimeTempDiv60
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuTimeTempDiv70
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuTimeTempDivAbove80
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuLastMoveIndex
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         /// <summary>
@@ -1010,282 +1009,282 @@ namespace EasyDrive.Gen2Service.Utils
         /// </summary>
         public RegisterDefinition RpuHistMaxCurrent1
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistAvgCurrent1
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistDuration1
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistTemperature1
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistMaxCurrent2
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistAvgCurrent2
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistDuration2
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistTemperature2
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistMaxCurrent3
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistAvgCurrent3
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistDuration3
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistTemperature3
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistMaxCurrent4
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistAvgCurrent4
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistDuration4
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistTemperature4
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistMaxCurrent5
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistAvgCurrent5
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistDuration5
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuHistTemperature5
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuLifetimeMaxCurrent
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuLifetimeAvgCurrent
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuLifetimeMaxDuration
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuLifetimeAvgDuration
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuLifetimeAvgTemperature
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuNrTotalRunningTime
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuNrNumPowerCycles
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuNrNumFullPowerCycles
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuNrNumMovements
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuCap1Voltage
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuCap2Voltage
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuCap3Voltage
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuOutVoltage
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuBoardTemp
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuLoadCurrent
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuCapEsrPer
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuVcapDac
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuCapShuntVoltage
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuLtcControlReg
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuNumCaps
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuLtcChargerStatus
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuLtcMonitorStatus
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuLtcActiveAlarms
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuMeasStackCap
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuMeasStackEsr
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuLtcCap1Voltage
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuLtcCap2Voltage
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuLtcCap3Voltage
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuMeasGpiPinVoltage
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuMeasVinVoltage
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuMeasVcapVoltage
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuMeasVoutVoltage
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuMeasIinCurrent
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuMeasIchgCurrent
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuMeasDieTemp
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuInternalDiagnostic
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         /// <summary>
@@ -1294,12 +1293,12 @@ namespace EasyDrive.Gen2Service.Utils
         /// </summary>
         public RegisterDefinition RpuProductType
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
 
         public RegisterDefinition RpuRunMode
         {
-            get { return new RegisterDefinition((ushort)65535, new decimal(1)); }
+            get { return new RegisterDefinition(65535, 1); }
         }
     }
 }
