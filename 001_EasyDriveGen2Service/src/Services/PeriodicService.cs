@@ -12,7 +12,6 @@ namespace EasyDrive.Gen2Service.Services {
     public abstract class PeriodicService : IDataInvalidatorClient, IDisposable {
         private CancellationTokenSource _cts;
         private readonly int _period;
-        private PropertyChangedEventHandler _propertyChanged;
 
         /// <summary>
         /// Only this constructor registers with the invalidator and pauser. The int-only overload
@@ -55,7 +54,7 @@ namespace EasyDrive.Gen2Service.Services {
                 finally {
                     // The pause is a gap after each run, not a fixed rate. Each cycle takes the
                     // DoWork time plus _period ms. It also runs when DoWork throws.
-                    System.Threading.Thread.Sleep(_period);
+                    Thread.Sleep(_period);
                 }
             }
         }
@@ -87,33 +86,12 @@ namespace EasyDrive.Gen2Service.Services {
 
         protected virtual void OnDataInvalidated() { }
 
-        public event PropertyChangedEventHandler PropertyChanged {
-            add {
-                PropertyChangedEventHandler handler = _propertyChanged;
-                PropertyChangedEventHandler original;
-                // This is a lock-free update. It retries whenever another thread changed the
-                // delegate between the read and the exchange.
-                do {
-                    original = handler;
-                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Combine(original, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, updated, original);
-                } while ((object)handler != original);
-            }
-            remove {
-                PropertyChangedEventHandler handler = _propertyChanged;
-                PropertyChangedEventHandler original;
-                do {
-                    original = handler;
-                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Remove(original, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, updated, original);
-                } while ((object)handler != original);
-            }
-        }
+        public event PropertyChangedEventHandler PropertyChanged;
 
         public virtual void OnPropertyChanged(string propertyName) {
             // The local copy keeps a concurrent unsubscribe from leaving a null delegate between
             // the check and the call.
-            PropertyChangedEventHandler handler = _propertyChanged;
+            PropertyChangedEventHandler handler = PropertyChanged;
             if(handler != null)
                 handler(this, new PropertyChangedEventArgs(propertyName));
         }

@@ -6,8 +6,6 @@ namespace EasyDrive.Gen2Service.ViewModels {
 		const int MaxNotifications = 9;
 		readonly AlsaVel.Utils.Wpf.IDispatcher _dispatcher;
 		private ObservableCollection<string> _userMessages;
-		[System.NonSerialized]
-		private System.ComponentModel.PropertyChangedEventHandler _propertyChanged;
 
 		/// <summary>
 		/// Command invoked when the button on a user notification is clicked.
@@ -61,35 +59,13 @@ namespace EasyDrive.Gen2Service.ViewModels {
 				UserMessages.Clear();
 			});
 		}
-		public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
-			add {
-				System.ComponentModel.PropertyChangedEventHandler val = _propertyChanged;
-				System.ComponentModel.PropertyChangedEventHandler val2;
-				do {
-					val2 = val;
-					System.ComponentModel.PropertyChangedEventHandler value2 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(val2, value);
-					// Retries when another thread swapped the handler between the read and the
-					// exchange, so no subscription is lost.
-					val = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, value2, val2);
-				}
-				while ((object)val != val2);
-			}
-			remove {
-				System.ComponentModel.PropertyChangedEventHandler val = _propertyChanged;
-				System.ComponentModel.PropertyChangedEventHandler val2;
-				do {
-					val2 = val;
-					System.ComponentModel.PropertyChangedEventHandler value2 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(val2, value);
-					val = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, value2, val2);
-				}
-				while ((object)val != val2);
-			}
-		}
+		[field: System.NonSerialized]
+		public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
 		public virtual void OnPropertyChanged(string propertyName) {
 			// The local copy keeps a concurrent unsubscribe from nulling the handler between the
 			// check and the call.
-			System.ComponentModel.PropertyChangedEventHandler handler = _propertyChanged;
+			System.ComponentModel.PropertyChangedEventHandler handler = PropertyChanged;
 			if (handler != null) handler(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
 		}
 	}

@@ -108,31 +108,11 @@ namespace EasyDrive.Gen2Service.Licensing.ViewModels {
             QuantityToMove = 1;
             NoMatchingLicenseOnValve = noMatchingLicenseOnValve;
         }
-        [NonSerialized]
-        private PropertyChangedEventHandler _propertyChanged;
-        public event PropertyChangedEventHandler PropertyChanged {
-            add {
-                PropertyChangedEventHandler handler = _propertyChanged;
-                PropertyChangedEventHandler original;
-                do {
-                    original = handler;
-                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Combine(original, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, updated, original);
-                } while ((object)handler != original);
-            }
-            remove {
-                PropertyChangedEventHandler handler = _propertyChanged;
-                PropertyChangedEventHandler original;
-                do {
-                    original = handler;
-                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Remove(original, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, updated, original);
-                } while ((object)handler != original);
-            }
-        }
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
 
         public virtual void OnPropertyChanged(string propertyName) {
-            PropertyChangedEventHandler handler = _propertyChanged;
+            PropertyChangedEventHandler handler = PropertyChanged;
             if(handler != null)
                 handler(this, new PropertyChangedEventArgs(propertyName));
         }
