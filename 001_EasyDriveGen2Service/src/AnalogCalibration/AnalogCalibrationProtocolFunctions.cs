@@ -19,9 +19,9 @@ namespace EasyDrive.Gen2Service.AnalogCalibration
         public AnalogCalibrationResponse EnterCalibrationRequest(IConnection connection, int millisecondsTimeout)
         {
             // The two-byte field is sent high byte first, so 1 gives 0x00, 0x01.
-            ushort unused = 1;
-            byte identifierHiByte = (byte)(unused >> 8);
-            byte identifierLoByte = (byte)((unused) & 0x00FF);
+            ushort identifier = 1;
+            byte identifierHiByte = (byte)(identifier >> 8);
+            byte identifierLoByte = (byte)((identifier) & 0x00FF);
             byte[] dataBytes = { identifierHiByte, identifierLoByte };
 
             byte cmd = (byte)CalibrationProtocolCommand.EnterCalibration;
@@ -32,9 +32,9 @@ namespace EasyDrive.Gen2Service.AnalogCalibration
 
         public AnalogCalibrationResponse ExitCalibrationRequest(IConnection connection, int millisecondsTimeout)
         {
-            ushort unused = 0;
-            byte identifierHiByte = (byte)(unused >> 8);
-            byte identifierLoByte = (byte)((unused) & 0x00FF);
+            ushort identifier = 0;
+            byte identifierHiByte = (byte)(identifier >> 8);
+            byte identifierLoByte = (byte)((identifier) & 0x00FF);
             byte[] dataBytes = { identifierHiByte, identifierLoByte };
 
             byte cmd = (byte)CalibrationProtocolCommand.EnterCalibration;

@@ -12,15 +12,13 @@ namespace EasyDrive.Gen2Service.AnalogCalibration
     public static AnalogCalibrationResponse EnterCalibrationRequest(this ModbusDataAccess mda, IConnection connection)
     {
       var calibration = new AnalogCalibrationProtocolFunctions();
-      var response = calibration.EnterCalibrationRequest(connection, 1000);
-      return response;
+      return calibration.EnterCalibrationRequest(connection, 1000);
     }
 
     public static AnalogCalibrationResponse ExitCalibrationRequest(this ModbusDataAccess mda, IConnection connection)
     {
       var calibration = new AnalogCalibrationProtocolFunctions();
-      var response = calibration.ExitCalibrationRequest(connection, 1000);
-      return response;
+      return calibration.ExitCalibrationRequest(connection, 1000);
     }
 
     public static AnalogCalibrationResponse SetCalibration(this ModbusDataAccess mda,
@@ -28,8 +26,7 @@ namespace EasyDrive.Gen2Service.AnalogCalibration
     {
       var calibration = new AnalogCalibrationProtocolFunctions();
       // calibrateCommand and valueToSet are passed on unchanged.
-      var response = calibration.SetCalibration(connection, 1000, calibrateCommand, valueToSet);
-      return response;
+      return calibration.SetCalibration(connection, 1000, calibrateCommand, valueToSet);
     }
   }
 }

@@ -13,13 +13,13 @@ namespace EasyDrive.Gen2Service.Gen1Reprogramming
             {
                 // The address is placed first, high byte first. For example, 0x00012345 with 2
                 // data bytes gives 00 01 23 45 followed by the data, 6 bytes in all.
-                var abs = new byte[Data.Length+4]; //4 additional bytes for Address, since the Cmd only uses them for error checking
-                abs[0] = (byte) ((Address >> 24) & 0xFF);
-                abs[1] = (byte) ((Address >> 16) & 0xFF);
-                abs[2] = (byte)((Address >> 8) & 0xFF);
-                abs[3] = (byte) (Address & 0xFF);
-                Array.Copy(Data, 0, abs, 4, Data.Length);
-                return abs;
+                var bytes = new byte[Data.Length+4]; //4 additional bytes for Address, since the Cmd only uses them for error checking
+                bytes[0] = (byte) ((Address >> 24) & 0xFF);
+                bytes[1] = (byte) ((Address >> 16) & 0xFF);
+                bytes[2] = (byte)((Address >> 8) & 0xFF);
+                bytes[3] = (byte) (Address & 0xFF);
+                Array.Copy(Data, 0, bytes, 4, Data.Length);
+                return bytes;
             }
         }
 

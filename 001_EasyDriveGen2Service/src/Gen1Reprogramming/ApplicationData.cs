@@ -91,15 +91,15 @@ namespace EasyDrive.Gen2Service.Gen1Reprogramming
         public uint GetCrc()
         {
             var programData = AllBytesInProgram();
-            var us = new ushort[programData.Length / 2];
+            var words = new ushort[programData.Length / 2];
             for (var i = 0; i < programData.Length; i += 2)
             {
-                us[i / 2] = (ushort)((programData[i] << 8) | programData[i + 1]);
+                words[i / 2] = (ushort)((programData[i] << 8) | programData[i + 1]);
             }
 
             uint remainders = 0xFFFFFFFF;
             const uint polynomial = 0x04C11DB7;
-            foreach (var value in us)
+            foreach (var value in words)
             {
                 remainders ^= (uint)(value << 16);
                 for (var j = 16; j > 0; j--)
@@ -124,19 +124,18 @@ namespace EasyDrive.Gen2Service.Gen1Reprogramming
         public IEnumerable<byte[]> GetDataToSend()
         {
             var pairs = AddressDataPairs;
-            var addr = pairs.FirstOrDefault().Address;
-            var crcValue = addr;
+            var address = pairs.FirstOrDefault().Address;
             var data = Data;
             uint counter = 0;
             while (counter < data.Length)
             {
-                var packetId = 0;
+                var offset = 0;
                 var len = 132;
                 var bytes = new byte[len];
-                bytes[packetId++] = (byte)((crcValue >> 24) & 0xFF);
-                bytes[packetId++] = (byte)((crcValue >> 16) & 0xFF);
-                bytes[packetId++] = (byte)((crcValue >> 8) & 0xFF);
-                bytes[packetId++] = (byte)(crcValue & 0xFF);
+                bytes[offset++] = (byte)((address >> 24) & 0xFF);
+                bytes[offset++] = (byte)((address >> 16) & 0xFF);
+                bytes[offset++] = (byte)((address >> 8) & 0xFF);
+                bytes[offset++] = (byte)(address & 0xFF);
                 const uint maxNumberOfDataChars = 128;
                 var amountToSend = (uint)(data.Length - counter);
                 if (amountToSend > maxNumberOfDataChars)
@@ -145,11 +144,11 @@ namespace EasyDrive.Gen2Service.Gen1Reprogramming
                 {
                     // The fill runs before the copy, so only the bytes past the last data in the
                     // final packet stay 0xFF.
-                    for (var i = packetId; i < bytes.Length; i++)
+                    for (var i = offset; i < bytes.Length; i++)
                         bytes[i] = 0xFF;
                 }
-                Array.Copy(data, counter, bytes, packetId, amountToSend);
-                crcValue += amountToSend / 2;
+                Array.Copy(data, counter, bytes, offset, amountToSend);
+                address += amountToSend / 2;
                 counter += amountToSend;
                 yield return bytes;
             }

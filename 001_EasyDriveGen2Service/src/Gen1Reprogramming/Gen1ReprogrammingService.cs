@@ -123,9 +123,9 @@ namespace EasyDrive.Gen2Service.Gen1Reprogramming
         public bool AppReprogrammingComplete(int millisecondsTimeout)
         {
             var operation = _operationFactory.GetOperation<AppReprogrammingCompleteOperation, bool>();
-            bool unused;
+            bool complete;
             // True only when the read succeeds and the value read is also true.
-            return operation.ExecuteRead(out unused, millisecondsTimeout) && unused;
+            return operation.ExecuteRead(out complete, millisecondsTimeout) && complete;
         }
 
         public bool TryLastError(out ushort error, int millisecondsTimeout)

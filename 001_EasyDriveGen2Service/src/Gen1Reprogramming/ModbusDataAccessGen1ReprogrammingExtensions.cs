@@ -69,14 +69,14 @@ namespace EasyDrive.Gen2Service.Gen1Reprogramming
 
         public static Gen1ReprogrammingResponse SendCommand(IConnection connection, byte command, byte expectedResponseId, byte[] data, int millisecondsTimeout)
         {
-            var command2 = new byte[2 + data.Length];
-            command2[0] = FunctionCode;
-            command2[1] = command;
-            Array.Copy(data, 0, command2, 2, data.Length);
+            var frame = new byte[2 + data.Length];
+            frame[0] = FunctionCode;
+            frame[1] = command;
+            Array.Copy(data, 0, frame, 2, data.Length);
 
             try
             {
-                var response = connection.ExecuteCommand(command2, 4, millisecondsTimeout);
+                var response = connection.ExecuteCommand(frame, 4, millisecondsTimeout);
                 return ValidateResponse(expectedResponseId, response);
             }
             catch (TimeoutException)
@@ -106,11 +106,11 @@ namespace EasyDrive.Gen2Service.Gen1Reprogramming
 
             var commandsThatReturnNonZeroPayload = new[] { RequestId.SecuritySeed, RequestId.AppVerify, RequestId.GetLastError }
                                                                 .Select(id => (byte)id | 0x80);
-            var commandThatReturnNonZeroPayload = commandsThatReturnNonZeroPayload.Any(id => actualResponseId == id);
+            var returnsNonZeroPayload = commandsThatReturnNonZeroPayload.Any(id => actualResponseId == id);
 
             // For these three requests the payload is data. For every other request a non-zero
             // payload means failure.
-            if (commandThatReturnNonZeroPayload || returnedPayload == 0)
+            if (returnsNonZeroPayload || returnedPayload == 0)
                 response = new Gen1ReprogrammingResponse(true, Gen1ReprogrammingErrorCode.None, returnedPayload);
 
             return response;

@@ -75,7 +75,7 @@ namespace EasyDrive.Gen2Service.Gen1Reprogramming
                             applicationData.AddPair(DataRecordParser(line));
                         else if (recordType == TerminationRecordType)
                         {
-                            var crc = TerminationRecordParser(line);
+                            var startAddress = TerminationRecordParser(line);
                         }
                         else if (recordType == HeaderRecordType)
                             HeaderRecordParser(line);

@@ -44,9 +44,8 @@ namespace EasyDrive.Gen2Service.Modes
     /// </summary>
     public static CustomModbusCommandResponse ReadNumber(this ModbusDataAccess value, IConnection connection)
     {
-      var statistics = new ModeProtocolFunctions();
-      var response = statistics.ReadValue(connection, 1000);
-      return response;
+      var mode = new ModeProtocolFunctions();
+      return mode.ReadValue(connection, 1000);
     }
   }
 }

@@ -30,7 +30,7 @@ namespace EasyDrive.Gen2Service.Operations
 
 			// Only raw 0 or 1 is accepted. Any other value gives false and falls back to
 			// (CloseDirection)0.
-			succeeded &= rawValue == 0 || rawValue == 1 ? true : false;
+			succeeded &= rawValue == 0 || rawValue == 1;
 			valueRead = (CloseDirection)(succeeded ? rawValue : 0);
 
 			return succeeded;

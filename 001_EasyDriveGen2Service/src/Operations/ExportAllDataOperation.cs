@@ -79,13 +79,13 @@ namespace EasyDrive.Gen2Service.Operations
             {
                 // Each value spans a register pair, e.g. 40014..40024 gives 10 / 2 + 1 = 6 values,
                 // and 40041..40041 gives 1.
-                return ReadMultiple32BitRegisters(_connection, start, (ushort)((end - (start) )/ 2 + 1), out registers, _millisecondsTimeout);
+                return ReadMultiple32BitRegisters(_connection, start, (ushort)((end - start) / 2 + 1), out registers, _millisecondsTimeout);
             }
             else
             {
                 ushort[] registersVal;
                 // The range is inclusive, e.g. 40001..40013 gives 13 registers.
-                var returnVal = ReadMultiple16BitRegisters(_connection, start, (ushort)(end - (start) + 1), out registersVal, _millisecondsTimeout);
+                var returnVal = ReadMultiple16BitRegisters(_connection, start, (ushort)(end - start + 1), out registersVal, _millisecondsTimeout);
                 registers = null;
                 if (returnVal)
                     registers = registersVal.Select(register => register.ToString()).ToArray();

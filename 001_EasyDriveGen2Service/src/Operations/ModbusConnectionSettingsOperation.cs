@@ -97,7 +97,7 @@ namespace EasyDrive.Gen2Service.Operations
 				// returning false.
 				settings = new ModbusConnectionSettings {
 					Address = (byte) regData[0],
-					BaudRate = (int) DecodeBaudRate(regData[1]),
+					BaudRate = DecodeBaudRate(regData[1]),
 					Parity = DecodeParity(regData[2], isGen1),
 					StopBits = (isGen1) ? StopBits.One : (StopBits)regData[3],
 					ByteOrder = (isGen1) ? Endian.BigEndianByte : (Endian)regData[4],

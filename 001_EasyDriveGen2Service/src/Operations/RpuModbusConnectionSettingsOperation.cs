@@ -41,7 +41,7 @@ namespace EasyDrive.Gen2Service.Operations
         {
             // Stop bits and byte order are sent as their raw enum values, for example StopBits.One
             // as 1.
-            ushort[] dataRead = new ushort[]
+            ushort[] dataToWrite = new ushort[]
                 {
                     newSettings.Address,
                     EncodeBaudRate(newSettings.BaudRate),
@@ -49,7 +49,7 @@ namespace EasyDrive.Gen2Service.Operations
                     (ushort)newSettings.StopBits,
                     (ushort)newSettings.ByteOrder,
                 };
-            return dataRead;
+            return dataToWrite;
         }
 
         protected override bool ReadImplementation(IConnection connection, out ModbusConnectionSettings settings,
@@ -66,10 +66,10 @@ namespace EasyDrive.Gen2Service.Operations
                 settings = new ModbusConnectionSettings
                     {
                         Address = dataRead[0],
-                        BaudRate = (int) DecodeBaudRate(dataRead[1]),
+                        BaudRate = DecodeBaudRate(dataRead[1]),
                         Parity = DecodeParity(dataRead[2]),
-                        StopBits = (StopBits) (int) dataRead[3],
-                        ByteOrder = (Endian) (int) dataRead[4],
+                        StopBits = (StopBits) dataRead[3],
+                        ByteOrder = (Endian) dataRead[4],
                     };
             }
             return success;

@@ -51,30 +51,28 @@ namespace EasyDrive.Gen2Service.Operations
         {
             // Sets the word order used to combine register pairs into 32-bit values, taken from
             // the connection's settings.
-            bool b = conversions.IsLittleEndian;
+            bool isLittleEndian = conversions.IsLittleEndian;
 
 
             // C# evaluates initializers and arguments left to right, so each ndx++ takes the next
             // register in the order written here. Reordering the properties changes which register
             // each one reads.
             var ndx = 0;
-		    var retValue = new RpuManufacturingData()
+		    return new RpuManufacturingData()
 				{
-                    PcbSerialNumber = (uint)To32BitRegister(data[ndx++], data[ndx++], b),
-                    PcbRevision = FourCharRegisterToString(To32BitRegister(data[ndx++], data[ndx++], b)),
-		            FlashMajorRevision = (uint)data[ndx++],
-		            FlashMinorRevision = (uint)data[ndx++],
-		            FlashModRevision = (uint)data[ndx++],
-		            FlashBuildRevision = (uint)data[ndx++],
-		            BootMajorRevision = (uint)data[ndx++],
-		            BootMinorRevision = (uint)data[ndx++],
-		            BootModRevision = (uint)data[ndx++],
-		            BootBuildRevision = (uint)data[ndx++],
-		            PcbTestDate = _referenceDate.AddSeconds((double)To32BitRegister(data[ndx++], data[ndx++], b)),
-		            SystemCompletionDate = _referenceDate.AddSeconds((double)To32BitRegister(data[ndx++], data[ndx++], b))
+                    PcbSerialNumber = To32BitRegister(data[ndx++], data[ndx++], isLittleEndian),
+                    PcbRevision = FourCharRegisterToString(To32BitRegister(data[ndx++], data[ndx++], isLittleEndian)),
+		            FlashMajorRevision = data[ndx++],
+		            FlashMinorRevision = data[ndx++],
+		            FlashModRevision = data[ndx++],
+		            FlashBuildRevision = data[ndx++],
+		            BootMajorRevision = data[ndx++],
+		            BootMinorRevision = data[ndx++],
+		            BootModRevision = data[ndx++],
+		            BootBuildRevision = data[ndx++],
+		            PcbTestDate = _referenceDate.AddSeconds(To32BitRegister(data[ndx++], data[ndx++], isLittleEndian)),
+		            SystemCompletionDate = _referenceDate.AddSeconds(To32BitRegister(data[ndx++], data[ndx++], isLittleEndian))
 				};
-
-		    return retValue;
 
         }
 

@@ -25,8 +25,7 @@ namespace EasyDrive.Gen2Service.Operations
 
         protected override bool ReadImplementation(IConnection connection, out RpuMonitoringData valueRead, int millisecondsTimeout)
         {
-            var retVal = ReadData(connection, out valueRead, millisecondsTimeout);
-            return retVal;
+            return ReadData(connection, out valueRead, millisecondsTimeout);
         }
 
         private bool ReadData(IConnection connection, out RpuMonitoringData valueRead, int millisecondsTimeout)
@@ -54,7 +53,7 @@ namespace EasyDrive.Gen2Service.Operations
 
         private RpuMonitoringData ParseMainDataBlock(ushort[] data, AlsaVel.Network.Conversions conversions)
         {
-            bool b = conversions.IsLittleEndian;
+            bool isLittleEndian = conversions.IsLittleEndian;
             // Any non-zero value counts as DO high.
             var dosHigh = data[1] != 0;
 
@@ -62,9 +61,9 @@ namespace EasyDrive.Gen2Service.Operations
                 {
                     AlertStatuses = new RpuAlertStatuses(data[0]),
                     DOStatus = dosHigh,
-                    TotalRunningTime    = To32BitRegister(data[2], data[3], b),
-                    NumberOfPowerCycles = To32BitRegister(data[4], data[5], b),
-                    NumberOfBackupOps   = To32BitRegister(data[6], data[7], b),
+                    TotalRunningTime    = To32BitRegister(data[2], data[3], isLittleEndian),
+                    NumberOfPowerCycles = To32BitRegister(data[4], data[5], isLittleEndian),
+                    NumberOfBackupOps   = To32BitRegister(data[6], data[7], isLittleEndian),
                     IncomingVoltage = data[8] * (0.1M),
                 };
 

@@ -40,8 +40,8 @@ namespace EasyDrive.Gen2Service.Operations {
 			// With factor 0.1, 12.3 is written as 123 and any fraction beyond that is truncated. A
 			// factor of 0 throws DivideByZeroException, and a result outside 0..65535 throws
 			// OverflowException.
-			UInt16 realWorldValue = (UInt16)(value / _registerToRealWorldScaleFactor);
-			return Write16BitRegister(connection, _register, realWorldValue, millisecondsTimeout);
+			UInt16 registerValue = (UInt16)(value / _registerToRealWorldScaleFactor);
+			return Write16BitRegister(connection, _register, registerValue, millisecondsTimeout);
 		}
 	}
 }

@@ -109,7 +109,7 @@ namespace EasyDrive.Gen2Service.Reprogramming
                         var versionMicro = reader.ReadUInt16();
                         var versionCustom = reader.ReadUInt16();
 
-                        var versionStrings = new[]
+                        var versionParts = new[]
                         {
                             versionMajor,
                             versionMinor,
@@ -117,7 +117,7 @@ namespace EasyDrive.Gen2Service.Reprogramming
                             versionCustom
                         };
 
-                        versionString = string.Join(".", versionStrings);
+                        versionString = string.Join(".", versionParts);
 
                         var buildDateSeconds = reader.ReadUInt32();
                         var buildDateOffset = new DateTime(2000, 1, 1);
@@ -251,7 +251,7 @@ namespace EasyDrive.Gen2Service.Reprogramming
                         var versionMicro = reader.ReadUInt16();
                         var versionCustom = reader.ReadUInt16();
 
-                        var versionStrings = new[]
+                        var versionParts = new[]
                         {
                             versionMajor,
                             versionMinor,
@@ -259,7 +259,7 @@ namespace EasyDrive.Gen2Service.Reprogramming
                             versionCustom
                         };
 
-                        versionString = string.Join(".", versionStrings);
+                        versionString = string.Join(".", versionParts);
 
                         var buildDateSeconds = reader.ReadUInt32();
                         var buildDateOffset = new DateTime(2000, 1, 1);

@@ -47,11 +47,9 @@ namespace EasyDrive.Gen2Service.Reprogramming
           if (_cancel) return true;
         }
         if (ProgressUpdate != null) {
-          double d = i;
-          double total = count;
           // Progress is reported before each chunk is sent. With 200 chunks the values run from 0
           // to 99.5.
-          var progress = (d/total)*100.0;
+          var progress = ((double)i/count)*100.0;
           ProgressUpdate(progress);
         }
         success &= ModbusDataAccess.SendProgramChunk(image.ImageChunks[i], connection);

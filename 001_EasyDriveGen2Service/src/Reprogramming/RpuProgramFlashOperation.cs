@@ -50,7 +50,7 @@ namespace EasyDrive.Gen2Service.Reprogramming
                 {
                     // This reports the share done before chunk i is sent. With 200 chunks, chunk
                     // 50 reports 25; 100 is never reported here.
-                    var percentageComplete = (double)i / (double)count * 100;
+                    var percentageComplete = (double)i / count * 100;
                     ProgressUpdate(percentageComplete);
                 }
                 valueWritten = valueWritten && ModbusDataAccess.RpuSendProgramChunk(image.ImageChunks[i], connection);

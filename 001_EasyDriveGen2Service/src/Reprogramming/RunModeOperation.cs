@@ -21,11 +21,11 @@ namespace EasyDrive.Gen2Service.Reprogramming
     {
       // Unknown is left only when the register read fails.
       runMode = RunMode.Unknown;
-      ushort temp;
-      var success = Read16BitRegister(connection, _regDefs.RunMode.RegisterIndex, out temp, millisecondsTimeout);
+      ushort regValue;
+      var success = Read16BitRegister(connection, _regDefs.RunMode.RegisterIndex, out regValue, millisecondsTimeout);
       if (success)
       {
-        runMode = temp == 0 ? RunMode.Application : RunMode.Boot;
+        runMode = regValue == 0 ? RunMode.Application : RunMode.Boot;
       }
       return success;
     }

@@ -112,8 +112,7 @@ namespace EasyDrive.Gen2Service.Services
                 else
                     registers = registersTask.Result;
 
-            var retVal = registersTask.Result != null;
-            return retVal;
+            return registersTask.Result != null;
         }
 
         /// <summary>

@@ -33,10 +33,10 @@ namespace EasyDrive.Gen2Service.Services
         protected override void DoWork()
         {
             MonitoringData monitoringData;
-            IOperationWithReturn<MonitoringData> readManufacturingRegistersOperation = _operationFactory.GetOperation<ReadMonitoringRegistersOperation, MonitoringData>();
+            IOperationWithReturn<MonitoringData> readMonitoringRegistersOperation = _operationFactory.GetOperation<ReadMonitoringRegistersOperation, MonitoringData>();
             // A failed or null read keeps the previous MonitoringData, so the view shows the last
             // good values.
-            if (readManufacturingRegistersOperation.ExecuteRead(out monitoringData, 250) && monitoringData!=null)
+            if (readMonitoringRegistersOperation.ExecuteRead(out monitoringData, 250) && monitoringData!=null)
             {
                 MonitoringData = monitoringData;
             }

@@ -86,10 +86,10 @@ namespace EasyDrive.Gen2Service.Services
         {
             // An inverted alert needs attention while it is absent, so its notice is resolved once
             // the alert appears.
-            var alertsToRemoveDueToResolution = _alertsThatHaveBeenSentToUserMessageService.Keys.Where(alert => alert.IsInverted && alertStatuses.ActiveAlerts.Contains(alert));
+            var invertedAlertsToRemoveDueToResolution = _alertsThatHaveBeenSentToUserMessageService.Keys.Where(alert => alert.IsInverted && alertStatuses.ActiveAlerts.Contains(alert));
             var nonInvertedAlertsToRemoveDueToResolution = _alertsThatHaveBeenSentToUserMessageService.Keys.Where(alert => !alert.IsInverted && !alertStatuses.ActiveAlerts.Contains(alert));
 
-            var resolvedAlerts = nonInvertedAlertsToRemoveDueToResolution.Union(alertsToRemoveDueToResolution);
+            var resolvedAlerts = nonInvertedAlertsToRemoveDueToResolution.Union(invertedAlertsToRemoveDueToResolution);
             foreach (var resolvedAlert in resolvedAlerts)
             {
                 // Only keys from _alertsWithUserMessages ever enter the sent set, so this lookup
@@ -188,17 +188,17 @@ namespace EasyDrive.Gen2Service.Services
 
         public void RefreshRpuData() { }
 
-        private RpuAlertStatuses _alertStatsues;
+        private RpuAlertStatuses _alertStatuses;
         public event PropertyChangedEventHandler PropertyChanged;
 
         public RpuAlertStatuses AlertStatuses
         {
-            get => _alertStatsues;
+            get => _alertStatuses;
             private set
             {
                 // This is a reference comparison, so each new status object raises a notification.
-                if (_alertStatsues == value) { return; }
-                _alertStatsues = value;
+                if (_alertStatuses == value) { return; }
+                _alertStatuses = value;
                 OnPropertyChanged(nameof(AlertStatuses));
             }
         }

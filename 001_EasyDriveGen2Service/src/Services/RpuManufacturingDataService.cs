@@ -120,7 +120,7 @@ namespace EasyDrive.Gen2Service.Services
 
         private bool DoesApplicationSupportTheValvesFirmwareVersion()
         {
-            var valveVersion = true;
+            var isFirmwareVersionSupported = true;
             if (ManufacturingData != null)
             {
                 var fwVersion = new[]
@@ -132,10 +132,10 @@ namespace EasyDrive.Gen2Service.Services
                     (_mostModernKnownFirmwareVersion[0] == fwVersion[0] &&
                      _mostModernKnownFirmwareVersion[1] < fwVersion[1]))
                 {
-                    valveVersion = false;
+                    isFirmwareVersionSupported = false;
                 }
             }
-            return valveVersion;
+            return isFirmwareVersionSupported;
         }
 
         private void CallInvalidateData()

@@ -37,7 +37,7 @@ namespace EasyDrive.Gen2Service.Services
         private readonly IOperationWithReturn<decimal> _readAddressOp;
         private readonly IOperationWithReturn<RunMode> _readRunModeOp;
         private readonly IOperationWithReturn<decimal> _readAddressFromBroadcastOp;
-        private readonly IOperationWithReturn<decimal> _readGen1TestAddress;
+        private readonly IOperationWithReturn<decimal> _readGen1TestRegisterOp;
 
         private readonly IOperationWithReturn<decimal> _readRpuProductTypeOp;
         private readonly IOperationWithReturn<decimal> _readRpuAddressOp;
@@ -195,7 +195,7 @@ namespace EasyDrive.Gen2Service.Services
             _readProductTypeOp = operationFactory.GetOperation<ReadProductTypeOperation, decimal>();
             _readRunModeOp = operationFactory.GetOperation<RunModeOperation, RunMode>();
             _readAddressFromBroadcastOp = operationFactory.GetOperation<ReadAddressFromBroadcastOperation, decimal>();
-            _readGen1TestAddress = operationFactory.GetOperation<ReadTestRegisterOperation, decimal>();
+            _readGen1TestRegisterOp = operationFactory.GetOperation<ReadTestRegisterOperation, decimal>();
 
             _readRpuAddressOp = rpuOperationFactory.GetOperation<ReadRpuAddressOperation, decimal>();
             _readRpuProductTypeOp = rpuOperationFactory.GetOperation<ReadRpuProductTypeOperation, decimal>();
@@ -295,7 +295,7 @@ namespace EasyDrive.Gen2Service.Services
                 {
                     Thread.Sleep(300);       //attempt to fix intermittent issue where valve won't autoconnect. Strongly suspect it's a comm issue.
                     var found = ConnectWithActiveSettings(cancellationToken, true);
-                    if (IsControllerConnected && (IsRpuConnected || !_scanForRpus))
+                    if (IsControllerConnected && (IsRpuConnected || !ScanForRpus))
                     {
                         return true;
                     }
@@ -311,7 +311,7 @@ namespace EasyDrive.Gen2Service.Services
 
                     ScanForValve(cancellationToken, Gen.Gen2);
 
-                    if (!IsControllerConnected && !IsRpuConnected && _scanForGen1Valves)
+                    if (!IsControllerConnected && !IsRpuConnected && ScanForGen1Valves)
                     {
                         return ScanForValve(cancellationToken, Gen.Gen1);
                     }
@@ -509,22 +509,22 @@ namespace EasyDrive.Gen2Service.Services
         /// Read from preferences on every access, so a change made during a sweep affects later
         /// checks.
         /// </summary>
-        private bool _scanForGen1Valves
+        private bool ScanForGen1Valves
         {
             get { return _preferencesViewModel.ScanForGen1Valves; }
         }
 
-        private bool _scanForRpus
+        private bool ScanForRpus
         {
             get { return _preferencesViewModel.ScanForRpus; }
         }
 
-        private bool _scanFor4800Baud
+        private bool ScanFor4800Baud
         {
             get { return _preferencesViewModel.ScanFor4800Baud; }
         }
 
-        private int _maxGen1Address
+        private int MaxGen1Address
         {
             get { return _preferencesViewModel.MaxGen1Address; }
         }
@@ -553,7 +553,7 @@ namespace EasyDrive.Gen2Service.Services
             bool rpuConnected = false;
             if (!gen2Connected || !ConnectToGen2Boot())
             {
-                if (_scanForRpus)
+                if (ScanForRpus)
                 {
                     rpuConnected = ConfirmConnectedToRpu(haveAlreadyConnectedToUnknownDevice: false);
                 }
@@ -569,7 +569,7 @@ namespace EasyDrive.Gen2Service.Services
                 // Connected is raised for a complete set in every mode. Outside auto-connect it is
                 // also raised for a controller alone, or for an RPU alone when no controller was
                 // connected before.
-                if (gen2Connected && (rpuConnected || !_scanForRpus))
+                if (gen2Connected && (rpuConnected || !ScanForRpus))
                 {
                     RaiseConnected();
                     if (ConnectedValveGen == Gen.Gen1 && !cancellationToken.IsCancellationRequested) _userMessageService.ShowUserMessage(Gen2ServiceResources.ValveConnectService_ConnectWithActiveSettings_Connected_to_Gen1_Valve);
@@ -601,7 +601,7 @@ namespace EasyDrive.Gen2Service.Services
             if (!rpuConnected) _rpuDataInvalidator.Invalidate(false);
             // During auto-connect an incomplete result raises no notifications, because
             // AutoConnect goes on to sweep and ScanForValve notifies afterwards.
-            if (!isAutoConnect || (gen2Connected && (rpuConnected || !_scanForRpus)))
+            if (!isAutoConnect || (gen2Connected && (rpuConnected || !ScanForRpus)))
             {
                 RaisePropertyChanged();
             }
@@ -664,7 +664,7 @@ namespace EasyDrive.Gen2Service.Services
         {
             decimal value;
             // Uses the 60 ms scan timeout because it runs once per probe in the Gen1 sweep.
-            return _readGen1TestAddress.ExecuteRead(out value, MillisecondsTimeout)
+            return _readGen1TestRegisterOp.ExecuteRead(out value, MillisecondsTimeout)
                    && value == 0xB38C;
         } 
 
@@ -678,11 +678,11 @@ namespace EasyDrive.Gen2Service.Services
             RpuConnectedAuto = false;
             var foundGen2Controller = TryReadAddress(); //do we find either a controller on the account or an rpu?
             var rpuFound = false;
-            if (_scanForRpus)
+            if (ScanForRpus)
             {
                 rpuFound = TryReadRpuAddress();
             }
-            if (foundGen2Controller && (rpuFound || !_scanForRpus))               //if we do have both and scanning for rpu we can return
+            if (foundGen2Controller && (rpuFound || !ScanForRpus))               //if we do have both and scanning for rpu we can return
             {
                 ConnectedAuto = true;
                 RpuConnectedAuto = rpuFound;
@@ -702,7 +702,7 @@ namespace EasyDrive.Gen2Service.Services
             }
 
             // ScanGen2 changes initialSettings in place and saves settings as it probes.
-            var foundGen2 = ScanGen2(initialSettings, ref foundGen2Controller, ref rpuFound, cancellationToken);
+            ScanGen2(initialSettings, ref foundGen2Controller, ref rpuFound, cancellationToken);
 
             if (foundGen2Controller == false && rpuFound == false)
             {
@@ -721,12 +721,12 @@ namespace EasyDrive.Gen2Service.Services
         /// </summary>
         private bool TryAutoConnectGen1(CancellationToken cancellationToken)
         {
-            var duration = 0;
+            var probeCount = 0;
             var initialSettings = SettingsService.GetConnectionSettings();
             var temporarySettings = initialSettings.Clone();
             const ushort min = 1;
             // A preference below 1 means no address is probed on any port.
-            var max = (ushort)_maxGen1Address;
+            var max = (ushort)MaxGen1Address;
             initialSettings.StopBits = StopBits.One;
             initialSettings.ByteOrder = Endian.LittleEndian;
             foreach (var port in ConnectionService.AvailableSerialPorts.AsEnumerable().Reverse())
@@ -739,7 +739,7 @@ namespace EasyDrive.Gen2Service.Services
                 if (ConnectToGen1Boot(initialSettings)) return true;
                 foreach (var baudRate in ConnectionService.AvailableBaudRates)
                 {
-                    if (baudRate == 4800 && !_scanFor4800Baud) continue;
+                    if (baudRate == 4800 && !ScanFor4800Baud) continue;
                     initialSettings.BaudRate = baudRate;
                     foreach (var parity in ConnectionService.AvailableParities)
                     {
@@ -757,10 +757,10 @@ namespace EasyDrive.Gen2Service.Services
                             // every 25 probes overall, not every 25 addresses. With max = 30, the
                             // first check falls at address 25 of the first parity and the second
                             // at address 20 of the next.
-                            duration++;
-                            if (duration == 25)
+                            probeCount++;
+                            if (probeCount == 25)
                             {
-                                duration = 0;
+                                probeCount = 0;
                                 // The sweep position is cloned before the original settings are
                                 // restored, so the sweep can resume where it stopped if both
                                 // retries fail.
@@ -814,10 +814,10 @@ namespace EasyDrive.Gen2Service.Services
 
         private bool ConnectToGen1Boot()
         {
-            ushort bootCommand;
+            ushort lastError;
             var op = _operationFactory.GetOperation<GetLastErrorOperation, ushort>();
             // Any answer counts as Gen1 boot; the value read is ignored.
-            return op.ExecuteRead(out bootCommand, 500);
+            return op.ExecuteRead(out lastError, 500);
         }
 
         /// <summary>
@@ -839,7 +839,7 @@ namespace EasyDrive.Gen2Service.Services
                 SettingsService.SaveConnectionSettings(settings);
                 foreach (var baudRate in ConnectionService.AvailableBaudRates)
                 {
-                    if (baudRate == 4800 && !_scanFor4800Baud) continue;
+                    if (baudRate == 4800 && !ScanFor4800Baud) continue;
                     settings.BaudRate = baudRate;
                     foreach (var parity in ConnectionService.AvailableParities)
                     {
@@ -875,7 +875,7 @@ namespace EasyDrive.Gen2Service.Services
                                         if (actualNewAddress > MaxAddress)
                                         {
                                             actualNewAddress = (ushort)(
-                                                ((MaxAddress & actualNewAddress) << 8) |
+                                                ((0x00ff & actualNewAddress) << 8) |
                                                 ((0xff00 & actualNewAddress) >> 8));
                                             gen2Settings.ByteOrder = Endian.BigEndian;
                                         }
@@ -885,7 +885,7 @@ namespace EasyDrive.Gen2Service.Services
                                     
                                 }
                             }
-                            if (!rpuFound && _scanForRpus)
+                            if (!rpuFound && ScanForRpus)
                             {
                                 settings.Address = 252;
                                 SettingsService.SaveConnectionSettings(settings);
@@ -902,7 +902,7 @@ namespace EasyDrive.Gen2Service.Services
                                         if (actualNewAddress > MaxAddress)
                                         {
                                             actualNewAddress = (ushort)(
-                                                ((MaxAddress & actualNewAddress) << 8) |
+                                                ((0x00ff & actualNewAddress) << 8) |
                                                 ((0xff00 & actualNewAddress) >> 8));
                                             rpuSettings.ByteOrder = Endian.BigEndian;
                                         }
@@ -923,12 +923,12 @@ namespace EasyDrive.Gen2Service.Services
                                     SettingsService.SaveConnectionSettings(rpuSettings);
                                     var rpuOp = _rpuOperationFactory.GetOperation<RpuModbusConnectionSettingsOperation, ModbusConnectionSettings, ModbusSerialSettingsService>(SettingsService);
 
-                                    var success = rpuOp.ExecuteWrite(gen2Settings, MillisecondsTimeout);
+                                    rpuOp.ExecuteWrite(gen2Settings, MillisecondsTimeout);
                                     SettingsService.SaveConnectionSettings(gen2Settings);
                                     return true;
                                 }
                             }
-                            else if (!_scanForRpus && gen2Found)
+                            else if (!ScanForRpus && gen2Found)
                             {
                                 SettingsService.SaveConnectionSettings(gen2Settings);
                                 return true;

@@ -17,8 +17,7 @@ namespace AlsaVel.Utils.Wpf
         /// </summary>
         public DelegateCommand(Action actionWithoutParameter)
         {
-            Action<object> actionWithOptionalParameter = unusedParameter => actionWithoutParameter();
-            _action = actionWithOptionalParameter;
+            _action = unusedParameter => actionWithoutParameter();
             _canExecute = true;
         }
 

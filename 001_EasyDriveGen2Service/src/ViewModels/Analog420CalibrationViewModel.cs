@@ -29,7 +29,7 @@ namespace EasyDrive.Gen2Service.ViewModels
         private readonly Dictionary<AnalogCalibrationNackCode, string> _errorMessageDictionary;
         private readonly OperationFactory _operationFactory;
         private IValveConfigurationViewModel _valveConfigurationViewModel;
-        private _420CalibrationState _state1;
+        private _420CalibrationState __state;
         private decimal _analogInput;
         private DiffableProperty<decimal> _closePosition;
         private DiffableProperty<decimal> _openPosition;
@@ -43,15 +43,15 @@ namespace EasyDrive.Gen2Service.ViewModels
         /// </summary>
         private _420CalibrationState _state
         {
-            get { return _state1; }
+            get { return __state; }
             set
             {
                 // Every transition creates a new state object, so assigning a fresh instance of
                 // the same type, such as Inactive again, still raises all the notifications below.
                 // Any new property that forwards to _state must be added to this list.
-                if (ReferenceEquals(_state1, value)) return;
+                if (ReferenceEquals(__state, value)) return;
 
-                _state1 = value;
+                __state = value;
                 OnPropertyChanged("NextCommand");
                 OnPropertyChanged("NextButtonEnabled");
                 OnPropertyChanged("ConductCalibrationCommand");
@@ -522,7 +522,7 @@ namespace EasyDrive.Gen2Service.ViewModels
             // code gives the failed state.
             var acceptedWithWarning = code == AnalogCalibrationNackCode.CalValuesOutOfExpectedRange;
             _state = acceptedWithWarning
-                ? (_420CalibrationState)new _420CalibrationState_AcceptedWithWarning(errorMessage)
+                ? new _420CalibrationState_AcceptedWithWarning(errorMessage)
                 : new _420CalibrationState_Failed(errorMessage);
             return _state;
         }

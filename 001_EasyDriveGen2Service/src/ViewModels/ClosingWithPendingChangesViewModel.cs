@@ -60,9 +60,9 @@ namespace EasyDrive.Gen2Service.ViewModels
 
 		private async void HandlePendingChanges()
 		{
-			var stuff = await WrapWithAsync<ClosingOptions>.WrapAndStart(WaitForUserSelection);
+			var selectedOption = await WrapWithAsync<ClosingOptions>.WrapAndStart(WaitForUserSelection);
 			// Any choice other than discard simply leaves the window open.
-			if (stuff == ClosingOptions.DiscardAndClose) _closable.Close();
+			if (selectedOption == ClosingOptions.DiscardAndClose) _closable.Close();
 			HandlingPendingChanges = false;
 		}
 

@@ -23,7 +23,7 @@ namespace EasyDrive.Gen2Service.ViewModels
         /// <summary>
         /// Looked up on each use, so preference changes take effect on the next operation.
         /// </summary>
-        private int _millisecondsTimeout { get { return _preferencesViewModel.DefaultMillisecondsTimeout; } }
+        private int MillisecondsTimeout { get { return _preferencesViewModel.DefaultMillisecondsTimeout; } }
 
         private DiffableProperty<string> _DeviceTag;
         public DiffableProperty<string> DeviceTag
@@ -100,7 +100,7 @@ namespace EasyDrive.Gen2Service.ViewModels
             var op = _operationFactory.GetOperation<DeviceTagOperation, string>();
             // The write outcome is unchecked; the result is true only if the read-back equals the
             // working value.
-            op.ExecuteWrite(DeviceTag.WorkingValue, _millisecondsTimeout);
+            op.ExecuteWrite(DeviceTag.WorkingValue, MillisecondsTimeout);
             return ReadDeviceTag();
         }
 
@@ -114,7 +114,7 @@ namespace EasyDrive.Gen2Service.ViewModels
         {
             string response;
             var op = _operationFactory.GetOperation<DeviceTagOperation,string>();
-            var success = op.ExecuteRead(out response, _millisecondsTimeout);
+            var success = op.ExecuteRead(out response, MillisecondsTimeout);
             if (!success) return false;
 
             // Cleared by any successful read, matching or not.

@@ -356,7 +356,7 @@ namespace EasyDrive.Gen2Service.ViewModels
             _digitalIoOp.ExecuteWrite(config, MillisecondsTimeout);
             // The operation carries a decimal, and the int working value converts to it without
             // loss.
-            _digitalOutputRemoteOp.ExecuteWrite((decimal) RemoteControlledDigitalOutCommand.WorkingValue,
+            _digitalOutputRemoteOp.ExecuteWrite(RemoteControlledDigitalOutCommand.WorkingValue,
                 MillisecondsTimeout);
 
             // Returns false when either read fails or either accept call returns false.
@@ -405,15 +405,15 @@ namespace EasyDrive.Gen2Service.ViewModels
         /// </summary>
         private bool ReadConfig(bool ignoreExistingValues = false)
         {
-            DigitalIoConfiguration distOpConfig;
-            var success = _digitalIoOp.ExecuteRead(out distOpConfig, MillisecondsTimeout);
+            DigitalIoConfiguration digitalIoConfig;
+            var success = _digitalIoOp.ExecuteRead(out digitalIoConfig, MillisecondsTimeout);
 
             if (success)
             {
                 // This is cleared by any successful read, even if the accept call below returns
                 // false.
                 DataInvalid = false;
-                var overallDigIo = distOpConfig.GetOverall();
+                var overallDigIo = digitalIoConfig.GetOverall();
 
                 success = DigitalIoType.AcceptIfValueMatchesWorkingValue(overallDigIo, ignoreExistingValues);
 

@@ -508,13 +508,9 @@ namespace EasyDrive.Gen2Service.ViewModels
         public void SaveSettings()
         {
             // Passes the same instance the property setters modify, not a copy taken here.
-            _modbusSerialSettingsService.SaveConnectionSettings(_settings);
+            _modbusSerialSettingsService.SaveConnectionSettings(_model);
         }
 
-        private ModbusConnectionSettings _settings
-        {
-            get { return _model; }
-        }
         private ICommand _readTestRegistersAsyncCommand;
 
         /// <summary>

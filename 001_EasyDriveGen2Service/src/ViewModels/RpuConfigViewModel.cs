@@ -219,8 +219,7 @@ namespace EasyDrive.Gen2Service.ViewModels
         /// </summary>
         public bool ReadRpuConfiguration()
         {
-            var result = ReadConfig();
-            return result;
+            return ReadConfig();
         }
 
         private bool ReadConfig(bool ignoreExistingValues = false)

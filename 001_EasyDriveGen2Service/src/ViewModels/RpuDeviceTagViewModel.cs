@@ -24,7 +24,7 @@ namespace EasyDrive.Gen2Service.ViewModels
         /// Read from preferences on every use, so a changed preference applies to the next read or
         /// write.
         /// </summary>
-        private int _millisecondsTimeout { get { return _preferencesViewModel.DefaultMillisecondsTimeout; } }
+        private int MillisecondsTimeout { get { return _preferencesViewModel.DefaultMillisecondsTimeout; } }
 
         private DiffableProperty<string> _RpuDeviceTag;
         public DiffableProperty<string> RpuDeviceTag
@@ -102,7 +102,7 @@ namespace EasyDrive.Gen2Service.ViewModels
         {            
             var op = _operationFactory.GetOperation<RpuDeviceTagOperation, string>();
             // The write's outcome is not checked; success is judged only by the read-back.
-            op.ExecuteWrite(RpuDeviceTag.WorkingValue, _millisecondsTimeout);
+            op.ExecuteWrite(RpuDeviceTag.WorkingValue, MillisecondsTimeout);
             return ReadDeviceTag();
         }
 
@@ -116,7 +116,7 @@ namespace EasyDrive.Gen2Service.ViewModels
         {
             string response;
             var op = _operationFactory.GetOperation<RpuDeviceTagOperation,string>();
-            var success = op.ExecuteRead(out response, _millisecondsTimeout);
+            var success = op.ExecuteRead(out response, MillisecondsTimeout);
             if (!success) return false;
 
             // Any successful read clears the invalid flag, even when the value does not match.

@@ -53,7 +53,7 @@ namespace EasyDrive.Gen2Service.ViewModels
             if (RpuDataInvalid) return "";
 			// For example, 1234 shows as "000001234". Zero means no serial was written back, so
 			// dashes show instead.
-			return serialNumber == 0 ? "-----------" : String.Format("{0}",serialNumber.ToString("D9"));
+			return serialNumber == 0 ? "-----------" : serialNumber.ToString("D9");
 		}
 
 		private RpuManufacturingDataService manufacturingDataService;

@@ -204,8 +204,8 @@ namespace EasyDrive.Gen2Service.ViewModels
 				if( string.IsNullOrEmpty(value) )
 					return;
 
-				string command = String.Format(RpuServiceResources.RpuUpdateFirmwareViewModel_FailureMessage_Firmware_update_failed__Firmware_version___0___Failure___1_, _image != null ? _image.Version : "", value);
-				Logger.Error(command);
+				string message = String.Format(RpuServiceResources.RpuUpdateFirmwareViewModel_FailureMessage_Firmware_update_failed__Firmware_version___0___Failure___1_, _image != null ? _image.Version : "", value);
+				Logger.Error(message);
 			}
 		}
 
@@ -417,7 +417,7 @@ namespace EasyDrive.Gen2Service.ViewModels
 					if (stepSuccessful == false)
 					{
 						UpdateFailed = true;
-						UpdateProgress = 00;
+						UpdateProgress = 0;
 						break;
 					}
 				}
@@ -675,17 +675,17 @@ namespace EasyDrive.Gen2Service.ViewModels
 				FirmwareFileInvalidMessage = firmwareFileInvalidMessage;
 		}
 
-		private uint _fileStartAddressValue;
+		private uint _fileStartAddress;
 
-		public uint _fileStartAddress
+		public uint FileStartAddress
 		{
-			get { return _fileStartAddressValue; }
+			get { return _fileStartAddress; }
 			set
 			{
-				if (_fileStartAddressValue == value)
+				if (_fileStartAddress == value)
 					return;
-				_fileStartAddressValue = value;
-				OnPropertyChanged("_fileStartAddress");
+				_fileStartAddress = value;
+				OnPropertyChanged("FileStartAddress");
 			}
 		}
 
@@ -709,9 +709,8 @@ namespace EasyDrive.Gen2Service.ViewModels
 
 		private void ReadRunMode()
 		{
-			bool success = true;
 			RpuRunMode runMode;
-			success = _runModeOperation.ExecuteRead(out runMode, 1000);
+			bool success = _runModeOperation.ExecuteRead(out runMode, 1000);
 
 			// A failed read makes the current mode Unknown but keeps the last known mode.
 			// LastKnownRunModeWasBoot can therefore still be true after the unit stops answering.

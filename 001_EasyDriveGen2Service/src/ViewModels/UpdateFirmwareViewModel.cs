@@ -165,8 +165,8 @@ namespace EasyDrive.Gen2Service.ViewModels
 				if( string.IsNullOrEmpty(value) )
 					return;
 
-				string command = String.Format(Gen2ServiceResources.UpdateFirmwareViewModel_FailureMessage_Firmware_update_failed__Firmware_version___0___Failure___1_, _image != null ? _image.Version : "", value);
-				Logger.Error(command);
+				string message = String.Format(Gen2ServiceResources.UpdateFirmwareViewModel_FailureMessage_Firmware_update_failed__Firmware_version___0___Failure___1_, _image != null ? _image.Version : "", value);
+				Logger.Error(message);
 			}
 		}
 

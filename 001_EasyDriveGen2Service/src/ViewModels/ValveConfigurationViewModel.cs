@@ -526,11 +526,11 @@ namespace EasyDrive.Gen2Service.ViewModels
 
         private bool ReadValveTypeConfiguration(bool ignoreExistingValues = false)
         {
-            ControlMethod readValve;
+            ControlMethod readControlMethod;
             var op = _operationFactory.GetOperation<ValveControlMethodOperation, ControlMethod>();
             // && stops after a failed read, so ControlMethod is left untouched in that case.
-            return op.ExecuteRead(out readValve, MillisecondsTimeout) &&
-                ControlMethod.AcceptIfValueMatchesWorkingValue(readValve, ignoreExistingValues);
+            return op.ExecuteRead(out readControlMethod, MillisecondsTimeout) &&
+                ControlMethod.AcceptIfValueMatchesWorkingValue(readControlMethod, ignoreExistingValues);
         }
 
         private void PushMovementConfiguration()
@@ -565,12 +565,12 @@ namespace EasyDrive.Gen2Service.ViewModels
                 // ones.
                 var newMovementConfiguration = new MovementConfiguration
                 {
-                    ModbusTimeout = (decimal)ModbusTimeout.WorkingValue,
+                    ModbusTimeout = ModbusTimeout.WorkingValue,
                     AnalogOnOffClosePosition = AnalogOnOffClosePosition.WorkingValue,
                     AnalogOnOffOpenPosition = AnalogOnOffOpenPosition.WorkingValue,
                     Deadband = Deadband.WorkingValue,
-                    DualContactTimeout = (decimal)DualContactTimeout.WorkingValue,
-                    NumberOfRetries = (decimal)NumberOfRetries.WorkingValue,
+                    DualContactTimeout = DualContactTimeout.WorkingValue,
+                    NumberOfRetries = NumberOfRetries.WorkingValue,
                     LossOfSignalPosition = LossOfSignalPosition.WorkingValue,
                     LowTravelCutoffPosition = LowTravelCutoff.WorkingValue
                 };
@@ -591,14 +591,14 @@ namespace EasyDrive.Gen2Service.ViewModels
             {
                 // Only a successful movement read clears the flag; the valve type read never does.
                 DataInvalid = false; // If read is successful, clear the invalid flags
-                combinedResult &= AnalogOnOffOpenPosition.AcceptIfValueMatchesWorkingValue((decimal)readMovementConfig.AnalogOnOffOpenPosition, ignoreExistingValues);
-                combinedResult &= AnalogOnOffClosePosition.AcceptIfValueMatchesWorkingValue((decimal)readMovementConfig.AnalogOnOffClosePosition, ignoreExistingValues);
+                combinedResult &= AnalogOnOffOpenPosition.AcceptIfValueMatchesWorkingValue(readMovementConfig.AnalogOnOffOpenPosition, ignoreExistingValues);
+                combinedResult &= AnalogOnOffClosePosition.AcceptIfValueMatchesWorkingValue(readMovementConfig.AnalogOnOffClosePosition, ignoreExistingValues);
                 combinedResult &= ModbusTimeout.AcceptIfValueMatchesWorkingValue((ushort)readMovementConfig.ModbusTimeout, ignoreExistingValues);
-                combinedResult &= Deadband.AcceptIfValueMatchesWorkingValue((decimal)readMovementConfig.Deadband, ignoreExistingValues);
+                combinedResult &= Deadband.AcceptIfValueMatchesWorkingValue(readMovementConfig.Deadband, ignoreExistingValues);
                 combinedResult &= DualContactTimeout.AcceptIfValueMatchesWorkingValue((ushort)readMovementConfig.DualContactTimeout, ignoreExistingValues);
                 combinedResult &= NumberOfRetries.AcceptIfValueMatchesWorkingValue((ushort)readMovementConfig.NumberOfRetries, ignoreExistingValues);
-                combinedResult &= LossOfSignalPosition.AcceptIfValueMatchesWorkingValue((decimal)readMovementConfig.LossOfSignalPosition, ignoreExistingValues);
-                combinedResult &= LowTravelCutoff.AcceptIfValueMatchesWorkingValue((decimal)readMovementConfig.LowTravelCutoffPosition, ignoreExistingValues);
+                combinedResult &= LossOfSignalPosition.AcceptIfValueMatchesWorkingValue(readMovementConfig.LossOfSignalPosition, ignoreExistingValues);
+                combinedResult &= LowTravelCutoff.AcceptIfValueMatchesWorkingValue(readMovementConfig.LowTravelCutoffPosition, ignoreExistingValues);
             }
 
             return combinedResult;
@@ -686,7 +686,7 @@ namespace EasyDrive.Gen2Service.ViewModels
 
         private ConcurrentBag<IDiffableProperty> diffableProperties;
 
-        #region IDiffablePropertyContainder
+        #region IDiffablePropertyContainer
 
         public ConcurrentBag<IDiffableProperty> DiffableProperties
         {

@@ -7,20 +7,20 @@ namespace EasyDrive.Gen2Service.Licensing.Services
 {
     public class PeriodicReadValveLicensesService : PeriodicService
     {
-        private readonly UpgradeLicenseViewModel _upgradeLivenseViewModel;
+        private readonly UpgradeLicenseViewModel _upgradeLicenseViewModel;
 
-        public PeriodicReadValveLicensesService(UpgradeLicenseViewModel upgradeLivenseViewModel, DataInvalidator dataInvalidator, 
+        public PeriodicReadValveLicensesService(UpgradeLicenseViewModel upgradeLicenseViewModel, DataInvalidator dataInvalidator, 
             ServicePauser pauser) : base(dataInvalidator, pauser, 60000)
         {
-            _upgradeLivenseViewModel = upgradeLivenseViewModel;
+            _upgradeLicenseViewModel = upgradeLicenseViewModel;
         }
 
         protected override void DoWork()
         {
             // Skips the refresh while an upgrade is running, so periodic reads do not interleave
             // with it.
-            if (!_upgradeLivenseViewModel.InProgress)
-                _upgradeLivenseViewModel.UpdateValveLicenses(false);
+            if (!_upgradeLicenseViewModel.InProgress)
+                _upgradeLicenseViewModel.UpdateValveLicenses(false);
         }
     }
 }

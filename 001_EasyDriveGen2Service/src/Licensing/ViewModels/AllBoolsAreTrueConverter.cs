@@ -18,9 +18,9 @@ namespace EasyDrive.Gen2Service.Licensing.ViewModels
             if (!values.All(o => o is Boolean))
                 throw new InvalidCastException("Arguments must be bool");
 
-            var addUp = values.Select(value => (Boolean)value);
+            var bools = values.Select(value => (Boolean)value);
             // An empty values array yields true, because All over no elements is true.
-            return addUp.All(b => b);
+            return bools.All(b => b);
         }
 
         /// <summary>
