@@ -81,10 +81,10 @@ namespace EasyDrive.LicenseDongle {
     }
 
 
-    public EasyDriveLicense CopyLicense(ushort quanity) {
+    public EasyDriveLicense CopyLicense(ushort quantity) {
       // Copies through the block so the private-set fields carry over; Index becomes 0,
       // MinutesRemaining 0, and only Quantity is replaced.
-      return new EasyDriveLicense(ToBinaryBlob(), 0) { Quantity = quanity };
+      return new EasyDriveLicense(ToBinaryBlob(), 0) { Quantity = quantity };
     }
 
 

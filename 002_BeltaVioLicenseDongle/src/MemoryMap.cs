@@ -187,7 +187,7 @@ namespace EasyDrive.LicenseDongle
 				for (int i = 0; i < Keys.Length; i++)
 				{
 					var currentPos = reader.BaseStream.Position;
-					var keyData = reader.ReadBytes(48);
+					var keyData = reader.ReadBytes(KeyInformation.BinaryLength);
 					// The absolute offset is passed along with the bytes so each entry knows its
 					// own place in the map.
 					Keys[i] = new KeyInformation(keyData, (int)currentPos);
@@ -203,8 +203,8 @@ namespace EasyDrive.LicenseDongle
 				for (int i = 0; i < Log.Length; i++)
 				{
 					var currentPos = reader.BaseStream.Position;
-					var keyData = reader.ReadBytes(32);
-					Log[i] = new EventLogInformation(keyData, (int)currentPos);
+					var entryData = reader.ReadBytes(EventLogInformation.BinaryLength);
+					Log[i] = new EventLogInformation(entryData, (int)currentPos);
 					// Skips the 32-byte gap between entries; after entry 20 the position is 2304.
 					reader.ReadBytes(32);
 				}
@@ -231,30 +231,30 @@ namespace EasyDrive.LicenseDongle
 					writer.Write(serial);
 					writer.Write(remainder);
 					// Revision.
-					writer.BaseStream.Position = 0x40L;
+					writer.BaseStream.Position = RevisionSegment.Address;
 					writer.Write(Revision);
 					//Writers license keys.
-					writer.BaseStream.Position = 0x80L;
-					var keyMask = new byte[16];
+					writer.BaseStream.Position = LicenseKeys[0].Address;
+					var padding = new byte[16];
 					foreach (var key in Keys)
 					{
 						writer.Write(key.ToBinaryBlob());
 						// The 16 zero bytes fill the slot out to its 64-byte stride, matching the
 						// reader.
-						writer.Write(keyMask);
+						writer.Write(padding);
 					}
 					// Event-log index.
 					writer.BaseStream.Position = EventLogIndexSegment.Address;
 					writer.Write(EventLogIndex);
 					// Event-log entries.
-					writer.BaseStream.Position = 0x400L;
-					keyMask = new byte[32];
+					writer.BaseStream.Position = LogEntries[0].Address;
+					padding = new byte[32];
 					foreach (var log in Log)
 					{
 						writer.Write(log.ToBinaryBlob());
 						// Each log blob must be 32 bytes; the 32 zero bytes keep the 64-byte
 						// stride.
-						writer.Write(keyMask);
+						writer.Write(padding);
 					}
 					
 					// Write the remainder.
