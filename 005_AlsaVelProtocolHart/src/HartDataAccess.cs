@@ -213,7 +213,7 @@ namespace AlsaVel.Protocol.Hart
         /// <returns>Returns an IAsyncResult that references the command request object.</returns>
         public IAsyncResult BeginReadRealTimeClock(ReadRealTimeClockRequest request, AsyncCallback callback, object state)
         {
-            return new ReadRealTimeclockCommand().Execute(HartDelimiter, HartDeviceAddress, Connection, request, callback, state);
+            return new ReadRealTimeClockCommand().Execute(HartDelimiter, HartDeviceAddress, Connection, request, callback, state);
         }
 
         /// <summary>

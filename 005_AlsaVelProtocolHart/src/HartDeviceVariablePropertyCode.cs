@@ -17,10 +17,10 @@ namespace AlsaVel.Protocol.Hart
         private readonly byte _deviceVariablePropertyCode;
 
         /// <summary>Null</summary>
-        /// <param name="analogChannelFixed"></param>
-        public HartDeviceVariablePropertyCode(byte analogChannelFixed)
+        /// <param name="deviceVariablePropertyCode"></param>
+        public HartDeviceVariablePropertyCode(byte deviceVariablePropertyCode)
         {
-            _deviceVariablePropertyCode = analogChannelFixed;
+            _deviceVariablePropertyCode = deviceVariablePropertyCode;
         }
 
         /// <summary>

@@ -59,9 +59,8 @@ namespace AlsaVel.Protocol.Hart
         /// <summary>
         /// C8PskInMultiDropOnly
         /// </summary>
-        public bool MaintenanceRequiredC8PskInMultiDropOnly
+        public bool C8PskInMultiDropOnly
         {
-            // The property name has an extra prefix, but it tests the C8PskInMultiDropOnly mask.
             get { return (_flag & Hart_Tables.Flag.C8PskInMultiDropOnly.ByteValue()) != 0; }
         }
         /// <summary>

@@ -70,11 +70,11 @@ namespace AlsaVel.Protocol.Hart.Hart_Commands
 
 
     // Generated Command Class
-    internal class ReadRealTimeclockCommand : HartBaseCommand<ReadRealTimeClockRequest, ReadRealTimeClockResponse>
+    internal class ReadRealTimeClockCommand : HartBaseCommand<ReadRealTimeClockRequest, ReadRealTimeClockResponse>
     {
         #region Constructors
 
-        public ReadRealTimeclockCommand()
+        public ReadRealTimeClockCommand()
             : base(Command.ReadRealTimeClock, true)
         { }
 
