@@ -9,7 +9,7 @@ namespace AlsaVel.Protocol.Modbus
     public abstract class ModbusAddress : Address
     {
         protected ModbusAddress(string networkName)
-            : base("Modbus", networkName)
+            : base(ModbusProtocol.ModbusProtocolName, networkName)
         {
         }
     }

@@ -44,8 +44,8 @@ namespace AlsaVel.Protocol.Modbus
             var catalog = new AggregateCatalog();
             // CodeBase is a URI, so it is parsed to get a local file path before taking the
             // directory.
-            var executionDirectory = new Uri(Assembly.GetExecutingAssembly().CodeBase);
-            var locationOfTarget = new DirectoryCatalog(Path.GetDirectoryName(executionDirectory.LocalPath), "*VELLEDEX*.dll");
+            var assemblyUri = new Uri(Assembly.GetExecutingAssembly().CodeBase);
+            var locationOfTarget = new DirectoryCatalog(Path.GetDirectoryName(assemblyUri.LocalPath), "*VELLEDEX*.dll");
 
             catalog.Catalogs.Add(locationOfTarget);
 

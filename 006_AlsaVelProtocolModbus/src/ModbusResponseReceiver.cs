@@ -37,9 +37,9 @@ namespace AlsaVel.Protocol.Modbus
         /// The event stays set afterward, so later Receive calls return this same reply
         /// immediately.
         /// </summary>
-        public void ReadPduEventHandler(byte[] reponse)
+        public void ReadPduEventHandler(byte[] response)
         {
-            Response = reponse;
+            Response = response;
             _resetEvent.Set();
         }
     }

@@ -35,10 +35,10 @@ namespace AlsaVel.Protocol.Modbus
             {
                 var rawResponse = connection.ExecuteCommand(data, expectedResponseLength, millisecondsTimeout);
 
-                var recvSizeByte = rawResponse[0];
+                var functionCode = rawResponse[0];
                 // A reply echoing the function code means success; otherwise byte 1 carries the
                 // exception code.
-                if (recvSizeByte == ModbusFunctionCode.ReadHoldingRegisters.ByteValue())
+                if (functionCode == ModbusFunctionCode.ReadHoldingRegisters.ByteValue())
                 {
                     // Byte 1 is the payload byte count; the register bytes follow from byte 2
                     // onward.

@@ -45,10 +45,10 @@ namespace AlsaVel.Protocol.Modbus
 
                 var rawResponse = connection.ExecuteCommand(request, preamble, millisecondsTimeout);
 
-                var recvSizeByte = rawResponse[0];
+                var functionCode = rawResponse[0];
                 // An echoed function code means the write was accepted; otherwise byte 1 is the
                 // exception code.
-                if (recvSizeByte == ModbusFunctionCode.WriteMultipleRegisters.ByteValue())
+                if (functionCode == ModbusFunctionCode.WriteMultipleRegisters.ByteValue())
                 {
                     return new ModbusResponse(ModbusExceptionCode.Successful);
                 }
@@ -90,7 +90,7 @@ namespace AlsaVel.Protocol.Modbus
 
             // Build the command broken into byte packets.
             // Function = 0x10
-            modbusMessage[0] = (byte) 0x10;
+            modbusMessage[0] = ModbusFunctionCode.WriteMultipleRegisters.ByteValue();
 
             // Next will be the bytes for the
             // starting register location, so we need
