@@ -84,7 +84,6 @@ namespace AlsaVel.Configuration
             get { return ConfigurationValues[key]; }
             set
             {
-                bool equals = false;
                 ConfigurationValue currentValue = null;
                 if (ConfigurationValues.ContainsKey(key))
                 {
@@ -99,7 +98,7 @@ namespace AlsaVel.Configuration
                 if (transaction == null) throw new TransactionNotActiveException();
                 // Setting an equal value records nothing and raises no events. A new key is never
                 // equal, so it is always recorded with a null previous value.
-                if (!(equals = currentValue != null && currentValue.Equals(value)))
+                if (!(currentValue != null && currentValue.Equals(value)))
                 {
                     // The change is added to the transaction before it is applied, so the
                     // transaction holds the previous value even if a handler raised by SetValue

@@ -41,11 +41,10 @@ namespace AlsaVel.Configuration
                 {
                     // A new child is linked to the collection it goes into, so its count changes
                     // pass up to the parent grouping.
-                    var configuationGrouping = new ConfigurationGrouping(transactionManager, name)
+                    configGroup = new ConfigurationGrouping(transactionManager, name)
                                                    {
                                                        OwningConfigurationGroupings = configGroupings
                                                    };
-                    configGroup = configuationGrouping;
                     configGroupings.ChildConfigurationGroupings[name] = configGroup;
                 }
                 configGroupings = configGroup.ConfigurationGroupings;
@@ -101,8 +100,7 @@ namespace AlsaVel.Configuration
             var childConfigurationGroupings = new Dictionary<string, ConfigurationGrouping>();
             foreach (var pair in ChildConfigurationGroupings)
             {
-                var c = pair.Value.Clone(transactionManager);
-                childConfigurationGroupings[pair.Key] = c;
+                childConfigurationGroupings[pair.Key] = pair.Value.Clone(transactionManager);
             }
             // Cloned children are reattached here because each child's Clone set its owner to that
             // child's own inner collection.

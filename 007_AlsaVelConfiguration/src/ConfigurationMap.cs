@@ -128,16 +128,16 @@ namespace AlsaVel.Configuration
             {
                 names[length] = configurationGrouping.Name;
                 // A group or value missing from the target is reported against a null target value.
-                ConfigurationGrouping configurationGrouping1 = null;
-                try { configurationGrouping1 = target[names]; } catch (KeyNotFoundException) {}
+                ConfigurationGrouping targetConfigurationGrouping = null;
+                try { targetConfigurationGrouping = target[names]; } catch (KeyNotFoundException) {}
                 foreach (var keyValuePair in configurationGrouping.ConfigurationValues)
                 {
-                    var name1 = keyValuePair.Key;
-                    ConfigurationValue configurationValue1 = null;
-                    if (configurationGrouping1 != null) configurationGrouping1.ConfigurationValues.TryGetValue(name1, out configurationValue1);
-                    if (!keyValuePair.Value.Equals(configurationValue1))
+                    var name = keyValuePair.Key;
+                    ConfigurationValue targetConfigurationValue = null;
+                    if (targetConfigurationGrouping != null) targetConfigurationGrouping.ConfigurationValues.TryGetValue(name, out targetConfigurationValue);
+                    if (!keyValuePair.Value.Equals(targetConfigurationValue))
                     {
-                        differingValues.Add(new DifferingValue(configurationGrouping, name1, keyValuePair.Value, configurationValue1));
+                        differingValues.Add(new DifferingValue(configurationGrouping, name, keyValuePair.Value, targetConfigurationValue));
                     }
                 }
                 // names is reused for the next sibling, so the recursive call copies it before

@@ -23,7 +23,7 @@ namespace AlsaVel.Configuration
         /// Only lines whose value starts with a double quote match here, so a string value always
         /// goes through the literal decoder and never reaches the non-string parser.
         /// </summary>
-        private static readonly Regex ConfigurationValueStringRegex = new Regex(@"^[ \t]*(?<key>[a-zA-Z0-9\-_]+) (?<type>[a-zA-Z0-9\-_]+) (?<value>""." + @"+)$");
+        private static readonly Regex ConfigurationValueStringRegex = new Regex(@"^[ \t]*(?<key>[a-zA-Z0-9\-_]+) (?<type>[a-zA-Z0-9\-_]+) (?<value>"".+)$");
         /// <summary>
         /// Values are lowercase hex with a "0x" prefix, or "true"/"false"; the pattern is not
         /// anchored at the end, so the trailing "# readable value" comment written on save is

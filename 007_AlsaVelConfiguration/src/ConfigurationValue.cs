@@ -19,8 +19,7 @@ namespace AlsaVel.Configuration
             if (obj == null) return false;
             var o = obj as ConfigurationValue;
             if (o == null) return false;
-            var equals = _value.Equals(o._value);
-            return equals;
+            return _value.Equals(o._value);
         }
 
 		/// <summary>
