@@ -18,8 +18,8 @@ namespace AlsaVel.Utils
             try
             {
                 //unimportant exceptions will be swallowed
-                var myDocuments = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                var storagePath = myDocuments + @"\Emerson";
+                var localAppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+                var storagePath = localAppData + @"\Emerson";
                 var logfilePath = storagePath + "\\" + fileName;
                 var fi = new FileInfo(logfilePath);
                 //overwrite the file if it's bigger than 20MB
@@ -129,11 +129,11 @@ namespace AlsaVel.Utils
         /// Entries arriving while 5000 are already queued are dropped silently; the count check and
         /// enqueue are not atomic, so concurrent callers can slightly overshoot.
         /// </summary>
-        static void WriteEntry(string message, Level type)
+        static void WriteEntry(string message, Level level)
         {
             //Limit queue to 5000 entries
             if (_messageQueue.Count < 5000)
-                _messageQueue.Enqueue(new LogEntry(message, type));
+                _messageQueue.Enqueue(new LogEntry(message, level));
         }
 
         static void Log()

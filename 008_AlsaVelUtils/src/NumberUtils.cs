@@ -33,18 +33,18 @@ namespace AlsaVel.Utils
                 }
             }
             else if (Math.Abs(numberToFormat) > 99f && Math.Abs(numberToFormat) < 1000f) {
-                var roundedValue = Math.Round((double)numberToFormat, 2, MidpointRounding.AwayFromZero);
+                var roundedValue = Math.Round(numberToFormat, 2, MidpointRounding.AwayFromZero);
                 returnString = roundedValue.ToString("000.0", CultureInfo.InvariantCulture);
             }
             else if (Math.Abs(numberToFormat) > 999f && Math.Abs(numberToFormat) < 10000f) {
-                var roundedValue = Math.Round((double)numberToFormat, 0, MidpointRounding.AwayFromZero);
+                var roundedValue = Math.Round(numberToFormat, 0, MidpointRounding.AwayFromZero);
                 returnString = roundedValue.ToString(CultureInfo.InvariantCulture);
             }
             else if (Math.Abs(numberToFormat) > 9999f) {
                 // Rounds to the nearest 10000 before scientific formatting, e.g. 3366550 becomes
                 // 3370000 and prints as 3.370E+6.
-                double valueInThousands = Math.Round((double)(numberToFormat / 10000f)) * 10000;
-                returnString = valueInThousands.ToString("0.000E+0", CultureInfo.CurrentCulture);
+                double roundedValue = Math.Round(numberToFormat / 10000f) * 10000;
+                returnString = roundedValue.ToString("0.000E+0", CultureInfo.CurrentCulture);
             }
             else if (numberAsString.IndexOf("E", StringComparison.Ordinal) > 0) {
                 returnString = numberToFormat.ToString("0.000E+0", CultureInfo.CurrentCulture);
