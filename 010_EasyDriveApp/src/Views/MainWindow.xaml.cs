@@ -29,7 +29,7 @@ namespace EasyDrive.App.Views
         /// currently holds, including a later replacement.
         /// </summary>
         [Dependency]
-        public Gen2Service.ViewModels.ModbusCommunicationViewModel ModbusCommunicationViewModel
+        public ModbusCommunicationViewModel ModbusCommunicationViewModel
         {
             get { return MainTabPanel.ModbusCommunicationViewModel; }
             set { MainTabPanel.ModbusCommunicationViewModel = value; }
@@ -40,13 +40,13 @@ namespace EasyDrive.App.Views
         /// this view model back from the window.
         /// </summary>
         [Dependency]
-        public Gen2Service.ViewModels.CommandViewModel CommandViewModel
+        public CommandViewModel CommandViewModel
         {
             set { MainTabPanel.CommandViewModel = value; }
         }
 
         [Dependency]
-        public Gen2Service.ViewModels.ChangeConnectionSettingsViewModel ChangeConnectionSettingsViewModel
+        public ChangeConnectionSettingsViewModel ChangeConnectionSettingsViewModel
         {
             set { MainTabPanel.ChangeConnectionSettingsViewModel = value; }
         }
